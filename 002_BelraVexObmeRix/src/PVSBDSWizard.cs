@@ -670,9 +670,9 @@ namespace BelraVex.ObmeRix
           return false;
         }
 
-        // The false-alarm comment is evaluated only for the MarkAsFalseAlarm command, not for the
-        // other mark commands.
-        if (cmd == ProcessLineCommand.MarkAsFalseAlarm)
+        // The false-alarm comment is placed only when the mark is inserted, not when it is
+        // removed.
+        if (cmd == ProcessLineCommand.Insert)
           Utility.EvaluateFAComment(ei);
         
         return true;

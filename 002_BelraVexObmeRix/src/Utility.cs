@@ -388,7 +388,7 @@ namespace BelraVex.ObmeRix
 		public static string GetObmeRixExePath()
 		{
 			// Any architecture other than x86 or amd64 falls back to the x86 folder.
-			string processorArch = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE", EnvironmentVariableTarget.Machine).ToLower();
+			string processorArch = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE", EnvironmentVariableTarget.Machine)?.ToLower();
 			string dir = "x86";
 			if (processorArch == "x86")
 				dir = "x86";

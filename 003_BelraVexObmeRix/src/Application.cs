@@ -24,7 +24,7 @@ using Microsoft.Win32;
 
 namespace BelraVex.ObmeRix
 {
-    public class Application
+    public partial class Application
     {
         #region Application fields
 
@@ -731,7 +731,7 @@ namespace BelraVex.ObmeRix
         /// </summary>
         public static IVsHierarchy ToHierarchy(Project project)
         {
-            System.IServiceProvider serviceProvider = new ServiceProvider(project.DTE as Microsoft.VisualStudio.OLE.Interop.IServiceProvider);
+            System.IServiceProvider serviceProvider = ObmeRix.Package; // the Shell ServiceProvider needs WPF, which Mono lacks
 
             Guid projectGuid = GetProjectGuid(serviceProvider, project);
 
@@ -807,7 +807,7 @@ namespace BelraVex.ObmeRix
                             ObmeRix.EVBENORErrorList_pane.BitmapIndex = 9;
                             ObmeRix.EVBENORErrorList_pane.control.ClearErrorList();
 
-                            if (SettingsManager.Instance.Settings.IncrementalDepthLevel != IncrementalDepth.Zero)
+                            if (SettingsManager.Instance.Settings.IncrementalDepthLevel != IncrementalDepthLevels.Preserve_Current_Levels)
                                 ObmeRix.EVBENORErrorList_pane.control.SetIncrementalAnalysisDepth(SettingsManager.Instance.Settings.IncrementalDepthLevel);
                         }
 
@@ -1856,7 +1856,7 @@ namespace BelraVex.ObmeRix
                 ConfigurationManager confManager = project.ConfigurationManager;
                 Configuration confActive = confManager.ActiveConfiguration;
                 VCProject proj = project.Object as VCProject;
-                VCProjectEngine projectEngine = proj.VCProjectEngine;
+                VCProjectEngine projectEngine = (VCProjectEngine)proj.VCProjectEngine;
 
                 return true;
             }
@@ -2425,7 +2425,7 @@ namespace BelraVex.ObmeRix
                 {
                     if (SettingsManager.Instance.Settings.SaveAfterEachMarkAsFalseAlarm)
                         SaveSelectedFiles();
-                    if (cmd == ProcessLineCommand.MarkAsFalseAlarm)
+                    if (cmd == ProcessLineCommand.Insert)
                         Utility.EvaluateFAComment(ei);
                     return true;
                 }

@@ -336,7 +336,7 @@ namespace BelraVex.ObmeRix
                 IncAnalysisSwitchCMD.Checked = !IncAnalysisSwitchCMD.Checked;
             }
             else
-                if (Switch == IncrementalTempSwitch.Allow)
+                if (Switch == IncrementalTempSwitch.Enable)
                 {
                     IncAnalysisSwitchCMD.Checked = true;
                 }
@@ -448,7 +448,9 @@ namespace BelraVex.ObmeRix
 
         public int ProductDetails(out string pbstrProductDetails)
         {
-            pbstrProductDetails = GetResourceString("@112");
+            if (APIWrapper.AboutBoxProductDetails == null)
+                APIWrapper.RefreshIDEAboutBoxRegistrationInfo();
+            pbstrProductDetails = APIWrapper.AboutBoxProductDetails;
             return 0;
         }
 
@@ -678,7 +680,7 @@ namespace BelraVex.ObmeRix
 					// once a second, until the running analysis finishes.
 					while (ProcessingStarted.IsRunning)
 					{
-						Thread.Sleep(1000);
+						System.Threading.Thread.Sleep(1000);
 					}
 					return;
 				}

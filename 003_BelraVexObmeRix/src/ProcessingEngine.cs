@@ -185,7 +185,7 @@ namespace BelraVex.ObmeRix
         dlg.WindowState = FormWindowState.Minimized;
       }
       
-      Application.Run(dlg);
+      System.Windows.Forms.Application.Run(dlg);
     }
 
     private void ProjectsProgressThread(object IsIncremental)
@@ -197,7 +197,7 @@ namespace BelraVex.ObmeRix
         PrjDlg.WindowState = FormWindowState.Minimized;
       }
 
-      Application.Run(PrjDlg);
+      System.Windows.Forms.Application.Run(PrjDlg);
     }
 
     public void SetProjectProgressDialogCount(int count)
@@ -666,7 +666,7 @@ namespace BelraVex.ObmeRix
       {
         if (MassacreAll)
         {
-          Process[] pArray = Process.GetProcessesByName(Utility.GetAppName());
+          Process[] pArray = Process.GetProcesses();
 
           foreach (Process p in pArray)
           {
@@ -707,7 +707,7 @@ namespace BelraVex.ObmeRix
       bool needCheckModified = false;
       DateTime deltaTime = new DateTime(0);
 
-      if (SettingsManager.Instance.Settings.ModifInterval != AnalysisModificationInterval._All)
+      if (SettingsManager.Instance.Settings.ModifInterval != FileModifIntervals.Check_All_Files)
       {
         deltaTime = DateTime.Now;
 

@@ -24,8 +24,12 @@ namespace BelraVex.ObmeRix
         /// Returns nonzero when the file name matches the wildcard spec, for example "main.cpp"
         /// against "*.cpp".
         /// </summary>
-        [DllImport("shlwapi.dll", CharSet = CharSet.Auto)]
-        public static extern int PathMatchSpec(string pszFile, string pszSpec);
+        /// Mono has no shlwapi.dll, so the same wildcard match ('*', '?', any case) is done here.
+        public static int PathMatchSpec(string pszFile, string pszSpec)
+        {
+            string pattern = "^" + System.Text.RegularExpressions.Regex.Escape(pszSpec).Replace(@"\*", ".*").Replace(@"\?", ".") + "$";
+            return System.Text.RegularExpressions.Regex.IsMatch(pszFile, pattern, System.Text.RegularExpressions.RegexOptions.IgnoreCase) ? 1 : 0;
+        }
 
         [DllImport("user32.dll")]
         public static extern bool SetForegroundWindow(IntPtr hWnd);

@@ -207,6 +207,9 @@ namespace Microsoft.VisualStudio.VCProjectEngine
   [ComImport()]
   public interface VCFile : VCProjectItem
   {
+    [DispId(403)]
+    string Name { [return: MarshalAs(UnmanagedType.BStr)] get; }
+
     /// <summary>
     /// FileConfigurations, like Tools, is returned untyped as IDispatch.
     /// </summary>
@@ -261,5 +264,52 @@ namespace Microsoft.VisualStudio.VCProjectEngine
 
     [DispId(0x25f)]
     object PropertySheets { [return: MarshalAs(UnmanagedType.IDispatch)] get; }
+  }
+
+  // The interfaces below have no [TypeIdentifier]: the compiler hides a type that carries it from
+  // every other assembly (CS1748), and the Visual Studio stand-in implements these in managed code.
+  // Guids and DispIds are those of the VCProjectEngine type library.
+
+  /// <summary>
+  /// Common base of VCFile and VCProject. Each of them declares its own Name, as the type library
+  /// does (the two DispIds differ), so no member used here lives on the base.
+  /// </summary>
+  [Guid("60DDDAB8-1862-477F-8995-BB83FB33FCDA")]
+  [ComImport()]
+  public interface VCProjectItem
+  {
+  }
+
+  /// <summary>
+  /// Reached through VCProject.VCProjectEngine, which is typed object, so callers cast it.
+  /// </summary>
+  [Guid("54969DD8-23D3-4A77-911C-87E6A3C5C21C")]
+  [ComImport()]
+  public interface VCProjectEngine
+  {
+    /// <summary>
+    /// An IVCCollection of VCPlatform, indexed by platform name ("Win32", "x64").
+    /// </summary>
+    [DispId(210)]
+    object Platforms { [return: MarshalAs(UnmanagedType.IDispatch)] get; }
+
+    [DispId(225)]
+    [return: MarshalAs(UnmanagedType.BStr)]
+    string Evaluate([In, MarshalAs(UnmanagedType.BStr)] string In);
+  }
+
+  /// <summary>
+  /// The VC++ Directories of one platform. Both lists are ';'-separated and may hold unexpanded
+  /// macros, so callers pass them through VCProjectEngine.Evaluate.
+  /// </summary>
+  [Guid("E2A1C8FF-6174-49FA-9476-DC188BD947B5")]
+  [ComImport()]
+  public interface VCPlatform
+  {
+    [DispId(2501)]
+    string IncludeDirectories { [return: MarshalAs(UnmanagedType.BStr)] get; }
+
+    [DispId(2503)]
+    string LibraryDirectories { [return: MarshalAs(UnmanagedType.BStr)] get; }
   }
 }
