@@ -80,6 +80,10 @@ namespace BelraVex.ObmeRix
         /// </summary>
         public int ThreadCount = Math.Max(1, System.Environment.ProcessorCount);
         public bool CheckForNewVersions = true;
+        /// <summary>
+        /// Where the update check reads version.xml; Settings.xml may point it elsewhere.
+        /// </summary>
+        public string UpdateSiteAddress = "http://updates.vendor.example/version.xml";
         public PreprocessorEnum Preprocessor = PreprocessorEnum.VisualCPPAfterClang;
         public string TypesForNonLargeArrays = string.Empty;
         public ColumnStates ColumnStates = new ColumnStates();

@@ -1847,7 +1847,7 @@ namespace BelraVex.ObmeRix
       try
       {
         WebClient myNet = new WebClient();
-        Stream stream = myNet.OpenRead("http://updates.vendor.example/version.xml");
+        Stream stream = myNet.OpenRead(SettingsManager.Instance.Settings.UpdateSiteAddress);
         ret = (ApplicationUpdate)serializer.Deserialize(stream);
       }
       catch (WebException)
