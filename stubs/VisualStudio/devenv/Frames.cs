@@ -169,7 +169,7 @@ namespace VisualStudioStandIn
 
             if (propid == (int)__VSFPROPID.VSFPROPID_Caption)
             {
-                host.OnUiAsync(() =>
+                host.OnUiLater(() =>
                 {
                     EventHandler handler = CaptionChanged;
                     if (handler != null)

@@ -1,49 +1,63 @@
 // Part of the Visual Studio stand-in (stubs/VisualStudio/devenv): the entry point of
-// bin/devenv.exe. Until the host window is written it opens the solution given and lists what
-// the model read: per project its active configuration and the C++ files that configuration
-// builds.
+// bin/devenv.exe. Usage: devenv.exe [path/to/solution.sln] [/command "Name args"]. It starts the
+// host (DevenvHost) in the main window's loop, opens the solution, and then runs the /command
+// the way Visual Studio runs it: after the solution is open.
 namespace VisualStudioStandIn
 {
     using System;
-    using System.Linq;
-    using VisualStudioStandIn.Model;
+    using System.IO;
+    using System.Windows.Forms;
 
     public static class Program
     {
         [STAThread]
         public static int Main(string[] args)
         {
-            if (args.Length == 0 || !args[0].EndsWith(".sln", StringComparison.OrdinalIgnoreCase))
+            string solution = null;
+            string command = null;
+
+            for (int i = 0; i < args.Length; i++)
             {
-                Console.Error.WriteLine("usage: devenv.exe <solution.sln>");
-                return 1;
-            }
-
-            DteModel dte = new DteModel();
-            dte.OpenSolution(args[0]);
-            Console.WriteLine(dte.SolutionModel.FullName + " [" + dte.SolutionModel.Build.Active.FullName + "]");
-
-            foreach (ProjectModel project in dte.SolutionModel.AllProjects)
-            {
-                string configuration = project.ActiveConfigurationName;
-                Console.WriteLine("  " + project.UniqueName + (configuration == null ? string.Empty : " [" + configuration + "]"));
-
-                if (project.VC == null)
+                string arg = args[i];
+                if ((arg.Equals("/command", StringComparison.OrdinalIgnoreCase) || arg.Equals("-command", StringComparison.OrdinalIgnoreCase)) && i + 1 < args.Length)
                 {
-                    continue;
+                    command = args[++i];
                 }
-
-                foreach (VCFileModel file in project.VC.FileModels)
+                else if (arg.StartsWith("/", StringComparison.Ordinal) && !File.Exists(arg))
                 {
-                    VCFileConfigurationModel fileConfiguration = file.ConfigurationList.List.FirstOrDefault(c => c.Name == configuration);
-
-                    if (file.FileType == VcFileType.CppCode && fileConfiguration != null && !fileConfiguration.ExcludedFromBuild)
-                    {
-                        Console.WriteLine("    " + file.FullPath);
-                    }
+                    Console.Error.WriteLine("devenv: option " + arg + " is not known; it is ignored");
+                }
+                else if (solution == null)
+                {
+                    solution = arg;
+                }
+                else
+                {
+                    Console.Error.WriteLine("usage: devenv.exe [path/to/solution.sln] [/command \"Name args\"]");
+                    return 1;
                 }
             }
 
+            // Tools the package starts by name (Taskkill.exe) are beside devenv.exe.
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            Environment.SetEnvironmentVariable("PATH", folder.TrimEnd(Path.DirectorySeparatorChar) + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+
+            Application.EnableVisualStyles();
+            DevenvHost host = new DevenvHost(folder);
+            try
+            {
+                host.Initialize(solution);
+            }
+            catch (Exception e)
+            {
+                host.LogException("start", e);
+                return 2;
+            }
+
+            if (command != null)
+                host.Window.Shown += (s, e) => host.Window.BeginInvoke((Action)(() => host.RunCommandLine(command)));
+
+            Application.Run(host.Window);
             return 0;
         }
     }

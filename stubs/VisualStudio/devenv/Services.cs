@@ -255,7 +255,7 @@ namespace VisualStudioStandIn
                     panes[rguidPane] = new OutputPane(model);
             }
 
-            host.OnUiAsync(() => host.Window.RefreshOutputPanes());
+            host.OnUiLater(() => host.Window.RefreshOutputPanes());
             return VSConstants.S_OK;
         }
 
