@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using BelraVex.ObmeRix;
+using VisualStudioStandIn;
+using Xunit;
+
+namespace BelraVex.Tests
+{
+    /// <summary>
+    /// One Visual Studio stand-in per process (the package keeps static state), with the package
+    /// loaded and a sample solution open; its message boxes are answered and recorded.
+    /// </summary>
+    public class VisualStudioFixture : IDisposable
+    {
+        public readonly SampleSolution Sample = new SampleSolution();
+        public readonly DevenvHost Host = new DevenvHost(AppDomain.CurrentDomain.BaseDirectory);
+
+        public VisualStudioFixture()
+        {
+            Host.AutoCloseDialogs = true;
+            Host.DialogAnswer = System.Windows.Forms.DialogResult.Yes;
+            Host.Start(Sample.Path, false);
+        }
+
+        public void Dispose() { Host.Dispose(); }
+    }
+
+    public class VisualStudioTests : IClassFixture<VisualStudioFixture>
+    {
+        readonly VisualStudioFixture fixture;
+        DevenvHost Host { get { return fixture.Host; } }
+        SampleSolution Sample { get { return fixture.Sample; } }
+
+        public VisualStudioTests(VisualStudioFixture fixture) { this.fixture = fixture; }
+
+        static string Line(int line, string file, string code, string prev, string cur, string next)
+        {
+            return string.Join("<#~>", new[] { "EVBENOR-ERROR", "", line.ToString(), file, "warning", code, "message " + code,
+                                               "false", "1", prev, cur, next, "" });
+        }
+
+        List<DataRow> Rows()
+        {
+            return Host.Invoke(() => DynamicErrorList.Instance == null ? new List<DataRow>()
+                : DynamicErrorList.Instance.m_Errors_Table.Rows.Cast<DataRow>().ToList());
+        }
+
+        List<DataRow> OpenReport(params string[] lines)
+        {
+            string report = Path.Combine(TestEnvironment.NewFolder(), "raw.txt");
+            File.WriteAllLines(report, lines);
+            Host.ExecuteCommand("ObmeRix.OpenAnalysisReport", report);
+            Assert.True(Host.WaitFor(() => Rows().Count == lines.Length, 20000), "report rows: " + Rows().Count);
+            return Rows();
+        }
+
+        [Fact]
+        public void OpenAnalysisReportFillsTheErrorList()
+        {
+            List<DataRow> rows = OpenReport(Line(5, Sample.File("app/main.cpp"), "V559", "", "", ""),
+                                            Line(3, Sample.File("lib/calc.cpp"), "V501", "", "", ""));
+            Assert.Equal(new[] { "calc.cpp:3:V501", "main.cpp:5:V559" }, rows.Select(r =>
+                r[TableIndexes.ShortFile] + ":" + r[TableIndexes.Line] + ":" + r[TableIndexes.ErrorCode]).OrderBy(s => s));
+        }
+
+        [Fact]
+        public void CheckSolutionListsTheAnalyzerFindings()
+        {
+            Assert.Equal(0, Host.Exec(Host.CommandId("ObmeRix.CheckSolution")));
+            Assert.True(Host.WaitFor(() => !ProcessingStarted.IsRunning && Rows().Count >= 2, 60000), string.Join("\n", Host.Log));
+
+            List<DataRow> rows = Rows();
+            Assert.Contains(rows, r => (string)r[TableIndexes.File] == Sample.File("app/main.cpp") && (int)r[TableIndexes.Line] == SampleSolution.AssignmentLine
+                                       && (string)r[TableIndexes.ErrorCode] == "V559");
+            Assert.Contains(rows, r => (string)r[TableIndexes.File] == Sample.File("lib/calc.cpp") && (int)r[TableIndexes.Line] == SampleSolution.SameOperandsLine
+                                       && (string)r[TableIndexes.ErrorCode] == "V501");
+            // Unregistered, the run is a trial run.
+            Assert.All(rows, r => Assert.True((bool)r[TableIndexes.Trial]));
+        }
+
+        [Fact]
+        public void MarkingAFalseAlarmWritesTheMarkIntoTheSource()
+        {
+            string main = Sample.File("app/main.cpp");
+            ErrorInfo message = Utility.GetErrorInfo(Line(5, main, "V559", "    int x = argc;", "    if (x = 2)", "        return 1;"), main, "app");
+
+            bool marked = Host.Invoke(() => ObmeRix.ObmeRix.AppInstance.ProcessMarkErrorInfo(message, ProcessLineCommand.Insert));
+
+            Assert.True(marked);
+            Assert.Equal("    if (x = 2) //-V559", File.ReadAllLines(main)[SampleSolution.AssignmentLine - 1]);
+            Host.Invoke(() => ObmeRix.ObmeRix.AppInstance.ProcessMarkErrorInfo(message, ProcessLineCommand.Remove));
+            Assert.Equal("    if (x = 2)", File.ReadAllLines(main)[SampleSolution.AssignmentLine - 1]);
+        }
+
+        [Fact]
+        public void CheckCurrentFileRefusesAHeader()
+        {
+            Host.Invoke(() => Host.OpenDocument(Sample.File("app/util.h")));
+            Host.Exec(Host.CommandId("ObmeRix.CheckCurrentFile"));
+            Assert.True(Host.WaitFor(() => Host.DialogsSeen.Any(d => d.Contains("Header files cannot be checked")), 10000),
+                        string.Join("\n", Host.DialogsSeen));
+        }
+    }
+
+    /// <summary>The command-line mode, run as its users run it: devenv.exe with /command.</summary>
+    public class VisualStudioCommandLineTests
+    {
+        static void RunDevenv(SampleSolution sample, string command)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "devenv.exe") +
+                "\" \"" + sample.Path + "\" /command \"" + command + "\"");
+            start.UseShellExecute = false;
+            start.WorkingDirectory = sample.Folder;
+            start.Environment["XDG_CONFIG_HOME"] = Path.Combine(TestEnvironment.Root, "config");
+            using (Process devenv = Process.Start(start))
+                Assert.True(devenv.WaitForExit(180000), "devenv did not exit");
+        }
+
+        [Fact]
+        public void CheckSolutionWritesTheReportAndExits()
+        {
+            SampleSolution sample = new SampleSolution();
+            string plog = sample.File("out.plog");
+            RunDevenv(sample, "ObmeRix.CheckSolution Win32|Debug|" + plog);
+
+            DataSet report = new DataSet();
+            report.ReadXml(plog);
+            DataTable messages = report.Tables["EVBENOR-Studio_Analysis_Log"];
+            Assert.Equal(new[] { "V501", "V559" }, messages.Rows.Cast<DataRow>().Select(r => (string)r["ErrorCode"]).OrderBy(c => c));
+            Assert.Equal(sample.Path, report.Tables["Solution_Path"].Rows[0]["SolutionPath"]);
+        }
+
+        [Fact]
+        public void CheckSolutionWithWrongArgumentsSaysSoAndExits()
+        {
+            SampleSolution sample = new SampleSolution();
+            RunDevenv(sample, "ObmeRix.CheckSolution Win32");
+
+            Assert.Contains("Wrong arguments", File.ReadAllText(sample.File(".exception_messages.txt")));
+            Assert.Empty(Directory.GetFiles(sample.Folder, "*.plog"));
+        }
+    }
+}
