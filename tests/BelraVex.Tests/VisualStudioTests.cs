@@ -4,6 +4,8 @@ using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using BelraVex.ObmeRix;
 using VisualStudioStandIn;
 using Xunit;
@@ -103,6 +105,51 @@ namespace BelraVex.Tests
             Host.Exec(Host.CommandId("ObmeRix.CheckCurrentFile"));
             Assert.True(Host.WaitFor(() => Host.DialogsSeen.Any(d => d.Contains("Header files cannot be checked")), 10000),
                         string.Join("\n", Host.DialogsSeen));
+        }
+
+        /// <summary>Runs "Check for updates" against the update-site stand-in serving that version.</summary>
+        string CheckForUpdates(string version)
+        {
+            string versionXml = Path.Combine(TestEnvironment.NewFolder(), "version.xml");
+            File.WriteAllText(versionXml, "<ApplicationUpdate><Version>" + version + "</Version><CompatibilityVersion>1</CompatibilityVersion></ApplicationUpdate>");
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            using (Process server = LauncherTests.Mono("UpdateServer.exe", "\"" + versionXml + "\" " + port))
+            {
+                try
+                {
+                    string address = "http://127.0.0.1:" + port + "/version.xml";
+                    for (int i = 0; i < 100; i++)
+                    {
+                        try { new WebClient().DownloadString(address); break; }
+                        catch (WebException) { System.Threading.Thread.Sleep(100); }
+                    }
+                    SettingsManager.Instance.Settings.UpdateSiteAddress = address;
+                    int seen = Host.DialogsSeen.Count;
+                    Host.Exec(Host.CommandId("ObmeRix.CheckForUpdates"));
+                    Assert.True(Host.WaitFor(() => Host.DialogsSeen.Count > seen, 20000));
+                    return Host.DialogsSeen[seen];
+                }
+                finally
+                {
+                    server.Kill();
+                }
+            }
+        }
+
+        [Fact]
+        public void CheckForUpdatesStartsTheUpdaterForANewerVersionOnly()
+        {
+            string updater = Path.Combine(Path.GetTempPath(), "EVBENOR-Studio-Updater.exe");
+            File.Delete(updater);
+
+            Assert.Contains("install EVBENOR-Studio 5.10", CheckForUpdates("5.10.9000.1"));
+            Assert.True(Host.WaitFor(() => File.Exists(updater), 5000));
+
+            Assert.Contains("newest version", CheckForUpdates("5.02.8450.1"));
         }
     }
 
