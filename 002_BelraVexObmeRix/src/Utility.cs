@@ -124,7 +124,9 @@ namespace BelraVex.ObmeRix
 		public static Bitmap GetBitmapSection(Bitmap srcBitmap, Rectangle section)
 		{
 			Bitmap bmp = new Bitmap(section.Width, section.Height);
-			bmp.SetResolution(srcBitmap.HorizontalResolution, srcBitmap.VerticalResolution);
+			// Mono's libgdiplus reads 0 dpi from bitmap resources, and SetResolution refuses 0.
+			if (srcBitmap.HorizontalResolution > 0 && srcBitmap.VerticalResolution > 0)
+				bmp.SetResolution(srcBitmap.HorizontalResolution, srcBitmap.VerticalResolution);
 			Graphics g = Graphics.FromImage(bmp);
 			g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 			g.DrawImage(srcBitmap, 0, 0, section, GraphicsUnit.Pixel);

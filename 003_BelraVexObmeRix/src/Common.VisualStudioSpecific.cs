@@ -3,9 +3,6 @@ namespace BelraVex.ObmeRix
     using System;
     using System.Data;
 
-    using Microsoft.VisualStudio.Shell;
-    using Microsoft.VisualStudio.Shell.Interop;
-
     internal class Common
     {
         /// <summary>

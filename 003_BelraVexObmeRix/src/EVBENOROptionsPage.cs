@@ -1,11 +1,9 @@
-using Microsoft.VisualStudio.Shell;
-
 namespace BelraVex.ObmeRix
 {
     /// <summary>
     /// ToString returns the page name, so lists of pages display it.
     /// </summary>
-    public abstract class EVBENOROptionsPage : DialogPage
+    public abstract partial class EVBENOROptionsPage
     {
         protected abstract string GetPageName();
 

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms.Design;
-using Microsoft.VisualStudio.Shell;
 using System.Runtime.InteropServices;
 using System.Drawing.Design;
-using Microsoft.VisualStudio.OLE.Interop;
 
 namespace BelraVex.ObmeRix
 {
@@ -14,7 +12,7 @@ namespace BelraVex.ObmeRix
     /// Visual Studio identifies the page by this Guid; keep it stable.
     /// </summary>
     [Guid("B462E735-D66F-4ab0-9BE6-68F066A7A3E7")]
-    public class OptionsPageDontCheckFiles : EVBENOROptionsPage
+    public partial class OptionsPageDontCheckFiles : EVBENOROptionsPage
     {
         /// <summary>
         /// Keeps only the file-name part of each entry, e.g. Path.GetFileName(@"C:\src\*.tlh")
@@ -119,14 +117,6 @@ namespace BelraVex.ObmeRix
         }
 
         public override void LoadSettingsFromStorage()
-        {
-        }
-
-        public override void SaveSettingsToXml(Microsoft.VisualStudio.Shell.Interop.IVsSettingsWriter writer)
-        {
-        }
-
-        public override void LoadSettingsFromXml(Microsoft.VisualStudio.Shell.Interop.IVsSettingsReader reader)
         {
         }
 
@@ -242,12 +232,7 @@ namespace BelraVex.ObmeRix
                 Utility.ErrorMessage(er.Message, Utility.GetAppName());
             }
             // The error list refresh runs even after a reported error.
-            if (ObmeRix.EVBENORErrorList_pane != null)
-            {
-                ObmeRix.EVBENORErrorList_pane.control.RefreshErrorList();
-                ObmeRix.EVBENORErrorList_pane.control.RefreshOptionsPanel();
-                ObmeRix.EVBENORErrorList_pane.control.DumpTestData();
-            }
+            RefreshErrorListWindow();
         }
     }
 }

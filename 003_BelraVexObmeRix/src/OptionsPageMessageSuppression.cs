@@ -1,6 +1,4 @@
 using System;
-using Microsoft.VisualStudio.Shell;
-using Microsoft.VisualStudio.Shell.Interop;
 using System.Resources;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
@@ -12,7 +10,7 @@ namespace BelraVex.ObmeRix
     /// page itself.
     /// </summary>
     [Guid("3EF67034-F4B4-4cd5-AC1E-20AE4DF4523D")]
-    public class OptionsPageMessageSuppression : EVBENOROptionsPage
+    public partial class OptionsPageMessageSuppression : EVBENOROptionsPage
     {
         [DefaultValue("")]
         [Description("Enter filters here.")]
@@ -43,15 +41,6 @@ namespace BelraVex.ObmeRix
         {
             // Do nothing since we don't want to use the basic Save/Load page methods.
         }
-
-        public override void SaveSettingsToXml(IVsSettingsWriter writer)
-        {
-            // Do nothing since we don't want to use the basic Save/Load page methods.
-        }
-
-        public override void LoadSettingsFromXml(IVsSettingsReader reader)
-        {
-        }
         #endregion
 
         #region Overriding OnApply, OnDeactivate, OnClosed, OnActivate
@@ -77,12 +66,7 @@ namespace BelraVex.ObmeRix
             SettingsManager.Instance.Save(String.Empty);
 
             // The error list pane may not have been created yet, so the refresh is skipped then.
-            if (ObmeRix.EVBENORErrorList_pane != null)
-            {
-                ObmeRix.EVBENORErrorList_pane.control.RefreshErrorList();
-                ObmeRix.EVBENORErrorList_pane.control.DumpTestData();
-                ObmeRix.EVBENORErrorList_pane.control.RefreshOptionsPanel();
-            }
+            RefreshErrorListWindow();
         }
         #endregion
 

@@ -1,5 +1,4 @@
 using System;
-using Microsoft.VisualStudio.Shell;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Drawing.Design;
@@ -10,7 +9,7 @@ namespace BelraVex.ObmeRix
     /// Visual Studio identifies the page by this Guid; keep it stable.
     /// </summary>
     [Guid("8135E83A-75F7-48cc-A6CF-4DCE02FAA9E6")]
-    public class OptionsPageRegistration : EVBENOROptionsPage
+    public partial class OptionsPageRegistration : EVBENOROptionsPage
     {
         public OptionsPageRegistration()
         {
@@ -145,14 +144,6 @@ namespace BelraVex.ObmeRix
         {
         }
 
-        public override void SaveSettingsToXml(Microsoft.VisualStudio.Shell.Interop.IVsSettingsWriter writer)
-        {
-        }
-
-        public override void LoadSettingsFromXml(Microsoft.VisualStudio.Shell.Interop.IVsSettingsReader reader)
-        {
-        }
-
         protected override void OnActivate(System.ComponentModel.CancelEventArgs e)
         {
             base.OnActivate(e);
@@ -173,7 +164,7 @@ namespace BelraVex.ObmeRix
         {
             // Writes the settings file and the licence file together.
             SettingsManager.Instance.Save(string.Empty);
-            if (ObmeRix.EVBENORErrorList_pane != null) ObmeRix.EVBENORErrorList_pane.control.RefreshOptionsPanel();
+            RefreshErrorListWindow();
         }
     }
 }

@@ -9,7 +9,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Microsoft.VisualStudio.VCProjectEngine;
 
 using System.Text;
 
@@ -23,7 +22,7 @@ namespace BelraVex.ObmeRix
   /// 3) Call EVBENOR-Studio.exe for each file
   /// 4) Collect errors from each EVBENOR-Studio.exe and publish it in Error List Window
   /// </summary>
-  class ProcessingEngine
+  partial class ProcessingEngine
   {//------------------------------------------------------------------------------
     #region Fields
 
@@ -943,15 +942,9 @@ namespace BelraVex.ObmeRix
     private string GenerateAnalyzerCommandLineAndCfgFile(object projectItem, 
                                               PreprocessorEnum preprocessor)
     {
-      EnvDTE.ProjectItem Item = projectItem as EnvDTE.ProjectItem;
-      if (Item == null)
-      {
-        return null;
-      }
-
-      VCFile File = Item.Object as VCFile;
-      VCFileConfiguration FileConfiguration = 
-        ObmeRix.AppInstance.GetVCFileConfiguration(Item, File);
+      // The IDE's build configuration of the item (ProcessingEngine.<IDE>Specific.cs); null
+      // when the item cannot be analysed.
+      object FileConfiguration = GetItemConfiguration(projectItem);
       if (FileConfiguration == null)
       {
         return null;
@@ -1007,12 +1000,10 @@ namespace BelraVex.ObmeRix
         }
       }
       //-------------
-      VCConfiguration Configuration = 
-        (VCConfiguration)FileConfiguration.ProjectConfiguration;
-      string VCInstallDir = FileConfiguration.Evaluate("$(VCInstallDir)");
+      string VCInstallDir = GetCompilerInstallDir(FileConfiguration);
 
       ExcludePaths.AddRange(
-        ObmeRix.AppInstance.GetVCIncludeDirs(Configuration, Item, true, VCInstallDir));
+        GetCompilerIncludeDirs(projectItem, FileConfiguration, VCInstallDir));
 
       foreach (string CurPath in ExcludePaths)
       {
@@ -1034,12 +1025,7 @@ namespace BelraVex.ObmeRix
         }
       }
       //-------------
-      VCCLCompilerTool CompilerTool = FileConfiguration.Tool as VCCLCompilerTool;
-
-      if (CompilerTool != null)
-      {
-        cfg_file.WriteLine("openmp-disabled=" + (CompilerTool.OpenMP ? "no" : "yes"));
-      }
+      WriteOpenMPSetting(cfg_file, FileConfiguration);
 
       cfg_file.WriteLine("analysis-mode=0");
       cfg_file.WriteLine("independent=no");
@@ -1085,11 +1071,7 @@ namespace BelraVex.ObmeRix
           TraceEventType.Information);
       }
       //-------------
-      VCCLCompilerTool ProjectCompilerTool = 
-        ((IVCCollection)Configuration.Tools).Item("VCCLCompilerTool") as VCCLCompilerTool;
-
-      if (ProjectCompilerTool.DefaultCharIsUnsigned ||
-          (CompilerTool != null && CompilerTool.DefaultCharIsUnsigned) ||
+      if (IsDefaultCharUnsigned(FileConfiguration) ||
           CompilationParams.Contains("/J") ||
           CompilationParams.Contains("-J") ||
           CompilationParams.Contains("-funsigned-char"))

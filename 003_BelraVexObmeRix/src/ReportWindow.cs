@@ -3,13 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 
 using System.Windows.Forms;
 
-using Microsoft.VisualStudio.Shell;
-using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.Win32;
-using OleConstants = Microsoft.VisualStudio.OLE.Interop.Constants;
-using Microsoft.VisualStudio;
-
-using EnvDTE;
 
 namespace BelraVex.ObmeRix
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
-using EnvDTE;
-using EnvDTE80;
-using Microsoft.VisualStudio.VCProjectEngine;
 using System.Threading;
 
 namespace BelraVex.ObmeRix

@@ -1,8 +1,5 @@
 using System;
 using System.Windows.Forms;
-using EnvDTE;
-using EnvDTE80;
-using Microsoft.VisualStudio.VCProjectEngine;
 using System.Runtime.InteropServices;
 
 
@@ -16,9 +13,17 @@ namespace BelraVex.ObmeRix
 		/// <summary>
         /// Returns the OEM code page
         /// </summary>
-		[DllImport("Kernel32.Dll")]
+		[DllImport("Kernel32.Dll", EntryPoint = "GetOEMCP")]
 		// C# Analog of : UINT GetOEMCP( VOID );
-		public static extern UInt32 GetOEMCP();
+		private static extern UInt32 GetOEMCPNative();
+
+		/// Mono has no kernel32 GetOEMCP; there the culture's OEM code page is the answer.
+		public static UInt32 GetOEMCP()
+		{
+			try { return GetOEMCPNative(); }
+			catch (DllNotFoundException) { return (UInt32)System.Globalization.CultureInfo.CurrentCulture.TextInfo.OEMCodePage; }
+			catch (EntryPointNotFoundException) { return (UInt32)System.Globalization.CultureInfo.CurrentCulture.TextInfo.OEMCodePage; }
+		}
 
         /// <summary>
         /// Returns nonzero when the file name matches the wildcard spec, for example "main.cpp"
@@ -31,8 +36,16 @@ namespace BelraVex.ObmeRix
             return System.Text.RegularExpressions.Regex.IsMatch(pszFile, pattern, System.Text.RegularExpressions.RegexOptions.IgnoreCase) ? 1 : 0;
         }
 
-        [DllImport("user32.dll")]
-        public static extern bool SetForegroundWindow(IntPtr hWnd);
+        [DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
+        private static extern bool SetForegroundWindowNative(IntPtr hWnd);
+
+        /// Mono has no user32 SetForegroundWindow; there the window order is left as it is.
+        public static bool SetForegroundWindow(IntPtr hWnd)
+        {
+            try { return SetForegroundWindowNative(hWnd); }
+            catch (DllNotFoundException) { return false; }
+            catch (EntryPointNotFoundException) { return false; }
+        }
 
 	}
 }

@@ -920,3 +920,12 @@ namespace SourceGrid.Cells.Controllers
         }
     }
 }
+
+// The RAD Studio plug-in (002 PVSBDSWizard.cs) imports this namespace but uses none of its types;
+// a namespace exists in an assembly only through a type in it.
+namespace SourceGrid.Cells.Editors
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,18 @@
+namespace BelraVex.ObmeRix
+{
+    /// <summary>
+    /// The RAD Studio part of the page: the error list is the plug-in's DynamicErrorList.
+    /// </summary>
+    public partial class OptionsPageDontCheckFiles
+    {
+        private void RefreshErrorListWindow()
+        {
+            if (DynamicErrorList.Instance != null)
+            {
+                DynamicErrorList.Instance.RefreshErrorList();
+                DynamicErrorList.Instance.RefreshOptionsPanel();
+                DynamicErrorList.Instance.DumpTestData();
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace BelraVex.ObmeRix
+{
+    /// <summary>
+    /// The RAD Studio part of the page: the error list is the plug-in's DynamicErrorList.
+    /// </summary>
+    public partial class OptionsPageRegistration
+    {
+        private void RefreshErrorListWindow()
+        {
+            if (DynamicErrorList.Instance != null)
+            {
+                DynamicErrorList.Instance.RefreshOptionsPanel();
+            }
+        }
+    }
+}
