@@ -51,10 +51,19 @@ namespace BelraVex.Tests
                 : DynamicErrorList.Instance.m_Errors_Table.Rows.Cast<DataRow>().ToList());
         }
 
+        /// <summary>Runs a package command once it is enabled (the package disables them during a run).</summary>
+        void Run(string command)
+        {
+            int id = Host.CommandId(command);
+            Assert.True(Host.WaitFor(() => Host.FindCommand(id).Enabled, 60000), command + " stays disabled");
+            Assert.Equal(0, Host.Exec(id));
+        }
+
         List<DataRow> OpenReport(params string[] lines)
         {
             string report = Path.Combine(TestEnvironment.NewFolder(), "raw.txt");
             File.WriteAllLines(report, lines);
+            Assert.True(Host.WaitFor(() => Host.FindCommand(Host.CommandId("ObmeRix.OpenAnalysisReport")).Enabled, 60000));
             Host.ExecuteCommand("ObmeRix.OpenAnalysisReport", report);
             Assert.True(Host.WaitFor(() => Rows().Count == lines.Length, 20000), "report rows: " + Rows().Count);
             return Rows();
@@ -72,7 +81,7 @@ namespace BelraVex.Tests
         [Fact]
         public void CheckSolutionListsTheAnalyzerFindings()
         {
-            Assert.Equal(0, Host.Exec(Host.CommandId("ObmeRix.CheckSolution")));
+            Run("ObmeRix.CheckSolution");
             Assert.True(Host.WaitFor(() => !ProcessingStarted.IsRunning && Rows().Count >= 2, 60000), string.Join("\n", Host.Log));
 
             List<DataRow> rows = Rows();
@@ -102,7 +111,7 @@ namespace BelraVex.Tests
         public void CheckCurrentFileRefusesAHeader()
         {
             Host.Invoke(() => Host.OpenDocument(Sample.File("app/util.h")));
-            Host.Exec(Host.CommandId("ObmeRix.CheckCurrentFile"));
+            Run("ObmeRix.CheckCurrentFile");
             Assert.True(Host.WaitFor(() => Host.DialogsSeen.Any(d => d.Contains("Header files cannot be checked")), 10000),
                         string.Join("\n", Host.DialogsSeen));
         }
@@ -129,7 +138,7 @@ namespace BelraVex.Tests
                     }
                     SettingsManager.Instance.Settings.UpdateSiteAddress = address;
                     int seen = Host.DialogsSeen.Count;
-                    Host.Exec(Host.CommandId("ObmeRix.CheckForUpdates"));
+                    Run("ObmeRix.CheckForUpdates");
                     Assert.True(Host.WaitFor(() => Host.DialogsSeen.Count > seen, 20000));
                     return Host.DialogsSeen[seen];
                 }

@@ -278,19 +278,21 @@ namespace RadStudioStandIn
                 action();
         }
 
-        /// <summary>Closes the message boxes open now (answering with their default button); their number.</summary>
-        public int DismissMessageBoxes()
+        /// <summary>Closes the message boxes open now (answering with their default button); their texts.</summary>
+        public List<string> DismissMessageBoxes()
         {
-            int count = 0;
+            List<string> texts = new List<string>();
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
                 if (!form.GetType().Name.Contains("MessageBox"))
                     continue;
+                // Mono's message box keeps its text in this field.
+                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                texts.Add(text == null ? form.Text : text.GetValue(form) as string);
                 Form f = form;
                 f.BeginInvoke((Action)delegate { f.Close(); });
-                count++;
             }
-            return count;
+            return texts;
         }
 
         #endregion
