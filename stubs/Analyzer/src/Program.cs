@@ -5,7 +5,8 @@
 //       reads the cfg ("key = value" lines), checks each line of its "source-file" with two
 //       textual rules (V501, V559 of the Detectable Errors page) and prints one line per finding
 //       in the 13-field "<#~>" format that Utility.GetErrorInfo parses. With "trial-code" in the
-//       cfg the lines are marked as trial messages (the code itself is not checked).
+//       cfg the lines are marked as trial messages (the code itself is not checked). Without it
+//       the run would need a licence, which nothing here can verify: it prints the licence error.
 //   EVBENOR-Studio.exe --analyzer-db-file "<db> " --stage finish
 //       ends the project's run. Nothing is left to do, so it prints nothing: every printed line
 //       would become a row of the error list.
@@ -24,6 +25,7 @@ public static class Program
     // Equal to the package's resources ErrorMessagePattern and TrialMessagePattern (Resources.resx).
     const string ErrorMessagePattern = "EVBENOR-ERROR";
     const string TrialMessagePattern = "EVBENOR-TRIAL";
+    const string IncorrectLicense = "EVBENOR-BAD-LICENSE";
     const string Separator = "<#~>";
 
     // V559: '=' (not ==, <=, >=, !=) at the top level of an if/while condition: nested (...)
@@ -61,7 +63,11 @@ public static class Program
                     cfg[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
             }
             string source = cfg["source-file"];
-            string trial = cfg.ContainsKey("trial-code") ? TrialMessagePattern : "";
+            if (!cfg.ContainsKey("trial-code"))
+            {
+                Console.WriteLine(IncorrectLicense + ": no valid licence; " + source + " was not analysed.");
+                return 0;
+            }
             string[] lines = File.ReadAllLines(source, Encoding.Default);
 
             for (int i = 0; i < lines.Length; i++)
@@ -73,10 +79,10 @@ public static class Program
                 if (code.TrimStart().StartsWith("#"))
                     continue;
                 foreach (Match m in AssignmentInCondition.Matches(code))
-                    Report(trial, source, lines, i, "V559", 2,
+                    Report(source, lines, i, "V559", 2,
                         "Suspicious assignment inside the condition expression of '" + m.Groups[1].Value + "' operator.");
                 foreach (Match m in IdenticalOperands.Matches(code))
-                    Report(trial, source, lines, i, "V501", 1, "There are identical sub-expressions '" + m.Groups[1].Value
+                    Report(source, lines, i, "V501", 1, "There are identical sub-expressions '" + m.Groups[1].Value
                         + "' to the left and to the right of the '" + m.Groups[2].Value + "' operator.");
             }
             return 0;
@@ -90,11 +96,11 @@ public static class Program
 
     // Fields: marker, trial marker, line, file, type, code, message, false alarm (the line already
     // carries "//-Vnnn"), level, previous/current/next source line, line-number extension.
-    static void Report(string trial, string source, string[] lines, int i, string code, int level, string message)
+    static void Report(string source, string[] lines, int i, string code, int level, string message)
     {
         string[] fields =
         {
-            ErrorMessagePattern, trial, (i + 1).ToString(), source, "warning", code, message,
+            ErrorMessagePattern, TrialMessagePattern, (i + 1).ToString(), source, "warning", code, message,
             Regex.IsMatch(lines[i], "//-" + code + @"(?!\d)") ? "true" : "false", level.ToString(),
             i > 0 ? lines[i - 1] : "", lines[i], i + 1 < lines.Length ? lines[i + 1] : "", "",
         };
