@@ -915,7 +915,7 @@ namespace BelraVex.ObmeRix
                 foreach (string text in settings.Filters)
                 {
                     if (!string.IsNullOrEmpty(text))
-                        messageFilters.Add("ISNULL([" + DataColumnNames.ErrorListMessage + "], '') NOT LIKE '*" + EscapeLike(text) + "*'");
+                        messageFilters.Add("ISNULL([" + DataColumnNames.ErrorListMessage + "], '') NOT LIKE '*" + EVBENORSearchWindow.EscapeLikeValue(text) + "*'");
                 }
             }
             if (messageFilters.Count != 0)
@@ -993,7 +993,7 @@ namespace BelraVex.ObmeRix
             {
                 string value = part.Trim();
                 if (value.Length != 0)
-                    alternatives.Add("ISNULL([" + column + "], '') LIKE '*" + EscapeLike(value) + "*'");
+                    alternatives.Add("ISNULL([" + column + "], '') LIKE '*" + EVBENORSearchWindow.EscapeLikeValue(value) + "*'");
             }
             return string.Join(" OR ", alternatives.ToArray());
         }
@@ -1017,22 +1017,6 @@ namespace BelraVex.ObmeRix
         private static string QuoteValue(string value)
         {
             return "'" + value.Replace("'", "''") + "'";
-        }
-
-        /// <summary>Escapes a text for use inside a quoted LIKE pattern.</summary>
-        private static string EscapeLike(string value)
-        {
-            StringBuilder builder = new StringBuilder(value.Length);
-            foreach (char c in value)
-            {
-                if (c == '*' || c == '%' || c == '[' || c == ']')
-                    builder.Append('[').Append(c).Append(']');
-                else if (c == '\'')
-                    builder.Append("''");
-                else
-                    builder.Append(c);
-            }
-            return builder.ToString();
         }
 
         /// <summary>

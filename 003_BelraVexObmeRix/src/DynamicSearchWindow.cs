@@ -69,7 +69,7 @@ namespace BelraVex.ObmeRix {
 
 		//------------------------------------------------------------------------
 		// Escapes a value for use inside a quoted LIKE pattern of a RowFilter.
-		static string EscapeLikeValue(string value) {
+		internal static string EscapeLikeValue(string value) {
 			if (string.IsNullOrEmpty(value))
 				return value;
 

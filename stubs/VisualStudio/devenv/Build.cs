@@ -39,8 +39,6 @@ namespace VisualStudioStandIn
             pane.Clear();
             Window.ShowOutputWindow(pane);
             Dte.StatusBarModel.Text = "Build started...";
-            solution.Build.BuildState = vsBuildState.vsBuildStateInProgress;
-
             Dte.EventsModel.BuildEventsModel.RaiseOnBuildBegin(vsBuildScope.vsBuildScopeSolution, vsBuildAction.vsBuildActionBuild);
 
             int succeeded = 0, upToDate = 0, skipped = 0;
@@ -56,23 +54,16 @@ namespace VisualStudioStandIn
                 }
 
                 string configuration = project.ActiveConfigurationName;
-                string[] parts = (configuration ?? string.Empty).Split('|');
-                string platform = parts.Length > 1 ? parts[1] : string.Empty;
-                pane.OutputString("------ Build started: Project: " + project.Name + ", Configuration: " + parts[0] + " " + platform + " ------" + Environment.NewLine);
-                Dte.EventsModel.BuildEventsModel.RaiseOnBuildProjConfigBegin(project.UniqueName, parts[0], platform, active == null ? string.Empty : active.Name);
+                pane.OutputString("------ Build started: Project: " + project.Name + ", Configuration: " + (configuration ?? string.Empty).Replace('|', ' ') + " ------" + Environment.NewLine);
 
                 int count = 0;
                 foreach (VCFileModel file in project.VC.FileModels)
                 {
-                    if (file.FileType != VcFileType.CppCode)
-                        continue;
-
                     VCFileConfigurationModel fileConfiguration = file.ConfigurationList.List.FirstOrDefault(c => c.Name == configuration);
-                    if (fileConfiguration == null || fileConfiguration.ExcludedFromBuild || fileConfiguration.CompilerTool == null)
+                    if (file.FileType != VcFileType.CppCode || fileConfiguration == null || fileConfiguration.ExcludedFromBuild || fileConfiguration.CompilerTool == null)
                         continue;
 
-                    string objectFile = ObjectFileOf(project, file, fileConfiguration);
-                    if (BringUpToDate(file.FullPath, objectFile))
+                    if (BringUpToDate(file.FullPath, ObjectFileOf(project, file, fileConfiguration)))
                     {
                         pane.OutputString(file.Name + Environment.NewLine);
                         compiled.Add(file.FullPath);
@@ -81,7 +72,6 @@ namespace VisualStudioStandIn
                 }
 
                 pane.OutputString(project.Name + " - 0 error(s), 0 warning(s)" + Environment.NewLine);
-                Dte.EventsModel.BuildEventsModel.RaiseOnBuildProjConfigDone(project.UniqueName, parts[0], platform, active == null ? string.Empty : active.Name, true);
                 if (count > 0)
                     succeeded++;
                 else
@@ -89,10 +79,7 @@ namespace VisualStudioStandIn
             }
 
             pane.OutputString("========== Build: " + succeeded + " succeeded, 0 failed, " + upToDate + " up-to-date, " + skipped + " skipped ==========" + Environment.NewLine);
-            solution.Build.BuildState = vsBuildState.vsBuildStateDone;
-            solution.Build.LastBuildInfo = 0;
             Dte.StatusBarModel.Text = "Build succeeded";
-
             Dte.EventsModel.BuildEventsModel.RaiseOnBuildDone(vsBuildScope.vsBuildScopeSolution, vsBuildAction.vsBuildActionBuild);
             return compiled;
         }

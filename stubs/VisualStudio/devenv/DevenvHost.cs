@@ -34,11 +34,6 @@ namespace VisualStudioStandIn
         private System.Threading.Thread uiThread;
         private System.Windows.Forms.Timer dialogTimer;
 
-        public DevenvHost()
-            : this(AppDomain.CurrentDomain.BaseDirectory)
-        {
-        }
-
         /// <param name="directory">Folder of BelraVex.ObmeRix.dll and Menus.vsct (bin/).</param>
         public DevenvHost(string directory)
         {
@@ -54,10 +49,6 @@ namespace VisualStudioStandIn
         /// <summary>The package object (a Microsoft.VisualStudio.Shell.Package).</summary>
         public Package Package { get; private set; }
 
-        public Type PackageType { get; private set; }
-
-        public Guid PackageGuid { get; private set; }
-
         public CommandTable Commands { get; private set; }
 
         /// <summary>The command set of the package's buttons.</summary>
@@ -65,16 +56,7 @@ namespace VisualStudioStandIn
 
         public MainForm Window { get; private set; }
 
-        public ServiceSite Site { get; private set; }
-
-        public ShellService Shell { get; private set; }
-
         public ResourceManagerService Resources { get; private set; }
-
-        public OutputWindowService OutputWindow { get; private set; }
-
-        /// <summary>True once the shell has left its zombie state (after Initialize).</summary>
-        public bool Started { get; private set; }
 
         /// <summary>True after File.Exit or the main window closed.</summary>
         public bool Exited { get; private set; }
@@ -104,9 +86,6 @@ namespace VisualStudioStandIn
 
         /// <summary>Tool windows of the package ([ProvideToolWindow]).</summary>
         public IList<ProvideToolWindowAttribute> ToolWindows { get; private set; }
-
-        /// <summary>Raised (on the UI thread) for each line written to Log.</summary>
-        public event EventHandler<string> Logged;
 
         #region Start and stop
 
@@ -165,58 +144,51 @@ namespace VisualStudioStandIn
             Dte.ExitRequested += (s, e) => Exit();
             Dte.CommandHandler = HandleNamedCommand;
             Dte.NavigateHandler = url => OnUiLater(() => Navigate(url));
-            Dte.MainWindowCaption = "Microsoft Visual Studio";
 
             dialogTimer = new System.Windows.Forms.Timer { Interval = 150 };
             dialogTimer.Tick += (s, e) => CloseDialogs();
             dialogTimer.Start();
 
-            LoadPackage();
+            ShellService shell = LoadPackage();
             Window.BuildMenus();
 
             // The shell leaves its zombie state: the package hooks the DTE events now.
-            Started = true;
-            Shell.RaisePropertyChange((int)__VSSPROPID.VSSPROPID_Zombie, false);
-            Dte.EventsModel.DTEEventsModel.RaiseOnStartupComplete();
+            shell.RaisePropertyChange((int)__VSSPROPID.VSSPROPID_Zombie, false);
 
             if (!string.IsNullOrEmpty(solutionPath))
                 OpenSolution(solutionPath);
         }
 
-        private void LoadPackage()
+        private ShellService LoadPackage()
         {
             Assembly assembly = Assembly.LoadFrom(Path.Combine(Directory, PackageFileName));
-            PackageType = assembly.GetTypes().First(t => !t.IsAbstract && typeof(Package).IsAssignableFrom(t)
+            Type packageType = assembly.GetTypes().First(t => !t.IsAbstract && typeof(Package).IsAssignableFrom(t)
                 && t.GetCustomAttributes(typeof(PackageRegistrationAttribute), false).Length > 0);
-            PackageGuid = PackageType.GUID;
-            OptionPages = PackageType.GetCustomAttributes(typeof(ProvideOptionPageAttribute), true).Cast<ProvideOptionPageAttribute>().ToList();
-            ToolWindows = PackageType.GetCustomAttributes(typeof(ProvideToolWindowAttribute), true).Cast<ProvideToolWindowAttribute>().ToList();
+            OptionPages = packageType.GetCustomAttributes(typeof(ProvideOptionPageAttribute), true).Cast<ProvideOptionPageAttribute>().ToList();
+            ToolWindows = packageType.GetCustomAttributes(typeof(ProvideToolWindowAttribute), true).Cast<ProvideToolWindowAttribute>().ToList();
             Commands = new CommandTable(Path.Combine(Directory, "Menus.vsct"));
             CommandSet = Commands.Buttons.Select(b => b.Guid).FirstOrDefault();
 
-            Site = new ServiceSite(Dte);
-            Shell = new ShellService(this);
+            ServiceSite site = new ServiceSite();
+            ShellService shell = new ShellService();
             Resources = new ResourceManagerService(assembly);
-            OutputWindow = new OutputWindowService(this);
-            object uiShell = new UIShellService(this).Com;
-            object openDocument = new OpenDocumentService(this).Com;
-            object textManager = new TextManagerService(this).Com;
-
-            Site.Add(uiShell, typeof(SVsUIShell), typeof(IVsUIShell));
-            Site.Add(Shell.Com, typeof(SVsShell), typeof(IVsShell));
-            Site.Add(new MonitorUserContextService().Com, typeof(SVsMonitorUserContext), typeof(IVsMonitorUserContext));
-            Site.Add(Resources.Com, typeof(SVsResourceManager), typeof(IVsResourceManager));
-            Site.Add(OutputWindow, typeof(SVsOutputWindow), typeof(IVsOutputWindow));
-            Site.Add(openDocument, typeof(SVsUIShellOpenDocument), typeof(IVsUIShellOpenDocument));
-            Site.Add(textManager, typeof(SVsTextManager), typeof(VsTextManagerClass), typeof(IVsTextManager));
-            Dte.ServiceHandler = Site.Find;
+            site.Add(new UIShellService(this).Com, typeof(SVsUIShell), typeof(IVsUIShell));
+            site.Add(shell.Com, typeof(SVsShell), typeof(IVsShell));
+            site.Add(new MonitorUserContextService().Com, typeof(SVsMonitorUserContext), typeof(IVsMonitorUserContext));
+            site.Add(Resources.Com, typeof(SVsResourceManager), typeof(IVsResourceManager));
+            site.Add(new OutputWindowService(this).Com, typeof(SVsOutputWindow), typeof(IVsOutputWindow));
+            site.Add(new OpenDocumentService(this).Com, typeof(SVsUIShellOpenDocument), typeof(IVsUIShellOpenDocument));
+            site.Add(new TextManagerService(this).Com, typeof(SVsTextManager), typeof(VsTextManagerClass), typeof(IVsTextManager));
+            site.Add(Dte.VsSolutionModel.Com, typeof(SVsSolution), typeof(IVsSolution));
+            site.Add(Dte.Com, typeof(_DTE), typeof(DTE), typeof(EnvDTE80.DTE2));
 
             Dte.OutputPane("Build", VSConstants.OutputWindowPaneGuid.BuildOutputPane_guid);
             Dte.OutputPane("General", VSConstants.OutputWindowPaneGuid.GeneralPane_guid);
 
-            Package = (Package)Activator.CreateInstance(PackageType);
-            ErrorHandler.ThrowOnFailure(((IVsPackage)Package).SetSite(Site));
-            WriteLog("package " + PackageType.FullName + " loaded and sited");
+            Package = (Package)Activator.CreateInstance(packageType);
+            ErrorHandler.ThrowOnFailure(((IVsPackage)Package).SetSite(site));
+            WriteLog("package " + packageType.FullName + " loaded and sited");
+            return shell;
         }
 
         /// <summary>
@@ -315,11 +287,6 @@ namespace VisualStudioStandIn
             return OnUi(function);
         }
 
-        public void Invoke(Action action)
-        {
-            OnUi(action);
-        }
-
         /// <summary>
         /// Waits until the condition (evaluated on the UI thread) holds; false after the timeout.
         /// </summary>
@@ -352,10 +319,6 @@ namespace VisualStudioStandIn
             catch (Exception)
             {
             }
-
-            EventHandler<string> handler = Logged;
-            if (handler != null)
-                OnUiLater(() => handler(this, line));
         }
 
         public void LogException(string what, Exception e)
@@ -518,19 +481,11 @@ namespace VisualStudioStandIn
                     Window.ShowOutputWindow(null);
                     return true;
                 case "File.OpenProject":
-                case "File.OpenSolution":
                     OpenSolution(argument.Trim('"'));
                     return true;
                 case "Build.BuildSolution":
                     Build();
                     return true;
-                case "Build.SolutionConfigurations":
-                case "Build.SolutionPlatforms":
-                    OnUiLater(() => Window.RefreshConfigurations());
-                    return false;
-                case "File.SaveAll":
-                case "File.SaveSelectedItems":
-                    return false;
             }
 
             CommandTable.Node node = Commands.FindCommand(name);
@@ -558,21 +513,12 @@ namespace VisualStudioStandIn
             });
         }
 
-        public void CloseSolution()
-        {
-            OnUi(() =>
-            {
-                Dte.CloseSolution();
-                Window.SolutionChanged();
-            });
-        }
-
         /// <summary>Opens a file in the document view and makes it the active document.</summary>
         public DocumentModel OpenDocument(string path)
         {
             return OnUi(() =>
             {
-                DocumentModel document = Dte.OpenDocument(path, true);
+                DocumentModel document = Dte.OpenDocument(path);
                 Window.ShowDocument(document);
                 return document;
             });
@@ -589,7 +535,6 @@ namespace VisualStudioStandIn
                 frame.SetProperty((int)__VSFPROPID.VSFPROPID_DocData, new TextBufferModel(document).Com);
                 frame.SetProperty((int)__VSFPROPID.VSFPROPID_pszMkDocument, document.FullName);
                 frame.ShowAction = () => Window.ShowDocument(document);
-                frame.HideAction = () => { };
                 frame.OnScreen = () => Dte.ActiveDocumentModel == document;
                 documentFrames[document] = frame;
             }
@@ -632,25 +577,6 @@ namespace VisualStudioStandIn
                 using (OptionsDialog dialog = new OptionsDialog(this, start))
                     dialog.ShowDialog(Window);
             });
-        }
-
-        /// <summary>The package's option page object (the one the Options dialog shows).</summary>
-        public DialogPage GetDialogPage(Type pageType)
-        {
-            return OnUi(() => Package.GetDialogPage(pageType));
-        }
-
-        /// <summary>The package's tool window pane of that type, or null if not made yet.</summary>
-        public ToolWindowPane FindToolWindow(Type paneType)
-        {
-            return OnUi(() => Package.FindToolWindow(paneType, 0, false));
-        }
-
-        /// <summary>A tool window pane by type name ("DynamicWindowPane"), or null.</summary>
-        public ToolWindowPane FindToolWindow(string paneTypeName)
-        {
-            Type type = PackageType.Assembly.GetTypes().FirstOrDefault(t => t.Name == paneTypeName || t.FullName == paneTypeName);
-            return type == null ? null : FindToolWindow(type);
         }
 
         #endregion

@@ -16,24 +16,18 @@ namespace VisualStudioStandIn
     public class WindowFrame : IVsWindowFrame
     {
         private readonly Dictionary<int, object> properties = new Dictionary<int, object>();
-        private readonly Dictionary<int, Guid> guidProperties = new Dictionary<int, Guid>();
         private readonly DevenvHost host;
+        private readonly Guid persistenceSlot;
 
         public WindowFrame(DevenvHost host, string caption, Guid persistenceSlot)
         {
             this.host = host;
-            PersistenceSlot = persistenceSlot;
+            this.persistenceSlot = persistenceSlot;
             properties[(int)__VSFPROPID.VSFPROPID_Caption] = caption ?? string.Empty;
         }
 
-        /// <summary>The GUID the frame was made for (the pane type's, or the Output window's).</summary>
-        public Guid PersistenceSlot { get; private set; }
-
         /// <summary>The pane object (ToolWindowPane) for a tool window, else null.</summary>
         public object Pane { get; set; }
-
-        /// <summary>The WinForms control the frame shows.</summary>
-        public System.Windows.Forms.Control Control { get; set; }
 
         /// <summary>Placement, set by the host window: show (activate), hide, is it on screen.</summary>
         public Action ShowAction { get; set; }
@@ -50,54 +44,17 @@ namespace VisualStudioStandIn
             get { return Convert.ToString(properties[(int)__VSFPROPID.VSFPROPID_Caption]); }
         }
 
-        public object ViewHelper
-        {
-            get
-            {
-                object helper;
-                properties.TryGetValue((int)__VSFPROPID.VSFPROPID_ViewHelper, out helper);
-                return helper;
-            }
-        }
-
         /// <summary>Tells the view helper the frame was shown, hidden, activated, … (__FRAMESHOW).</summary>
         public void NotifyShow(__FRAMESHOW how)
         {
-            try
-            {
-                IVsWindowFrameNotify3 notify3 = ViewHelper as IVsWindowFrameNotify3;
-                if (notify3 != null)
-                {
-                    notify3.OnShow((int)how);
-                    return;
-                }
-
-                IVsWindowFrameNotify notify = ViewHelper as IVsWindowFrameNotify;
-                if (notify != null)
-                    notify.OnShow((int)how);
-            }
-            catch (Exception e)
-            {
-                host.LogException("frame notification", e);
-            }
+            Notify(notify => notify.OnShow((int)how));
         }
 
         /// <summary>Tells the view helper the user closed the frame.</summary>
         public void NotifyClose()
         {
-            try
-            {
-                uint options = 0;
-                IVsWindowFrameNotify3 notify3 = ViewHelper as IVsWindowFrameNotify3;
-                if (notify3 != null)
-                    notify3.OnClose(ref options);
-                else
-                    NotifyShow(__FRAMESHOW.FRAMESHOW_WinClosed);
-            }
-            catch (Exception e)
-            {
-                host.LogException("frame notification", e);
-            }
+            uint options = 0;
+            Notify(notify => notify.OnClose(ref options));
         }
 
         public int Show()
@@ -127,8 +84,9 @@ namespace VisualStudioStandIn
 
         public int IsVisible()
         {
-            bool visible = host.OnUi(() => OnScreen != null && OnScreen());
-            return visible ? VSConstants.S_OK : VSConstants.S_FALSE;
+            int onScreen;
+            IsOnScreen(out onScreen);
+            return onScreen == 1 ? VSConstants.S_OK : VSConstants.S_FALSE;
         }
 
         public int IsOnScreen(out int pfOnScreen)
@@ -182,38 +140,20 @@ namespace VisualStudioStandIn
 
         public int GetGuidProperty(int propid, out Guid pguid)
         {
-            if (propid == (int)__VSFPROPID.VSFPROPID_GuidPersistenceSlot)
-            {
-                pguid = PersistenceSlot;
-                return VSConstants.S_OK;
-            }
-
-            lock (guidProperties)
-            {
-                if (guidProperties.TryGetValue(propid, out pguid))
-                    return VSConstants.S_OK;
-            }
-
-            pguid = Guid.Empty;
-            return VSConstants.E_NOTIMPL;
+            pguid = propid == (int)__VSFPROPID.VSFPROPID_GuidPersistenceSlot ? persistenceSlot : Guid.Empty;
+            return pguid == Guid.Empty ? VSConstants.E_NOTIMPL : VSConstants.S_OK;
         }
 
         public int SetGuidProperty(int propid, ref Guid rguid)
         {
-            lock (guidProperties)
-                guidProperties[propid] = rguid;
             return VSConstants.S_OK;
         }
 
         public int GetFramePos(VSSETFRAMEPOS[] pdwSFP, out Guid pguidRelativeTo, out int px, out int py, out int pcx, out int pcy)
         {
             pguidRelativeTo = Guid.Empty;
-            System.Drawing.Rectangle bounds = host.OnUi(() => Control == null ? System.Drawing.Rectangle.Empty : Control.Bounds);
-            px = bounds.X;
-            py = bounds.Y;
-            pcx = bounds.Width;
-            pcy = bounds.Height;
-            return VSConstants.S_OK;
+            px = py = pcx = pcy = 0;
+            return VSConstants.E_NOTIMPL;
         }
 
         public int SetFramePos(VSSETFRAMEPOS dwSFP, ref Guid rguidRelativeTo, int x, int y, int cx, int cy)
@@ -225,6 +165,27 @@ namespace VisualStudioStandIn
         {
             ppv = IntPtr.Zero;
             return VSConstants.E_NOINTERFACE;
+        }
+
+        /// <summary>Calls the view helper (the package's IVsWindowFrameNotify3), if it has one.</summary>
+        private void Notify(Func<IVsWindowFrameNotify3, int> call)
+        {
+            object helper;
+            lock (properties)
+                properties.TryGetValue((int)__VSFPROPID.VSFPROPID_ViewHelper, out helper);
+
+            IVsWindowFrameNotify3 notify = helper as IVsWindowFrameNotify3;
+            if (notify == null)
+                return;
+
+            try
+            {
+                call(notify);
+            }
+            catch (Exception e)
+            {
+                host.LogException("frame notification", e);
+            }
         }
     }
 }

@@ -20,8 +20,6 @@ namespace VisualStudioStandIn
 
         private readonly DevenvHost host;
         private readonly MenuStrip menu = new MenuStrip();
-        private readonly ToolStrip toolbar = new ToolStrip();
-        private readonly ToolStripComboBox configurations = new ToolStripComboBox();
         private readonly TreeView solutionTree = new TreeView();
         private readonly TabControl documentTabs = new TabControl();
         private readonly TabControl bottomTabs = new TabControl();
@@ -31,7 +29,6 @@ namespace VisualStudioStandIn
         private readonly StatusStrip status = new StatusStrip();
         private readonly ToolStripStatusLabel statusText = new ToolStripStatusLabel("Ready");
         private readonly ToolStripProgressBar statusProgress = new ToolStripProgressBar();
-        private readonly ToolStripStatusLabel caretText = new ToolStripStatusLabel();
         private readonly Timer refreshTimer = new Timer();
         private readonly Dictionary<Guid, WindowFrame> toolFrames = new Dictionary<Guid, WindowFrame>();
         private readonly Dictionary<Guid, WindowFrame> shellFrames = new Dictionary<Guid, WindowFrame>();
@@ -56,19 +53,13 @@ namespace VisualStudioStandIn
             statusText.TextAlign = ContentAlignment.MiddleLeft;
             statusProgress.Visible = false;
             statusProgress.Size = new Size(200, 16);
-            caretText.Size = new Size(140, 16);
-            status.Items.AddRange(new ToolStripItem[] { statusText, statusProgress, caretText });
+            status.Items.AddRange(new ToolStripItem[] { statusText, statusProgress });
 
             // Solution Explorer.
             solutionTree.Dock = DockStyle.Fill;
             solutionTree.HideSelection = false;
             solutionTree.AfterSelect += (s, e) => SolutionSelectionChanged(e.Node);
             solutionTree.NodeMouseDoubleClick += (s, e) => OpenNode(e.Node);
-            solutionTree.KeyDown += (s, e) =>
-            {
-                if (e.KeyCode == Keys.Enter && solutionTree.SelectedNode != null)
-                    OpenNode(solutionTree.SelectedNode);
-            };
             Label explorerTitle = new Label { Text = "Solution Explorer", Dock = DockStyle.Top, Height = 20, TextAlign = ContentAlignment.MiddleLeft, BackColor = SystemColors.ControlDark, ForeColor = Color.White };
 
             // Documents.
@@ -100,17 +91,8 @@ namespace VisualStudioStandIn
             outer.Panel1.Controls.Add(explorerTitle);
             outer.Panel2.Controls.Add(right);
 
-            // Toolbar: solution configuration and Build.
-            configurations.DropDownStyle = ComboBoxStyle.DropDownList;
-            configurations.Size = new Size(180, 23);
-            configurations.SelectedIndexChanged += (s, e) => ConfigurationPicked();
-            toolbar.Items.Add(new ToolStripLabel("Configuration:"));
-            toolbar.Items.Add(configurations);
-            toolbar.Items.Add(new ToolStripButton("Build Solution", null, (s, e) => RunSafely("Build", () => host.Build())));
-
             MainMenuStrip = menu;
             Controls.Add(outer);
-            Controls.Add(toolbar);
             Controls.Add(menu);
             Controls.Add(status);
 
@@ -166,8 +148,6 @@ namespace VisualStudioStandIn
             ToolStripMenuItem file = new ToolStripMenuItem("&File");
             file.DropDownItems.Add(new ToolStripMenuItem("&Open Solution...", null, (s, e) => OpenSolutionDialog(), Keys.Control | Keys.Shift | Keys.O));
             file.DropDownItems.Add(new ToolStripMenuItem("Open &File...", null, (s, e) => OpenFileDialog(), Keys.Control | Keys.O));
-            file.DropDownItems.Add(new ToolStripMenuItem("&Close Solution", null, (s, e) => RunSafely("Close Solution", () => host.CloseSolution())));
-            file.DropDownItems.Add(new ToolStripMenuItem("Close &Document", null, (s, e) => CloseActiveDocument(), Keys.Control | Keys.F4));
             file.DropDownItems.Add(new ToolStripMenuItem("Save A&ll", null, (s, e) => RunSafely("File.SaveAll", () => host.ExecuteCommand("File.SaveAll")), Keys.Control | Keys.Shift | Keys.S));
             file.DropDownItems.Add(new ToolStripSeparator());
             file.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, (s, e) => RunSafely("File.Exit", () => host.Dte.ExecuteCommand("File.Exit", string.Empty))));
@@ -316,7 +296,6 @@ namespace VisualStudioStandIn
             }
 
             solutionTree.EndUpdate();
-            RefreshConfigurations();
         }
 
         private TreeNode ProjectNode(ProjectModel project)
@@ -348,52 +327,6 @@ namespace VisualStudioStandIn
                 RunSafely("Open " + item.Name, () => host.OpenDocument(item.File.FullPath));
         }
 
-        /// <summary>Selects a tree node for a project or file model (for tests and scripts).</summary>
-        public bool SelectInSolutionExplorer(object model)
-        {
-            TreeNode node = AllNodes(solutionTree.Nodes).FirstOrDefault(n => ReferenceEquals(n.Tag, model));
-            if (node != null)
-                solutionTree.SelectedNode = node;
-            return node != null;
-        }
-
-        private static IEnumerable<TreeNode> AllNodes(TreeNodeCollection nodes)
-        {
-            foreach (TreeNode node in nodes)
-            {
-                yield return node;
-                foreach (TreeNode child in AllNodes(node.Nodes))
-                    yield return child;
-            }
-        }
-
-        private bool refreshingConfigurations;
-
-        public void RefreshConfigurations()
-        {
-            refreshingConfigurations = true;
-            configurations.Items.Clear();
-            SolutionModel solution = host.Dte.SolutionModel;
-            if (solution.IsOpen)
-            {
-                foreach (SolutionConfigurationModel configuration in solution.Build.Configurations)
-                    configurations.Items.Add(configuration.FullName);
-                if (solution.Build.Active != null)
-                    configurations.SelectedItem = solution.Build.Active.FullName;
-            }
-
-            refreshingConfigurations = false;
-        }
-
-        private void ConfigurationPicked()
-        {
-            if (refreshingConfigurations || configurations.SelectedItem == null)
-                return;
-            SolutionConfigurationModel configuration = host.Dte.SolutionModel.Build.Configurations.FirstOrDefault(c => c.FullName == (string)configurations.SelectedItem);
-            if (configuration != null)
-                host.Dte.SolutionModel.Build.Activate(configuration);
-        }
-
         #endregion
 
         #region Documents
@@ -404,7 +337,7 @@ namespace VisualStudioStandIn
             DocumentView view;
             if (!documentViews.TryGetValue(document, out view))
             {
-                view = new DocumentView(host, document, caretText);
+                view = new DocumentView(document);
                 documentViews[document] = view;
                 documentTabs.TabPages.Add(view);
             }
@@ -439,12 +372,6 @@ namespace VisualStudioStandIn
             }
         }
 
-        private void CloseActiveDocument()
-        {
-            if (host.Dte.ActiveDocumentModel != null)
-                host.Dte.CloseDocument(host.Dte.ActiveDocumentModel);
-        }
-
         private void RemoveDocument(DocumentModel document)
         {
             DocumentView view;
@@ -454,13 +381,6 @@ namespace VisualStudioStandIn
                 documentTabs.TabPages.Remove(view);
                 view.Dispose();
             }
-        }
-
-        /// <summary>The text box showing a document, or null (for tests).</summary>
-        public TextBox DocumentTextBox(DocumentModel document)
-        {
-            DocumentView view;
-            return documentViews.TryGetValue(document, out view) ? view.Box : null;
         }
 
         #endregion
@@ -510,7 +430,7 @@ namespace VisualStudioStandIn
                 return null;
 
             ProvideToolWindowAttribute attribute = host.ToolWindows.FirstOrDefault(a => a.ToolType.GUID == slot);
-            WindowFrame frame = new WindowFrame(host, caption, slot) { Pane = pane, Control = control };
+            WindowFrame frame = new WindowFrame(host, caption, slot) { Pane = pane };
             control.Dock = DockStyle.Fill;
 
             bool tabbed = attribute == null || attribute.Style == VsDockStyle.Tabbed || attribute.Style == VsDockStyle.Linked
@@ -598,7 +518,7 @@ namespace VisualStudioStandIn
 
             if (slot == OutputWindowGuid)
             {
-                frame = new WindowFrame(host, "Output", slot) { Control = outputPage };
+                frame = new WindowFrame(host, "Output", slot);
                 frame.ShowAction = () => ShowOutputWindow(null);
                 frame.HideAction = () => { };
                 frame.OnScreen = () => Visible && bottomTabs.SelectedTab == outputPage;
@@ -613,12 +533,6 @@ namespace VisualStudioStandIn
 
             shellFrames[slot] = frame;
             return frame;
-        }
-
-        /// <summary>Frames of the package's tool windows made so far.</summary>
-        public IList<WindowFrame> ToolFrames
-        {
-            get { return toolFrames.Values.ToList(); }
         }
 
         private void BottomTabChanged()
@@ -684,18 +598,14 @@ namespace VisualStudioStandIn
     /// </summary>
     public class DocumentView : TabPage
     {
-        private readonly DevenvHost host;
-        private readonly ToolStripStatusLabel caretText;
         private volatile bool textDirty = true;
         private volatile bool caretDirty;
         private volatile bool highlightLine;
         private bool updating;
 
-        public DocumentView(DevenvHost host, DocumentModel document, ToolStripStatusLabel caretText)
+        public DocumentView(DocumentModel document)
             : base(document.Name)
         {
-            this.host = host;
-            this.caretText = caretText;
             Document = document;
             ToolTipText = document.FullName;
             Box = new TextBox
@@ -785,8 +695,6 @@ namespace VisualStudioStandIn
             {
                 updating = false;
             }
-
-            caretText.Text = "Ln " + line + "  Col " + column;
         }
 
         /// <summary>Puts the text box's caret where the model's (DTE Selection) is.</summary>
@@ -815,8 +723,6 @@ namespace VisualStudioStandIn
             {
                 updating = false;
             }
-
-            caretText.Text = "Ln " + line + "  Col " + column;
         }
     }
 }

@@ -82,12 +82,6 @@ namespace VisualStudioStandIn
             };
         }
 
-        /// <summary>The page shown now (for tests).</summary>
-        public DialogPage CurrentPage
-        {
-            get { return current; }
-        }
-
         private string ResourceOr(short id, string fallback)
         {
             string text = id > 0 && host.Resources != null ? host.Resources.GetString(id.ToString()) : null;
@@ -224,7 +218,6 @@ namespace VisualStudioStandIn
         public string Argument
         {
             get { return box.Text.Trim(); }
-            set { box.Text = value; }
         }
     }
 }

@@ -11,28 +11,17 @@ namespace Borland.Studio.ToolsAPI
 
     public class BeforeCompileArgs : EventArgs
     {
-        internal BeforeCompileArgs(IOTAProject project, bool isCodeInsight)
-        {
-            Project = project;
-            IsCodeInsight = isCodeInsight;
-        }
-
-        public IOTAProject Project { get; private set; }
-        public bool IsCodeInsight { get; private set; }
+        public IOTAProject Project { get; internal set; }
+        /// <summary>Always false: the stand-in has no code-insight compiles.</summary>
+        public bool IsCodeInsight { get { return false; } }
         /// <summary>Set by a handler to stop the compile.</summary>
         public bool Cancel { get; set; }
     }
 
     public class AfterCompileArgs : EventArgs
     {
-        internal AfterCompileArgs(bool succeeded, bool isCodeInsight)
-        {
-            Succeeded = succeeded;
-            IsCodeInsight = isCodeInsight;
-        }
-
-        public bool Succeeded { get; private set; }
-        public bool IsCodeInsight { get; private set; }
+        public bool Succeeded { get; internal set; }
+        public bool IsCodeInsight { get { return false; } }
     }
 
     public enum OTAFileNotification
@@ -43,13 +32,7 @@ namespace Borland.Studio.ToolsAPI
 
     public class FileNotificationEventArgs : EventArgs
     {
-        internal FileNotificationEventArgs(OTAFileNotification notifyCode, string fileName)
-        {
-            NotifyCode = notifyCode;
-            FileName = fileName;
-        }
-
-        public OTAFileNotification NotifyCode { get; private set; }
-        public string FileName { get; private set; }
+        public OTAFileNotification NotifyCode { get; internal set; }
+        public string FileName { get; internal set; }
     }
 }

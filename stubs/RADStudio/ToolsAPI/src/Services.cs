@@ -42,9 +42,7 @@ namespace Borland.Studio.ToolsAPI
 
     public interface IOTAWizard
     {
-        string IDString { get; }
-        string Name { get; }
-        void Execute();
+        /// <summary>Called by the IDE when it shuts down.</summary>
         void Destroyed();
     }
 

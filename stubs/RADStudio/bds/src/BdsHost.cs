@@ -1,5 +1,5 @@
 // Stand-in for RAD Studio (bds.exe), the IDE of C++Builder: the IDE itself. It gives the services of
-// Borland.Studio.ToolsAPI, loads the plug-ins of its folder and calls their IDERegister(), opens a
+// Borland.Studio.ToolsAPI, loads the plug-in of its folder and calls its IDERegister(), opens a
 // project group or a C++ project, keeps the open source modules, compiles (touches the object files
 // of changed sources, no real compiling) with the BeforeCompile/AfterCompile events, and tells the
 // plug-ins when it is idle. Plug-ins read the IDE's command line themselves
@@ -7,9 +7,9 @@
 //
 // A test drives it without the window loop of Main:
 //   BdsHost ide = BdsHost.Start("/tmp/g/group.groupproj");   // IDE thread with its own loop
-//   ide.RunMenuItem("EvbenorCheckProjectGroupItem");          // internal name or caption
+//   ide.RunMenuItem("EvbenorCheckProjectGroupItem");          // by internal name
 //   ide.WaitForAnalysis(60000);                               // a plug-in run started and ended
-//   ide.OpenFile("/tmp/g/app/main.cpp"); ide.Compile(false); ide.Exit(); ide.WaitForExit(10000);
+//   ide.Exit(); ide.WaitForExit(10000);
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -28,49 +28,30 @@ namespace RadStudioStandIn
         public const string ProductIdentifier = "C++Builder";
         /// <summary>The IDE's key below HKEY_CURRENT_USER, where bin/setup.exe writes App and C++\Paths.</summary>
         public const string BaseRegistryKey = @"Software\Embarcadero\BDS\10.0";
-        /// <summary>The plug-in assemblies the IDE loads from its folder (RAD Studio: "Known IDE Assemblies").</summary>
-        public static readonly string[] KnownIdeAssemblies = { "BelraVex.ObmeRix.BDS.dll" };
+        /// <summary>The plug-in the IDE loads from its folder (RAD Studio: one of its "Known IDE Assemblies").</summary>
+        private const string PluginAssembly = "BelraVex.ObmeRix.BDS.dll";
 
-        private readonly Dictionary<Type, object> services = new Dictionary<Type, object>();
-        private readonly OTAService otaService;
-        private readonly IdleNotifier idleNotifier = new IdleNotifier();
+        private readonly IdeServices services;
         private readonly List<SourceModule> openModules = new List<SourceModule>();
         private readonly ManualResetEvent exited = new ManualResetEvent(false);
-        private readonly List<string> messages = new List<string>();
         private readonly object runLock = new object();
-        private int runsStarted;
         private int runsEnded;
         private int runsEndedMark;
         private bool busy;
-        private ModuleBase currentModule;
-        private Project activeProject;
-        private bool shuttingDown;
 
         public BdsHost()
         {
             BinDirectory = Path.GetDirectoryName(Path.GetFullPath(typeof(BdsHost).Assembly.Location));
-            otaService = new OTAService(this);
-            services[typeof(IOTAService)] = otaService;
-            services[typeof(IOTASplashScreenService)] = new SplashScreenService(this);
-            services[typeof(IOTAUIService)] = new UIService(this);
-            services[typeof(IOTAModuleServices)] = new ModuleServices(this);
-            services[typeof(IOTAWizardService)] = new WizardService(this);
-            services[typeof(IOTAAboutBoxService)] = new AboutBoxService(this);
-            services[typeof(IOTAIdleNotifier)] = idleNotifier;
-            services[typeof(IOTAActionService)] = new ActionService(this);
-            Wizards = new List<IOTAWizard>();
-            SplashEntries = new List<PluginInfo>();
-            AboutBoxEntries = new SortedDictionary<int, PluginInfo>();
+            services = new IdeServices(this);
         }
 
         #region What a test uses
 
         /// <summary>
         /// Starts the IDE on a thread of its own (with its window loop), opens the project group or
-        /// project (null: none) and returns once the plug-ins are registered and the group is open.
-        /// The arguments are the IDE's own (none are used yet); plug-ins read the process command line.
+        /// project and returns once the plug-in is registered and the group is open.
         /// </summary>
-        public static BdsHost Start(string groupPath, params string[] args)
+        public static BdsHost Start(string groupPath)
         {
             BdsHost host = new BdsHost();
             Exception failure = null;
@@ -100,104 +81,26 @@ namespace RadStudioStandIn
             return host;
         }
 
-        /// <summary>The IDE's main window.</summary>
-        public MainWindow Window { get; private set; }
-
-        /// <summary>The folder of bds.exe (the IDE's bin folder).</summary>
-        public string BinDirectory { get; private set; }
-
-        /// <summary>The open project group; for a project opened alone, the unsaved default group holding it.</summary>
-        public ProjectGroup Group { get; private set; }
-
-        /// <summary>The active project of the group (the first one, until another is chosen).</summary>
-        public Project ActiveProject
-        {
-            get { return activeProject; }
-            set
-            {
-                activeProject = value;
-                if (Window != null)
-                    OnIdeThread(Window.RefreshProjectTree);
-            }
-        }
-
-        /// <summary>The module of the editor in front (a source file or a web page), or null.</summary>
-        public IOTAModule CurrentModule
-        {
-            get { return currentModule; }
-        }
-
-        /// <summary>The source files open in editors.</summary>
-        public List<SourceModule> OpenModules
-        {
-            get
-            {
-                lock (openModules)
-                    return openModules.ToList();
-            }
-        }
-
-        /// <summary>The plug-ins' wizards (IOTAWizardService.AddWizard).</summary>
-        public List<IOTAWizard> Wizards { get; private set; }
-
-        /// <summary>What the plug-ins put on the splash screen.</summary>
-        public List<PluginInfo> SplashEntries { get; private set; }
-
-        /// <summary>The plug-in entries of the about box, by index.</summary>
-        public SortedDictionary<int, PluginInfo> AboutBoxEntries { get; private set; }
-
-        /// <summary>The main menu (the IDE's items and the plug-ins').</summary>
-        public MenuService Menu { get; private set; }
-
-        /// <summary>The IDE's messages (status lines, compile messages), oldest first.</summary>
-        public List<string> Messages
-        {
-            get
-            {
-                lock (messages)
-                    return messages.ToList();
-            }
-        }
-
-        /// <summary>True while a plug-in has menu items disabled (the plug-in disables them during its runs).</summary>
-        public bool Busy
-        {
-            get
-            {
-                lock (runLock)
-                    return busy;
-            }
-        }
-
-        public bool HasExited
-        {
-            get { return exited.WaitOne(0); }
-        }
-
-        /// <summary>Runs a menu item (internal name, or caption without '&amp;') on the IDE thread and waits for its Executed handlers.</summary>
+        /// <summary>Runs a menu item (by internal name) on the IDE thread and waits for its Executed handlers.</summary>
         public void RunMenuItem(string name)
         {
-            MenuItem item = FindMenuItem(name);
-            if (item == null)
-                throw new ArgumentException("There is no menu item '" + name + "'.", "name");
-            MarkRun();
-            OnIdeThread(item.OnClick);
+            Action click = MenuItemToRun(name).OnClick;
+            OnIdeThread(click);
         }
 
         /// <summary>As RunMenuItem, without waiting (for items whose handlers show a modal dialog).</summary>
         public void RunMenuItemAsync(string name)
         {
-            MenuItem item = FindMenuItem(name);
+            Window.BeginInvoke((Action)MenuItemToRun(name).OnClick);
+        }
+
+        private MenuItem MenuItemToRun(string name)
+        {
+            MenuItem item = Menu.Find(name);
             if (item == null)
                 throw new ArgumentException("There is no menu item '" + name + "'.", "name");
             MarkRun();
-            Window.BeginInvoke((Action)item.OnClick);
-        }
-
-        public MenuItem FindMenuItem(string name)
-        {
-            return Menu.AllItems.FirstOrDefault(i => i.Name == name)
-                ?? Menu.AllItems.FirstOrDefault(i => string.Equals(i.Caption.Replace("&", string.Empty), name, StringComparison.OrdinalIgnoreCase));
+            return item;
         }
 
         /// <summary>
@@ -219,49 +122,11 @@ namespace RadStudioStandIn
             return false;
         }
 
-        /// <summary>Opens a file in an editor (or a project group / project) and brings it to front.</summary>
-        public IOTAModule OpenFile(string fileName)
-        {
-            return OpenModule(fileName);
-        }
-
-        /// <summary>Compiles the active project, or all projects of the group (Project menu).</summary>
-        public void Compile(bool allProjects)
-        {
-            MarkRun();
-            OnIdeThread(delegate { CompileProjects(allProjects); });
-        }
-
-        /// <summary>Tells the plug-ins the IDE is idle (also done by a timer every 300 ms).</summary>
-        public void RaiseIdle()
-        {
-            OnIdeThread(idleNotifier.RaiseIdle);
-        }
-
-        /// <summary>Chooses the project's target platform (Win32, Win64 ...).</summary>
-        public void SetPlatform(Project project, string platform)
-        {
-            OnIdeThread(delegate
-            {
-                project.CurrentPlatform = platform;
-                OnProjectChanged(project);
-            });
-        }
-
-        /// <summary>Chooses the project's active configuration by name (Debug, Release ...).</summary>
-        public void SetConfiguration(Project project, string configuration)
-        {
-            BuildConfiguration c = project.FindConfiguration(configuration);
-            if (c == null)
-                throw new ArgumentException("The project has no configuration '" + configuration + "'.", "configuration");
-            OnIdeThread(delegate { project.ActiveConfiguration = c; });
-        }
-
         /// <summary>Closes the IDE as File|Exit does (modified files are not saved).</summary>
         public void Exit()
         {
-            if (!HasExited && !Window.IsDisposed)
-                Window.BeginInvoke((Action)Window.CloseWithoutQuestions);
+            if (!exited.WaitOne(0) && !Window.IsDisposed)
+                Window.BeginInvoke((Action)Window.Close);
         }
 
         public bool WaitForExit(int timeoutMs)
@@ -297,37 +162,43 @@ namespace RadStudioStandIn
 
         #endregion
 
+        /// <summary>The IDE's main window.</summary>
+        public MainWindow Window { get; private set; }
+
+        /// <summary>The folder of bds.exe (the IDE's bin folder).</summary>
+        public string BinDirectory { get; private set; }
+
+        /// <summary>The open project group; for a project opened alone, the unsaved default group holding it.</summary>
+        public ProjectGroup Group { get; private set; }
+
+        /// <summary>The active project of the group (the first one, until another is chosen).</summary>
+        public Project ActiveProject { get; internal set; }
+
+        /// <summary>The source module of the editor in front, or null.</summary>
+        public SourceModule CurrentModule { get; internal set; }
+
+        /// <summary>The main menu (the IDE's items and the plug-ins').</summary>
+        public MenuService Menu { get; private set; }
+
         public object GetService(Type serviceType)
         {
-            object service;
             if (serviceType == typeof(IOTAMainMenuService))
                 return Menu;
-            return services.TryGetValue(serviceType, out service) ? service : null;
+            return serviceType.IsInstanceOfType(services) ? services : null;
         }
 
         /// <summary>Main: the IDE on this thread. The exit code of bds.exe.</summary>
         public int Run(string[] args)
         {
-            // The first project group or project named; switches (-ns, -pCBuilder ...) and the
-            // plug-ins' arguments (plog:..., ObmeRix.CheckSolution:...) are not files of that kind.
-            string project = args.FirstOrDefault(a => !a.StartsWith("-") && IsProjectFile(a));
-            Initialize(project);
+            // The first project group or project named; the plug-ins' arguments are not such files.
+            Initialize(args.FirstOrDefault(IsProjectFile));
             RunLoop();
             return 0;
         }
 
         private static bool IsProjectFile(string path)
         {
-            string ext;
-            try
-            {
-                ext = Path.GetExtension(path).ToLowerInvariant();
-            }
-            catch (ArgumentException)
-            {
-                return false;
-            }
-            return ext == ".groupproj" || ext == ".cbproj";
+            return path.EndsWith(".groupproj", StringComparison.OrdinalIgnoreCase) || path.EndsWith(".cbproj", StringComparison.OrdinalIgnoreCase);
         }
 
         private void Initialize(string groupPath)
@@ -339,15 +210,27 @@ namespace RadStudioStandIn
 
             Window = new MainWindow(this);
             Menu = Window.CreateMenu();
-            Menu.EnabledChanged += delegate { OnMenuStateChanged(); };
             BorlandIDE.Install(this);
             Message("RAD Studio stand-in started in " + BinDirectory);
 
-            LoadPlugins();
+            // The plug-in's public classes with a static IDERegister() register themselves.
+            string plugin = Path.Combine(BinDirectory, PluginAssembly);
+            if (File.Exists(plugin))
+            {
+                foreach (Type type in Assembly.LoadFrom(plugin).GetExportedTypes())
+                {
+                    MethodInfo register = type.GetMethod("IDERegister", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
+                    if (register != null)
+                        register.Invoke(null, null);
+                }
+            }
+            else
+            {
+                Message("Plug-in not found: " + plugin);
+            }
 
             if (!string.IsNullOrEmpty(groupPath))
-                OpenModule(groupPath);
-            Window.RefreshProjectTree();
+                OpenFile(groupPath);
         }
 
         private void RunLoop()
@@ -362,34 +245,9 @@ namespace RadStudioStandIn
             }
         }
 
-        /// <summary>Loads the plug-in assemblies and calls IDERegister() of their public classes.</summary>
-        private void LoadPlugins()
-        {
-            foreach (string name in KnownIdeAssemblies)
-            {
-                string file = Path.Combine(BinDirectory, name);
-                if (!File.Exists(file))
-                {
-                    Message("Plug-in not found: " + file);
-                    continue;
-                }
-                Assembly assembly = Assembly.LoadFrom(file);
-                foreach (Type type in assembly.GetExportedTypes())
-                {
-                    MethodInfo register = type.GetMethod("IDERegister", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
-                    if (register == null)
-                        continue;
-                    Message("Registering " + type.FullName + " from " + name);
-                    register.Invoke(null, null);
-                }
-            }
-        }
-
+        /// <summary>Shows the text on the status line.</summary>
         internal void Message(string text)
         {
-            lock (messages)
-                messages.Add(text);
-            Trace.WriteLine("bds: " + text);
             if (Window != null && Window.IsHandleCreated)
                 Window.BeginInvoke((Action)delegate { Window.ShowStatus(text); });
         }
@@ -406,9 +264,7 @@ namespace RadStudioStandIn
             bool nowBusy = Menu.AllItems.Any(i => !i.Enabled);
             lock (runLock)
             {
-                if (nowBusy && !busy)
-                    runsStarted++;
-                else if (!nowBusy && busy)
+                if (!nowBusy && busy)
                     runsEnded++;
                 busy = nowBusy;
             }
@@ -416,69 +272,40 @@ namespace RadStudioStandIn
 
         #region Modules
 
-        internal IOTAModule OpenModule(string fileName)
+        /// <summary>Opens a source file in an editor (or a project group / project, or a web page) and brings it to front.</summary>
+        public IOTAModule OpenFile(string fileName)
         {
             if (string.IsNullOrEmpty(fileName))
                 return null;
             if (fileName.StartsWith("http:", StringComparison.OrdinalIgnoreCase) || fileName.StartsWith("https:", StringComparison.OrdinalIgnoreCase))
-            {
-                UrlModule page = new UrlModule(this, fileName);
-                currentModule = page;
-                OnIdeThread(delegate { Window.ShowUrl(page); });
-                return page;
-            }
+                return new UrlModule(this, fileName);
             string full = Path.GetFullPath(PathUtil.Local(fileName));
-            if (IsProjectFile(full))
+            IOTAModule result = null;
+            OnIdeThread(delegate
             {
-                OnIdeThread(delegate { OpenProjectGroup(full); });
-                return Group;
-            }
-            SourceModule module;
-            lock (openModules)
-                module = openModules.FirstOrDefault(m => PathUtil.Same(m.FileName, full));
-            if (module == null)
-            {
-                if (!File.Exists(full))
-                    return null;
-                otaService.RaiseFileNotification(OTAFileNotification.ofnFileOpening, full);
-                module = new SourceModule(this, full);
-                lock (openModules)
+                if (IsProjectFile(full))
+                {
+                    OpenProjectGroup(full);
+                    result = Group;
+                    return;
+                }
+                SourceModule module = openModules.FirstOrDefault(m => PathUtil.Same(m.FileName, full));
+                if (module == null)
+                {
+                    if (!File.Exists(full))
+                        return;
+                    module = new SourceModule(this, full);
                     openModules.Add(module);
-            }
-            ShowModule(module);
-            return module;
-        }
-
-        internal void ShowModule(SourceModule module)
-        {
-            currentModule = module;
-            OnIdeThread(delegate { Window.ShowEditor(module); });
-        }
-
-        internal void ShowUrl(UrlModule page)
-        {
-            currentModule = page;
-            OnIdeThread(delegate { Window.ShowUrl(page); });
-        }
-
-        /// <summary>The editor page in front changed (user chose a tab).</summary>
-        internal void OnEditorActivated(ModuleBase module)
-        {
-            currentModule = module;
-        }
-
-        internal void CloseModule(SourceModule module)
-        {
-            otaService.RaiseFileNotification(OTAFileNotification.ofnFileClosing, module.FileName);
-            lock (openModules)
-                openModules.Remove(module);
-            if (currentModule == module)
-                currentModule = OpenModules.LastOrDefault();
+                }
+                module.Show();
+                result = module;
+            });
+            return result;
         }
 
         private void OpenProjectGroup(string file)
         {
-            otaService.RaiseFileNotification(OTAFileNotification.ofnFileOpening, file);
+            services.RaiseFileNotification(OTAFileNotification.ofnFileOpening, file);
             CloseProjectGroup();
             if (Path.GetExtension(file).Equals(".cbproj", StringComparison.OrdinalIgnoreCase))
             {
@@ -489,10 +316,9 @@ namespace RadStudioStandIn
             {
                 Group = ProjectGroup.Load(this, file);
             }
-            activeProject = Group.Projects.FirstOrDefault();
-            Message("Opened " + file + ": " + string.Join(", ", Group.Projects.Select(p => p.Name + " (" + p.ActiveConfiguration.Name + ", " + p.CurrentPlatform + ")")));
-            if (Window != null)
-                Window.RefreshProjectTree();
+            ActiveProject = Group.Projects.FirstOrDefault();
+            Message("Opened " + file);
+            Window.RefreshProjectTree();
         }
 
         private void CloseProjectGroup()
@@ -500,34 +326,39 @@ namespace RadStudioStandIn
             if (Group == null)
                 return;
             foreach (Project p in Group.Projects)
-                otaService.RaiseFileNotification(OTAFileNotification.ofnFileClosing, p.FileName);
-            otaService.RaiseFileNotification(OTAFileNotification.ofnFileClosing, Group.FileName);
+                services.RaiseFileNotification(OTAFileNotification.ofnFileClosing, p.FileName);
+            services.RaiseFileNotification(OTAFileNotification.ofnFileClosing, Group.FileName);
             Group = null;
-            activeProject = null;
+            ActiveProject = null;
         }
 
         internal void OnProjectChanged(Project project)
         {
             Message(project.Name + ": " + project.ActiveConfiguration.Name + ", " + project.CurrentPlatform);
-            if (Window != null && Window.IsHandleCreated)
+            if (Window.IsHandleCreated)
                 Window.BeginInvoke((Action)Window.RefreshProjectTree);
-        }
-
-        internal void OnModuleSaved(SourceModule module)
-        {
-            Message("Saved " + module.FileName);
         }
 
         /// <summary>Saves the modified source files (File|Save All).</summary>
         public void SaveAll()
         {
-            foreach (SourceModule m in OpenModules)
-                m.Save(false, false);
+            OnIdeThread(delegate
+            {
+                foreach (SourceModule m in openModules)
+                    m.Save(false, false);
+            });
         }
 
         #endregion
 
         #region Compile
+
+        /// <summary>Compiles the active project, or all projects of the group (Project menu).</summary>
+        public void Compile(bool allProjects)
+        {
+            MarkRun();
+            OnIdeThread(delegate { CompileProjects(allProjects); });
+        }
 
         private void CompileProjects(bool allProjects)
         {
@@ -540,10 +371,10 @@ namespace RadStudioStandIn
             List<Project> projects = allProjects ? Group.Projects : new List<Project> { ActiveProject };
             foreach (Project project in projects.Where(p => p != null))
             {
-                if (!otaService.RaiseBeforeCompile(project))
+                if (!services.RaiseBeforeCompile(project))
                 {
                     Message("Compile of " + project.Name + " canceled by a plug-in.");
-                    otaService.RaiseAfterCompile(false);
+                    services.RaiseAfterCompile(false);
                     return;
                 }
                 int compiled = 0;
@@ -552,33 +383,23 @@ namespace RadStudioStandIn
                 foreach (ModuleInfo module in project.Modules.Where(m => m.ModuleType == ModuleTypes.CPPModule))
                 {
                     string obj = Path.Combine(dir, Path.GetFileNameWithoutExtension(module.FileName) + ext);
-                    string source = PathUtil.Local(module.FileName);
-                    if (!File.Exists(source))
-                    {
-                        Message("[" + project.Name + "] " + Path.GetFileName(source) + ": file not found");
-                        continue;
-                    }
-                    if (File.Exists(obj) && File.GetLastWriteTime(obj) >= File.GetLastWriteTime(source))
+                    if (!File.Exists(module.FileName) || (File.Exists(obj) && File.GetLastWriteTime(obj) >= File.GetLastWriteTime(module.FileName)))
                         continue;
                     Directory.CreateDirectory(dir);
                     File.WriteAllText(obj, "object file of " + module.FileName + " (RAD Studio stand-in: nothing compiled)" + Environment.NewLine);
-                    File.SetLastWriteTime(obj, DateTime.Now);
                     compiled++;
-                    Message("[" + project.Name + "] compiled " + Path.GetFileName(source) + " -> " + obj);
                 }
                 Message("Compile of " + project.Name + " (" + project.ActiveConfiguration.Name + ", " + project.CurrentPlatform + ") succeeded: " + compiled + " file(s).");
-                otaService.RaiseAfterCompile(true);
+                services.RaiseAfterCompile(true);
             }
         }
 
-        /// <summary>Where the project's object files go: BCC_ObjOutputDir, else BCC_IntermediateOutputDir, else $(Platform)\$(Config).</summary>
-        public static string ObjectDirectory(Project project)
+        /// <summary>Where the project's object files go: BCC_ObjOutputDir, else BCC_IntermediateOutputDir, else the project's folder.</summary>
+        private static string ObjectDirectory(Project project)
         {
             string dir = project.EvaluatedValue(BCCCompilerOptionNames.BCC_ObjOutputDir);
             if (string.IsNullOrEmpty(dir))
                 dir = project.EvaluatedValue(BCCCompilerOptionNames.BCC_IntermediateOutputDir);
-            if (string.IsNullOrEmpty(dir))
-                dir = project.CurrentPlatform + "\\" + project.ActiveConfiguration.Name;
             return PathUtil.Full(Path.GetDirectoryName(project.FileName), dir);
         }
 
@@ -586,28 +407,15 @@ namespace RadStudioStandIn
 
         internal void OnIdle()
         {
-            if (!shuttingDown)
-                idleNotifier.RaiseIdle();
+            services.RaiseIdle();
         }
 
-        /// <summary>The main window is closing: tell the plug-ins, close the group.</summary>
+        /// <summary>The main window is closing: close the group, tell the plug-ins.</summary>
         internal void OnShutdown()
         {
-            shuttingDown = true;
-            foreach (SourceModule m in OpenModules)
-                otaService.RaiseFileNotification(OTAFileNotification.ofnFileClosing, m.FileName);
             CloseProjectGroup();
-            foreach (IOTAWizard wizard in Wizards.ToList())
-            {
-                try
-                {
-                    wizard.Destroyed();
-                }
-                catch (Exception e)
-                {
-                    Message("Wizard " + wizard.IDString + " failed on shutdown: " + e.Message);
-                }
-            }
+            foreach (IOTAWizard wizard in services.Wizards)
+                wizard.Destroyed();
         }
     }
 }

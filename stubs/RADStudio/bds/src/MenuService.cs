@@ -1,5 +1,5 @@
 // Stand-in for RAD Studio (bds.exe): the main menu service. The menu is a tree of items with
-// internal names (FileMenu, FileExitItem, ToolsMenu ...); plug-ins add items before, after or as
+// internal names (FileMenu, FileExitItem, ProjectMenu ...); plug-ins add items before, after or as
 // children of a named item. Each item is shown as a WinForms menu item; a click, or Execute, raises
 // the item's Executed event on the IDE's thread. Checked and Enabled may be set from any thread.
 using System;
@@ -17,11 +17,11 @@ namespace RadStudioStandIn
         private bool isChecked;
         private bool enabled = true;
 
-        internal MenuItem(MenuService service, string name, string caption, Image image)
+        internal MenuItem(MenuService service, MenuItem parent, string name, string caption, Image image)
         {
             this.service = service;
+            Parent = parent;
             Name = name;
-            Caption = caption;
             Children = new List<MenuItem>();
             if (caption == "-")
             {
@@ -30,19 +30,17 @@ namespace RadStudioStandIn
             else
             {
                 ToolStripMenuItem item = new ToolStripMenuItem(caption, image);
-                item.Name = name;
                 item.Click += delegate { OnClick(); };
                 UI = item;
             }
         }
 
         public string Name { get; private set; }
-        public string Caption { get; private set; }
-        public MenuItem Parent { get; internal set; }
+        public MenuItem Parent { get; private set; }
         public List<MenuItem> Children { get; private set; }
         internal ToolStripItem UI { get; private set; }
 
-        /// <summary>Where the items of this item's level live: the parent's children or the top level.</summary>
+        /// <summary>The items of this item's level: the parent's children or the top level.</summary>
         internal List<MenuItem> Siblings
         {
             get { return Parent == null ? service.TopLevel : Parent.Children; }
@@ -52,9 +50,8 @@ namespace RadStudioStandIn
         {
             get
             {
-                List<MenuItem> siblings = Siblings;
-                int i = siblings.IndexOf(this);
-                return i >= 0 && i + 1 < siblings.Count ? siblings[i + 1] : null;
+                int i = Siblings.IndexOf(this);
+                return i + 1 < Siblings.Count ? Siblings[i + 1] : null;
             }
         }
 
@@ -64,12 +61,7 @@ namespace RadStudioStandIn
             set
             {
                 isChecked = value;
-                service.OnUI(delegate
-                {
-                    ToolStripMenuItem item = UI as ToolStripMenuItem;
-                    if (item != null)
-                        item.Checked = isChecked;
-                });
+                service.OnUI(delegate { ((ToolStripMenuItem)UI).Checked = isChecked; });
             }
         }
 
@@ -79,7 +71,7 @@ namespace RadStudioStandIn
             set
             {
                 enabled = value;
-                service.OnEnabledChanged();
+                service.Host.OnMenuStateChanged();
                 service.OnUI(delegate { UI.Enabled = enabled; });
             }
         }
@@ -95,68 +87,36 @@ namespace RadStudioStandIn
         /// <summary>Raises Executed on the calling thread, if the item is enabled.</summary>
         internal void OnClick()
         {
-            if (!enabled)
-                return;
-            service.OnExecuting(this);
             EventHandler handler = Executed;
-            if (handler != null)
+            if (enabled && handler != null)
                 handler(this, EventArgs.Empty);
-        }
-
-        internal bool HasExecutedHandler
-        {
-            get { return Executed != null; }
-        }
-
-        public override string ToString()
-        {
-            return Name + " (" + Caption + ")";
         }
     }
 
     public class MenuService : IOTAMainMenuService
     {
         private readonly MenuStrip strip;
-        private readonly Control uiOwner;
 
-        public MenuService(MenuStrip strip, Control uiOwner)
+        public MenuService(BdsHost host, MenuStrip strip)
         {
+            Host = host;
             this.strip = strip;
-            this.uiOwner = uiOwner;
             TopLevel = new List<MenuItem>();
         }
 
+        internal BdsHost Host { get; private set; }
         internal List<MenuItem> TopLevel { get; private set; }
-
-        /// <summary>Raised (on the setting thread) when an item's Enabled was set.</summary>
-        public event EventHandler EnabledChanged;
-
-        internal void OnEnabledChanged()
-        {
-            EventHandler handler = EnabledChanged;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
-        }
-
-        /// <summary>Raised before an item's Executed handlers run.</summary>
-        public event EventHandler<MenuItemEventArgs> Executing;
-
-        internal void OnExecuting(MenuItem item)
-        {
-            EventHandler<MenuItemEventArgs> handler = Executing;
-            if (handler != null)
-                handler(this, new MenuItemEventArgs(item));
-        }
 
         /// <summary>Runs the action on the IDE's thread: now if this is it, else later.</summary>
         internal void OnUI(Action action)
         {
             // After the IDE closed its window (e.g. a plug-in thread ending after File|Exit) the
             // menu is gone: nothing to show.
-            if (uiOwner.IsDisposed || !uiOwner.IsHandleCreated)
+            Form window = Host.Window;
+            if (window.IsDisposed || !window.IsHandleCreated)
                 return;
-            if (uiOwner.InvokeRequired)
-                uiOwner.BeginInvoke(action);
+            if (window.InvokeRequired)
+                window.BeginInvoke(action);
             else
                 action();
         }
@@ -169,20 +129,14 @@ namespace RadStudioStandIn
 
         private static IEnumerable<MenuItem> Walk(List<MenuItem> items)
         {
-            foreach (MenuItem item in items)
-            {
-                yield return item;
-                foreach (MenuItem child in Walk(item.Children))
-                    yield return child;
-            }
+            return items.SelectMany(i => new[] { i }.Concat(Walk(i.Children)));
         }
 
-        /// <summary>An item of the IDE itself.</summary>
+        /// <summary>An item of the IDE itself, the last child of the parent (null: top level).</summary>
         public MenuItem AddIdeItem(string parentName, string name, string caption, EventHandler executed)
         {
-            MenuItem item = parentName == null
-                ? Insert(null, TopLevel.Count, name, caption, null)
-                : Insert(Find(parentName), Find(parentName).Children.Count, name, caption, null);
+            MenuItem parent = parentName == null ? null : Find(parentName);
+            MenuItem item = Insert(parent, (parent == null ? TopLevel : parent.Children).Count, name, caption, null);
             if (executed != null)
                 item.Executed += executed;
             return item;
@@ -196,7 +150,7 @@ namespace RadStudioStandIn
         // IOTAMainMenuService
         public IOTAMenuItem GetFirstMenuItem()
         {
-            return TopLevel.Count > 0 ? TopLevel[0] : null;
+            return TopLevel.FirstOrDefault();
         }
 
         public IOTAMenuItem GetMenuItem(string name)
@@ -214,74 +168,26 @@ namespace RadStudioStandIn
             MenuItem reference = Find(refName);
             if (reference == null)
                 throw new ArgumentException("There is no menu item named '" + refName + "'.", "refName");
-            if (Find(name) != null)
-                throw new ArgumentException("A menu item named '" + name + "' exists already.", "name");
-            Image image = ImageOf(bitmap);
-            switch (location)
-            {
-                case OTAMenuItemLocation.otamlChild:
-                    return Insert(reference, reference.Children.Count, name, caption, image);
-                case OTAMenuItemLocation.otamlBefore:
-                    return Insert(reference.Parent, reference.Siblings.IndexOf(reference), name, caption, image);
-                default:
-                    return Insert(reference.Parent, reference.Siblings.IndexOf(reference) + 1, name, caption, image);
-            }
-        }
-
-        private static Image ImageOf(IntPtr bitmap)
-        {
-            if (bitmap == IntPtr.Zero)
-                return null;
-            try
-            {
-                // As in the IDE's image lists, fuchsia pixels are transparent.
-                Bitmap image = Image.FromHbitmap(bitmap);
+            // As in the IDE's image lists, fuchsia pixels are transparent.
+            Bitmap image = bitmap == IntPtr.Zero ? null : Image.FromHbitmap(bitmap);
+            if (image != null)
                 image.MakeTransparent(Color.FromArgb(255, 0, 255));
-                return image;
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            if (location == OTAMenuItemLocation.otamlChild)
+                return Insert(reference, reference.Children.Count, name, caption, image);
+            int at = reference.Siblings.IndexOf(reference) + (location == OTAMenuItemLocation.otamlAfter ? 1 : 0);
+            return Insert(reference.Parent, at, name, caption, image);
         }
 
         private MenuItem Insert(MenuItem parent, int index, string name, string caption, Image image)
         {
-            MenuItem item = new MenuItem(this, name, caption, image);
-            item.Parent = parent;
-            List<MenuItem> siblings = parent == null ? TopLevel : parent.Children;
-            siblings.Insert(index, item);
+            MenuItem item = new MenuItem(this, parent, name, caption, image);
+            item.Siblings.Insert(index, item);
             OnUI(delegate
             {
-                ToolStripItemCollection items;
-                if (parent == null)
-                {
-                    items = strip.Items;
-                }
-                else
-                {
-                    ToolStripMenuItem parentItem = parent.UI as ToolStripMenuItem;
-                    if (parentItem == null)
-                        return;
-                    items = parentItem.DropDownItems;
-                }
-                int at = 0;
-                for (int i = 0; i < index; i++)
-                    if (items.Contains(siblings[i].UI))
-                        at = items.IndexOf(siblings[i].UI) + 1;
-                items.Insert(at, item.UI);
+                ToolStripItemCollection items = parent == null ? strip.Items : ((ToolStripMenuItem)parent.UI).DropDownItems;
+                items.Insert(index, item.UI);
             });
             return item;
         }
-    }
-
-    public class MenuItemEventArgs : EventArgs
-    {
-        public MenuItemEventArgs(MenuItem item)
-        {
-            Item = item;
-        }
-
-        public MenuItem Item { get; private set; }
     }
 }

@@ -1,13 +1,12 @@
 // Stand-in for RAD Studio (bds.exe): its project model, read from the MSBuild files RAD Studio
 // writes. A project group (.groupproj) lists its projects as <Projects Include="x.cbproj"/>. A C++
 // project (.cbproj) holds:
-//   - its files as items: <CppCompile Include="main.cpp"/> are C/C++ modules (ModuleTypes.CPPModule);
-//     other items (<None Include="x.h"/>, <ResourceCompile .../>, ...) are modules of the item's kind;
-//   - its build configurations: a property group with Condition="'$(Config)'=='Debug' or '$(Cfg_1)'!=''"
-//     declares the configuration "Debug" with key Cfg_1 (<CfgParent>Base</CfgParent> names its parent;
-//     "Base" is the root); the options of a configuration are in property groups with
-//     Condition="'$(Cfg_1)'!=''", and those for one platform in Condition="'$(Cfg_1_Win32)'!=''";
-//     a value naming its own property, $(BCC_Defines), takes in the parent's value;
+//   - its files as items: <CppCompile Include="main.cpp"/> are C/C++ modules (ModuleTypes.CPPModule),
+//     other items (<None Include="x.h"/> ...) modules of the item's kind;
+//   - its build configurations, children of "Base": Condition="'$(Config)'=='Debug' or '$(Cfg_1)'!=''"
+//     declares "Debug" with key Cfg_1; its options are in property groups with Condition="'$(Cfg_1)'!=''"
+//     and, for one platform, "'$(Cfg_1_Win32)'!=''"; a value naming its own property, $(BCC_Defines),
+//     takes in the inherited value;
 //   - the default configuration and platform: <Config Condition="'$(Config)'==''">Debug</Config>,
 //     <Platform Condition="'$(Platform)'==''">Win32</Platform>;
 //   - its platforms: <ProjectExtensions><BorlandProject><Platforms><Platform value="Win64">True</Platform>.
@@ -26,74 +25,47 @@ namespace RadStudioStandIn
     {
         public static string Local(string path)
         {
-            if (path == null)
-                return null;
-            if (Path.DirectorySeparatorChar == '/')
-                path = path.Replace('\\', '/');
-            return path;
+            return Path.DirectorySeparatorChar == '/' ? path.Replace('\\', '/') : path;
         }
 
         public static string Full(string baseDir, string path)
         {
-            path = Local(path);
-            if (!Path.IsPathRooted(path))
-                path = Path.Combine(baseDir, path);
-            return Path.GetFullPath(path);
+            return Path.GetFullPath(Path.Combine(baseDir, Local(path)));
         }
 
         public static bool Same(string a, string b)
         {
-            if (a == null || b == null)
-                return false;
-            try
-            {
-                return string.Equals(Path.GetFullPath(Local(a)), Path.GetFullPath(Local(b)), StringComparison.OrdinalIgnoreCase);
-            }
-            catch (ArgumentException)
-            {
-                return false;
-            }
+            return string.Equals(Path.GetFullPath(Local(a)), Path.GetFullPath(Local(b)), StringComparison.OrdinalIgnoreCase);
         }
     }
 
     /// <summary>The project group: the .groupproj file or, for a project opened alone, the IDE's unsaved default group.</summary>
     public class ProjectGroup : ModuleBase, IOTAProjectGroup
     {
-        private readonly List<Project> projects = new List<Project>();
-
         public ProjectGroup(BdsHost host, string fileName)
             : base(host, fileName)
         {
+            Projects = new List<Project>();
         }
 
         public static ProjectGroup Load(BdsHost host, string groupFile)
         {
-            ProjectGroup group = new ProjectGroup(host, Path.GetFullPath(groupFile));
-            XDocument doc = XDocument.Load(groupFile);
-            string dir = Path.GetDirectoryName(group.FileName);
-            foreach (XElement e in doc.Descendants().Where(x => x.Name.LocalName == "Projects"))
-            {
-                string include = (string)e.Attribute("Include");
-                if (string.IsNullOrEmpty(include))
-                    continue;
-                group.projects.Add(Project.Load(host, PathUtil.Full(dir, include)));
-            }
+            ProjectGroup group = new ProjectGroup(host, groupFile);
+            foreach (XElement e in XDocument.Load(groupFile).Descendants().Where(x => x.Name.LocalName == "Projects"))
+                group.Projects.Add(Project.Load(host, PathUtil.Full(Path.GetDirectoryName(groupFile), (string)e.Attribute("Include"))));
             return group;
         }
 
-        public List<Project> Projects
-        {
-            get { return projects; }
-        }
+        public List<Project> Projects { get; private set; }
 
         public int ProjectCount
         {
-            get { return projects.Count; }
+            get { return Projects.Count; }
         }
 
         public IOTAProject this[int index]
         {
-            get { return index >= 0 && index < projects.Count ? projects[index] : null; }
+            get { return Projects[index]; }
         }
     }
 
@@ -116,141 +88,82 @@ namespace RadStudioStandIn
         private static readonly Regex ConfigDeclaration = new Regex(@"^\s*'\$\(Config\)'\s*==\s*'([^']*)'\s+or\s+'\$\((\w+)\)'\s*!=\s*''\s*$", RegexOptions.IgnoreCase);
         private static readonly Regex LayerCondition = new Regex(@"^\s*'\$\((\w+)\)'\s*!=\s*''\s*$");
 
-        private readonly List<ModuleInfo> modules = new List<ModuleInfo>();
-        private readonly List<string> platforms = new List<string>();
-        private readonly Dictionary<string, BuildConfiguration> configsByKey = new Dictionary<string, BuildConfiguration>(StringComparer.OrdinalIgnoreCase);
-        /// <summary>Property values by layer key ("" for unconditional, "Cfg_1", "Cfg_1_Win32" ...).</summary>
-        internal readonly Dictionary<string, List<KeyValuePair<string, string>>> Layers = new Dictionary<string, List<KeyValuePair<string, string>>>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>The property values in file order: layer ("" for unconditional, "Cfg_1", "Cfg_1_Win32" ...), name, value.</summary>
+        internal readonly List<Tuple<string, string, string>> Values = new List<Tuple<string, string, string>>();
         private BuildConfiguration active;
 
         private Project(BdsHost host, string fileName)
             : base(host, fileName)
         {
+            Modules = new List<ModuleInfo>();
+            Platforms = new List<string>();
+            BuildConfigurations = new List<BuildConfiguration> { new BuildConfiguration(this, "Base", "Base", null) };
         }
 
         public static Project Load(BdsHost host, string projectFile)
         {
-            Project p = new Project(host, Path.GetFullPath(projectFile));
-            XDocument doc = XDocument.Load(p.FileName);
-            string dir = Path.GetDirectoryName(p.FileName);
+            Project p = new Project(host, projectFile);
+            XElement root = XDocument.Load(projectFile).Root;
             string defaultConfig = null;
-            string defaultPlatform = null;
-            List<Tuple<string, string, string>> declared = new List<Tuple<string, string, string>>(); // key, name, parent
-
-            foreach (XElement group in doc.Root.Elements().Where(x => x.Name.LocalName == "PropertyGroup"))
+            foreach (XElement group in root.Elements().Where(x => x.Name.LocalName == "PropertyGroup"))
             {
                 string condition = (string)group.Attribute("Condition");
-                Match decl = condition == null ? null : ConfigDeclaration.Match(condition);
-                if (decl != null && decl.Success)
+                Match m = condition == null ? null : ConfigDeclaration.Match(condition);
+                if (m != null && m.Success)
                 {
-                    string key = decl.Groups[2].Value;
-                    XElement parent = group.Elements().FirstOrDefault(x => x.Name.LocalName == "CfgParent");
-                    declared.Add(Tuple.Create(key, decl.Groups[1].Value, parent == null ? null : parent.Value.Trim()));
+                    if (!m.Groups[2].Value.Equals("Base", StringComparison.OrdinalIgnoreCase))
+                        p.BuildConfigurations.Add(new BuildConfiguration(p, m.Groups[2].Value, m.Groups[1].Value, p.BuildConfigurations[0]));
                     continue;
                 }
                 string layer = string.Empty;
                 if (condition != null)
                 {
-                    Match m = LayerCondition.Match(condition);
+                    m = LayerCondition.Match(condition);
                     if (!m.Success)
                         continue;
                     layer = m.Groups[1].Value;
                 }
                 foreach (XElement prop in group.Elements())
                 {
-                    string propCondition = (string)prop.Attribute("Condition");
-                    if (layer.Length == 0 && prop.Name.LocalName == "Config" && propCondition != null)
-                    {
+                    if (prop.Attribute("Condition") == null)
+                        p.Values.Add(Tuple.Create(layer, prop.Name.LocalName, prop.Value));
+                    else if (layer.Length == 0 && prop.Name.LocalName == "Config")
                         defaultConfig = prop.Value.Trim();
-                        continue;
-                    }
-                    if (layer.Length == 0 && prop.Name.LocalName == "Platform" && propCondition != null)
-                    {
-                        defaultPlatform = prop.Value.Trim();
-                        continue;
-                    }
-                    if (propCondition != null)
-                        continue;
-                    p.AddValue(layer, prop.Name.LocalName, prop.Value);
+                    else if (layer.Length == 0 && prop.Name.LocalName == "Platform")
+                        p.CurrentPlatform = prop.Value.Trim();
                 }
             }
 
-            // Base is the root of the configurations, declared or not.
-            BuildConfiguration root = new BuildConfiguration(p, "Base", "Base", null);
-            p.configsByKey["Base"] = root;
-            foreach (Tuple<string, string, string> d in declared)
-            {
-                if (string.Equals(d.Item1, "Base", StringComparison.OrdinalIgnoreCase))
-                    continue;
-                p.configsByKey[d.Item1] = new BuildConfiguration(p, d.Item1, d.Item2, null);
-            }
-            foreach (Tuple<string, string, string> d in declared)
-            {
-                if (string.Equals(d.Item1, "Base", StringComparison.OrdinalIgnoreCase))
-                    continue;
-                BuildConfiguration parent;
-                if (d.Item3 == null || !p.configsByKey.TryGetValue(d.Item3, out parent))
-                    parent = root;
-                p.configsByKey[d.Item1].SetParent(parent);
-            }
-
-            foreach (XElement item in doc.Root.Elements().Where(x => x.Name.LocalName == "ItemGroup").SelectMany(x => x.Elements()))
+            foreach (XElement item in root.Elements().Where(x => x.Name.LocalName == "ItemGroup").SelectMany(x => x.Elements()))
             {
                 string include = (string)item.Attribute("Include");
-                if (string.IsNullOrEmpty(include))
-                    continue;
                 string kind = item.Name.LocalName;
-                if (kind == "BuildConfiguration" || kind == "Projects" || kind == "Reference" || kind == "PackageImport")
+                if (string.IsNullOrEmpty(include) || kind == "BuildConfiguration" || kind == "Reference" || kind == "PackageImport")
                     continue;
-                string type = kind == "CppCompile" ? ModuleTypes.CPPModule : kind;
-                p.modules.Add(new ModuleInfo(type, PathUtil.Full(dir, include)));
+                p.Modules.Add(new ModuleInfo(kind == "CppCompile" ? ModuleTypes.CPPModule : kind, PathUtil.Full(Path.GetDirectoryName(p.FileName), include)));
             }
 
-            foreach (XElement e in doc.Descendants().Where(x => x.Name.LocalName == "Platform" && x.Attribute("value") != null))
+            foreach (XElement e in root.Descendants().Where(x => x.Name.LocalName == "Platform" && x.Attribute("value") != null))
             {
-                if (string.Equals(e.Value.Trim(), "True", StringComparison.OrdinalIgnoreCase))
-                    p.platforms.Add((string)e.Attribute("value"));
+                if (e.Value.Trim().Equals("True", StringComparison.OrdinalIgnoreCase))
+                    p.Platforms.Add((string)e.Attribute("value"));
             }
-            if (defaultPlatform == null)
-                defaultPlatform = p.platforms.Count > 0 ? p.platforms[0] : "Win32";
-            if (!p.platforms.Contains(defaultPlatform, StringComparer.OrdinalIgnoreCase))
-                p.platforms.Insert(0, defaultPlatform);
-            p.CurrentPlatform = defaultPlatform;
+            if (p.CurrentPlatform == null)
+                p.CurrentPlatform = p.Platforms.Count > 0 ? p.Platforms[0] : "Win32";
+            if (!p.Platforms.Contains(p.CurrentPlatform))
+                p.Platforms.Insert(0, p.CurrentPlatform);
 
-            p.active = p.FindConfiguration(defaultConfig) ?? root.FirstLeaf();
+            p.active = p.BuildConfigurations.FirstOrDefault(c => c.Name.Equals(defaultConfig ?? string.Empty, StringComparison.OrdinalIgnoreCase))
+                ?? p.BuildConfigurations[Math.Min(1, p.BuildConfigurations.Count - 1)];
             return p;
         }
 
-        private void AddValue(string layer, string name, string value)
-        {
-            List<KeyValuePair<string, string>> values;
-            if (!Layers.TryGetValue(layer, out values))
-                Layers[layer] = values = new List<KeyValuePair<string, string>>();
-            values.Add(new KeyValuePair<string, string>(name, value));
-        }
+        /// <summary>Base and the named configurations, in the order the file declares them.</summary>
+        public List<BuildConfiguration> BuildConfigurations { get; private set; }
 
-        public BuildConfiguration FindConfiguration(string name)
-        {
-            if (string.IsNullOrEmpty(name))
-                return null;
-            return configsByKey.Values.FirstOrDefault(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase));
-        }
+        public List<string> Platforms { get; private set; }
 
-        /// <summary>The named configurations (not Base), in the order the file declares them.</summary>
-        public List<BuildConfiguration> NamedConfigurations
-        {
-            get { return configsByKey.Values.Where(c => c.Key != "Base").ToList(); }
-        }
-
-        public List<string> Platforms
-        {
-            get { return platforms; }
-        }
-
-        public List<ModuleInfo> Modules
-        {
-            get { return modules; }
-        }
+        public List<ModuleInfo> Modules { get; private set; }
 
         public string Name
         {
@@ -267,12 +180,12 @@ namespace RadStudioStandIn
 
         public int ModuleCount
         {
-            get { return modules.Count; }
+            get { return Modules.Count; }
         }
 
         public IOTAModuleInfo GetModuleInfo(int index)
         {
-            return index >= 0 && index < modules.Count ? modules[index] : null;
+            return Modules[index];
         }
 
         // IOTAProjectOptions
@@ -287,113 +200,66 @@ namespace RadStudioStandIn
             get { return active; }
             set
             {
-                BuildConfiguration c = value as BuildConfiguration;
-                if (c != null && c.Project == this)
-                {
-                    active = c;
-                    Host.OnProjectChanged(this);
-                }
+                active = (BuildConfiguration)value;
+                Host.OnProjectChanged(this);
             }
         }
 
         public IOTABuildConfiguration BaseConfiguration
         {
-            get { return configsByKey["Base"]; }
+            get { return BuildConfigurations[0]; }
         }
 
-        /// <summary>
-        /// The value of a property in the active configuration for the current platform, with
-        /// $(Platform), $(Config) and environment variables expanded: as the compiler would use it.
-        /// </summary>
+        /// <summary>The value of a property in the active configuration, with $(Platform) and $(Config) expanded.</summary>
         public string EvaluatedValue(string name)
         {
-            string value = active.GetValue(name, true);
-            value = value.Replace("$(Platform)", CurrentPlatform).Replace("$(Config)", active.Name);
-            foreach (System.Collections.DictionaryEntry e in Environment.GetEnvironmentVariables())
-                value = value.Replace("$(" + e.Key + ")", (string)e.Value);
-            return value;
+            return active.GetValue(name, true).Replace("$(Platform)", CurrentPlatform).Replace("$(Config)", active.Name);
         }
     }
 
-    /// <summary>A build configuration of a project (Base, Debug, Release ...).</summary>
+    /// <summary>A build configuration of a project: Base, or one derived from it (Debug, Release ...).</summary>
     public class BuildConfiguration : IOTABuildConfiguration
     {
-        private readonly List<BuildConfiguration> children = new List<BuildConfiguration>();
+        private readonly Project project;
+        private readonly string key;
+        private readonly BuildConfiguration parent;
 
         public BuildConfiguration(Project project, string key, string name, BuildConfiguration parent)
         {
-            Project = project;
-            Key = key;
+            this.project = project;
+            this.key = key;
+            this.parent = parent;
             Name = name;
-            SetParent(parent);
         }
 
-        internal void SetParent(BuildConfiguration parent)
-        {
-            if (Parent != null)
-                Parent.children.Remove(this);
-            Parent = parent;
-            if (parent != null)
-                parent.children.Add(this);
-        }
-
-        public Project Project { get; private set; }
-        public string Key { get; private set; }
-        public BuildConfiguration Parent { get; private set; }
         public string Name { get; private set; }
 
         public int Count
         {
-            get { return children.Count; }
+            get { return parent == null ? project.BuildConfigurations.Count - 1 : 0; }
         }
 
         public IOTABuildConfiguration GetChild(int index)
         {
-            return index >= 0 && index < children.Count ? children[index] : null;
-        }
-
-        internal BuildConfiguration FirstLeaf()
-        {
-            return children.Count == 0 ? this : children[0].FirstLeaf();
+            return project.BuildConfigurations[index + 1];
         }
 
         public string GetValue(string name, bool includeInherited)
         {
             List<string> layers = new List<string>();
             if (includeInherited)
-            {
                 layers.Add(string.Empty);
-                List<BuildConfiguration> chain = new List<BuildConfiguration>();
-                for (BuildConfiguration c = Parent; c != null; c = c.Parent)
-                    chain.Insert(0, c);
-                foreach (BuildConfiguration c in chain)
-                {
-                    layers.Add(c.Key);
-                    layers.Add(c.Key + "_" + Project.CurrentPlatform);
-                }
-            }
-            layers.Add(Key);
-            layers.Add(Key + "_" + Project.CurrentPlatform);
+            if (includeInherited && parent != null)
+                layers.AddRange(new[] { parent.key, parent.key + "_" + project.CurrentPlatform });
+            layers.AddRange(new[] { key, key + "_" + project.CurrentPlatform });
 
             string value = string.Empty;
-            string self = "$(" + name + ")";
             foreach (string layer in layers)
             {
-                List<KeyValuePair<string, string>> values;
-                if (!Project.Layers.TryGetValue(layer, out values))
-                    continue;
-                foreach (KeyValuePair<string, string> v in values)
-                {
-                    if (v.Key == name)
-                        value = v.Value.Replace(self, value);
-                }
+                foreach (Tuple<string, string, string> v in project.Values.Where(v => v.Item1.Equals(layer, StringComparison.OrdinalIgnoreCase) && v.Item2 == name))
+                    value = v.Item3.Replace("$(" + name + ")", value);
             }
             return value.Trim();
-        }
-
-        public override string ToString()
-        {
-            return Name;
         }
     }
 }

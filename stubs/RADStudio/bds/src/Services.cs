@@ -1,5 +1,5 @@
-// Stand-in for RAD Studio (bds.exe): the IDE services behind Borland.Studio.ToolsAPI.BorlandIDE,
-// each a small class over the BdsHost.
+// Stand-in for RAD Studio (bds.exe): the IDE services behind Borland.Studio.ToolsAPI.BorlandIDE, in
+// one class over the BdsHost (the main menu service is the MenuService).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,30 +8,21 @@ using Borland.Studio.ToolsAPI;
 
 namespace RadStudioStandIn
 {
-    /// <summary>An entry a plug-in put on the splash screen or in the about box.</summary>
-    public class PluginInfo
-    {
-        public string Title;
-        public string Description;
-        public bool IsUnregistered;
-        public string LicenseStatus;
-        public string SkuName;
-
-        public override string ToString()
-        {
-            return Title + " " + SkuName + " (" + LicenseStatus + ")" + (string.IsNullOrEmpty(Description) ? string.Empty : ": " + Description);
-        }
-    }
-
-    internal class OTAService : IOTAService
+    internal class IdeServices : IOTAService, IOTASplashScreenService, IOTAUIService, IOTAModuleServices,
+        IOTAWizardService, IOTAAboutBoxService, IOTAIdleNotifier, IOTAActionService
     {
         private readonly BdsHost host;
+        private int aboutBoxEntries;
 
-        public OTAService(BdsHost host)
+        public IdeServices(BdsHost host)
         {
             this.host = host;
         }
 
+        /// <summary>The plug-ins' wizards, told when the IDE shuts down.</summary>
+        public readonly List<IOTAWizard> Wizards = new List<IOTAWizard>();
+
+        // IOTAService
         public string ProductIdentifier
         {
             get { return BdsHost.ProductIdentifier; }
@@ -51,9 +42,10 @@ namespace RadStudioStandIn
         public event AfterCompileHandler AfterCompile;
         public event FileNotificationHandler FileNotification;
 
+        /// <summary>False when a plug-in canceled the compile.</summary>
         internal bool RaiseBeforeCompile(Project project)
         {
-            BeforeCompileArgs args = new BeforeCompileArgs(project, false);
+            BeforeCompileArgs args = new BeforeCompileArgs { Project = project };
             BeforeCompileHandler handler = BeforeCompile;
             if (handler != null)
                 handler(this, args);
@@ -64,44 +56,33 @@ namespace RadStudioStandIn
         {
             AfterCompileHandler handler = AfterCompile;
             if (handler != null)
-                handler(this, new AfterCompileArgs(succeeded, false));
+                handler(this, new AfterCompileArgs { Succeeded = succeeded });
         }
 
         internal void RaiseFileNotification(OTAFileNotification code, string fileName)
         {
             FileNotificationHandler handler = FileNotification;
             if (handler != null)
-                handler(this, new FileNotificationEventArgs(code, fileName));
-        }
-    }
-
-    internal class SplashScreenService : IOTASplashScreenService
-    {
-        private readonly BdsHost host;
-
-        public SplashScreenService(BdsHost host)
-        {
-            this.host = host;
+                handler(this, new FileNotificationEventArgs { NotifyCode = code, FileName = fileName });
         }
 
+        // IOTASplashScreenService and IOTAAboutBoxService: the entries go to the status line.
         public void AddPluginBitmap(string caption, IntPtr bitmap, bool isUnregistered, string licenseStatus, string skuName)
         {
-            PluginInfo info = new PluginInfo { Title = caption, IsUnregistered = isUnregistered, LicenseStatus = licenseStatus, SkuName = skuName };
-            lock (host.SplashEntries)
-                host.SplashEntries.Add(info);
-            host.Message("Splash screen: " + info);
+            host.Message("Splash screen: " + caption + " " + skuName + " (" + licenseStatus + ")");
         }
-    }
 
-    internal class UIService : IOTAUIService
-    {
-        private readonly BdsHost host;
-
-        public UIService(BdsHost host)
+        public int AddPluginInfo(string title, string description, IntPtr image, bool isUnregistered, string licenseStatus, string skuName)
         {
-            this.host = host;
+            host.Message("About box: " + title + " " + skuName + " (" + licenseStatus + ")");
+            return ++aboutBoxEntries;
         }
 
+        public void RemoveProductInfo(int index)
+        {
+        }
+
+        // IOTAUIService
         public IWin32Window GetDialogOwnerWindow()
         {
             return host.Window;
@@ -113,20 +94,11 @@ namespace RadStudioStandIn
             host.OnIdeThread(delegate { result = form.ShowDialog(host.Window); });
             return result;
         }
-    }
 
-    internal class ModuleServices : IOTAModuleServices
-    {
-        private readonly BdsHost host;
-
-        public ModuleServices(BdsHost host)
-        {
-            this.host = host;
-        }
-
+        // IOTAModuleServices
         public IOTAModule OpenModule(string fileName)
         {
-            return host.OpenModule(fileName);
+            return host.OpenFile(fileName);
         }
 
         public IOTAModule CurrentModule
@@ -149,57 +121,15 @@ namespace RadStudioStandIn
             host.SaveAll();
             return true;
         }
-    }
 
-    internal class WizardService : IOTAWizardService
-    {
-        private readonly BdsHost host;
-
-        public WizardService(BdsHost host)
-        {
-            this.host = host;
-        }
-
+        // IOTAWizardService
         public int AddWizard(IOTAWizard wizard)
         {
-            lock (host.Wizards)
-            {
-                host.Wizards.Add(wizard);
-                host.Message("Wizard added: " + wizard.IDString + " (" + wizard.Name + ")");
-                return host.Wizards.Count - 1;
-            }
-        }
-    }
-
-    internal class AboutBoxService : IOTAAboutBoxService
-    {
-        private readonly BdsHost host;
-        private int nextIndex = 1;
-
-        public AboutBoxService(BdsHost host)
-        {
-            this.host = host;
+            Wizards.Add(wizard);
+            return Wizards.Count - 1;
         }
 
-        public int AddPluginInfo(string title, string description, IntPtr image, bool isUnregistered, string licenseStatus, string skuName)
-        {
-            lock (host.AboutBoxEntries)
-            {
-                int index = nextIndex++;
-                host.AboutBoxEntries[index] = new PluginInfo { Title = title, Description = description, IsUnregistered = isUnregistered, LicenseStatus = licenseStatus, SkuName = skuName };
-                return index;
-            }
-        }
-
-        public void RemoveProductInfo(int index)
-        {
-            lock (host.AboutBoxEntries)
-                host.AboutBoxEntries.Remove(index);
-        }
-    }
-
-    internal class IdleNotifier : IOTAIdleNotifier
-    {
+        // IOTAIdleNotifier
         public event EventHandler Idle;
 
         internal void RaiseIdle()
@@ -208,20 +138,11 @@ namespace RadStudioStandIn
             if (handler != null)
                 handler(this, EventArgs.Empty);
         }
-    }
 
-    internal class ActionService : IOTAActionService
-    {
-        private readonly BdsHost host;
-
-        public ActionService(BdsHost host)
-        {
-            this.host = host;
-        }
-
+        // IOTAActionService
         public bool OpenFile(string fileName)
         {
-            return host.OpenModule(fileName) != null;
+            return host.OpenFile(fileName) != null;
         }
     }
 }

@@ -212,18 +212,13 @@ namespace VisualStudioStandIn.Model
 
             return result.GetEnumerator();
         }
-
-        /// <summary>
-        /// DTE collections answer Parent and DTE; the backing has no parent of its own.
-        /// </summary>
-        public object Parent { get; set; }
     }
 
     /// <summary>
     /// The proxy: each call on the interface goes to the backing member of the same name.
     /// Lookup: a public method with the call's name and parameter count; for get_X/set_X the
     /// property X, else a method X with the same parameters (indexed properties such as
-    /// get_FileNames(short) or Item(object)); for add_X/remove_X the event X. Anything else throws
+    /// get_FileNames(short) or Item(object)); for add_X the event X. Anything else throws
     /// NotImplementedException naming the interface and member.
     /// </summary>
     internal class MemberDispatchProxy : RealProxy, IRemotingTypeInfo
@@ -375,7 +370,7 @@ namespace VisualStudioStandIn.Model
                         {
                             return (backing, args) =>
                             {
-                                property.SetValue(backing, FromCom(args[0], property.PropertyType), null);
+                                property.SetValue(backing, args[0], null);
                                 return null;
                             };
                         }
@@ -388,25 +383,15 @@ namespace VisualStudioStandIn.Model
                         return (backing, args) => indexed.Invoke(backing, args);
                     }
                 }
-                else if (name.StartsWith("add_") || name.StartsWith("remove_"))
+                else if (name.StartsWith("add_"))
                 {
                     EventInfo e = type.GetEvent(member, flags);
 
                     if (e != null)
                     {
-                        bool add = name.StartsWith("add_");
-
                         return (backing, args) =>
                         {
-                            if (add)
-                            {
-                                e.AddEventHandler(backing, (Delegate)args[0]);
-                            }
-                            else
-                            {
-                                e.RemoveEventHandler(backing, (Delegate)args[0]);
-                            }
-
+                            e.AddEventHandler(backing, (Delegate)args[0]);
                             return null;
                         };
                     }
@@ -431,31 +416,6 @@ namespace VisualStudioStandIn.Model
             }
 
             return null;
-        }
-
-        private static object FromCom(object value, Type target)
-        {
-            if (value != null && !target.IsInstanceOfType(value))
-            {
-                object backing = ComObject.BackingOf(value);
-
-                if (target.IsInstanceOfType(backing))
-                {
-                    return backing;
-                }
-
-                if (target.IsEnum)
-                {
-                    return Enum.ToObject(target, Convert.ToInt64(value));
-                }
-
-                if (target.IsPrimitive)
-                {
-                    return Convert.ChangeType(value, target);
-                }
-            }
-
-            return value;
         }
     }
 }

@@ -89,32 +89,6 @@ namespace VisualStudioStandIn.Model
             get { return new EditPointModel(this, Length).Com; }
         }
 
-        public object Parent
-        {
-            get { return Document == null ? null : Document.Com; }
-        }
-
-        public object DTE
-        {
-            get { return Document == null ? null : Document.Dte.Com; }
-        }
-
-        public string Language
-        {
-            get { return "C/C++"; }
-        }
-
-        public string Type
-        {
-            get { return "TextDocument"; }
-        }
-
-        public object CreateEditPoint(object TextPoint)
-        {
-            EditPointModel point = BackingOf<EditPointModel>(TextPoint);
-            return new EditPointModel(this, point == null ? 0 : point.Offset).Com;
-        }
-
         public int Length
         {
             get { return Text.Length; }
@@ -271,23 +245,13 @@ namespace VisualStudioStandIn.Model
         private readonly TextDocumentModel document;
 
         public EditPointModel(TextDocumentModel document, int offset)
-            : base(typeof(EditPoint), typeof(EnvDTE80.EditPoint2), typeof(TextPoint))
+            : base(typeof(EditPoint))
         {
             this.document = document;
             Offset = offset;
         }
 
         public int Offset { get; set; }
-
-        public object Parent
-        {
-            get { return document.Com; }
-        }
-
-        public object DTE
-        {
-            get { return document.DTE; }
-        }
 
         public int Line
         {
@@ -299,16 +263,6 @@ namespace VisualStudioStandIn.Model
             get { return Offset - document.LineStart(Line) + 1; }
         }
 
-        public int DisplayColumn
-        {
-            get { return LineCharOffset; }
-        }
-
-        public int AbsoluteCharOffset
-        {
-            get { return Offset + 1; }
-        }
-
         public int LineLength
         {
             get
@@ -316,26 +270,6 @@ namespace VisualStudioStandIn.Model
                 int start = document.LineStart(Line);
                 return document.LineEnd(start) - start;
             }
-        }
-
-        public bool AtStartOfDocument
-        {
-            get { return Offset == 0; }
-        }
-
-        public bool AtEndOfDocument
-        {
-            get { return Offset >= document.Length; }
-        }
-
-        public bool AtStartOfLine
-        {
-            get { return Offset == document.LineStart(Line); }
-        }
-
-        public bool AtEndOfLine
-        {
-            get { return Offset == document.LineEnd(Offset); }
         }
 
         public object CreateEditPoint()
@@ -361,31 +295,6 @@ namespace VisualStudioStandIn.Model
             MoveToLineAndOffset(Line + Count, LineCharOffset);
         }
 
-        public void LineUp(int Count)
-        {
-            MoveToLineAndOffset(Line - Count, LineCharOffset);
-        }
-
-        public void StartOfLine()
-        {
-            Offset = document.LineStart(Line);
-        }
-
-        public void EndOfLine()
-        {
-            Offset = document.LineEnd(Offset);
-        }
-
-        public void StartOfDocument()
-        {
-            Offset = 0;
-        }
-
-        public void EndOfDocument()
-        {
-            Offset = document.Length;
-        }
-
         public void MoveToLineAndOffset(int Line, int Offset)
         {
             int line = Math.Max(1, Math.Min(Line, document.LineCount));
@@ -394,27 +303,12 @@ namespace VisualStudioStandIn.Model
             this.Offset = start + Math.Max(0, Math.Min(Offset - 1, length));
         }
 
-        public void MoveToAbsoluteOffset(int Offset)
-        {
-            this.Offset = Math.Max(0, Math.Min(Offset - 1, document.Length));
-        }
-
-        public void MoveToPoint(object Point, bool Extend)
-        {
-            Offset = OffsetOf(Point);
-        }
-
         /// <summary>
         /// Text from here to another point, or Count characters forward (backward if negative).
         /// </summary>
         public string GetText(object PointOrCount)
         {
             return document.Range(Offset, OffsetOf(PointOrCount));
-        }
-
-        public string GetLines(int Start, int ExclusiveEnd)
-        {
-            return document.Range(document.LineStart(Start), ExclusiveEnd > document.LineCount ? document.Length : document.LineStart(ExclusiveEnd));
         }
 
         public void Insert(string Text)
@@ -435,21 +329,6 @@ namespace VisualStudioStandIn.Model
             int start = Math.Min(Offset, other);
             document.Replace(Offset, other, Text);
             Offset = start;
-        }
-
-        public bool EqualTo(object Point)
-        {
-            return OffsetOf(Point) == Offset;
-        }
-
-        public bool LessThan(object Point)
-        {
-            return Offset < OffsetOf(Point);
-        }
-
-        public bool GreaterThan(object Point)
-        {
-            return Offset > OffsetOf(Point);
         }
 
         private int OffsetOf(object pointOrCount)
@@ -490,16 +369,6 @@ namespace VisualStudioStandIn.Model
         /// </summary>
         public event EventHandler Changed;
 
-        public object Parent
-        {
-            get { return document.Com; }
-        }
-
-        public object DTE
-        {
-            get { return document.DTE; }
-        }
-
         public int CurrentLine
         {
             get { return document.LineOf(ActiveOffset); }
@@ -518,26 +387,6 @@ namespace VisualStudioStandIn.Model
         public bool IsEmpty
         {
             get { return AnchorOffset == ActiveOffset; }
-        }
-
-        public object ActivePoint
-        {
-            get { return new EditPointModel(document, ActiveOffset).Com; }
-        }
-
-        public object AnchorPoint
-        {
-            get { return new EditPointModel(document, AnchorOffset).Com; }
-        }
-
-        public object TopPoint
-        {
-            get { return new EditPointModel(document, Math.Min(ActiveOffset, AnchorOffset)).Com; }
-        }
-
-        public object BottomPoint
-        {
-            get { return new EditPointModel(document, Math.Max(ActiveOffset, AnchorOffset)).Com; }
         }
 
         /// <summary>
@@ -573,33 +422,6 @@ namespace VisualStudioStandIn.Model
             Select(Extend ? AnchorOffset : point.Offset, point.Offset);
         }
 
-        public void MoveToPoint(object Point, bool Extend)
-        {
-            EditPointModel point = BackingOf<EditPointModel>(Point);
-            Select(Extend ? AnchorOffset : point.Offset, point.Offset);
-        }
-
-        /// <summary>
-        /// Selects the caret's line with its line end.
-        /// </summary>
-        public void SelectLine()
-        {
-            int start = document.LineStart(CurrentLine);
-            Select(start, Math.Min(document.Length, document.LineEnd(start) + 1));
-        }
-
-        public void StartOfLine(object Where, bool Extend)
-        {
-            int start = document.LineStart(CurrentLine);
-            Select(Extend ? AnchorOffset : start, start);
-        }
-
-        public void EndOfLine(bool Extend)
-        {
-            int end = document.LineEnd(ActiveOffset);
-            Select(Extend ? AnchorOffset : end, end);
-        }
-
         internal void Clamp()
         {
             int length = document.Length;
@@ -615,24 +437,25 @@ namespace VisualStudioStandIn.Model
     {
         private Encoding encoding;
 
-        public DocumentModel(DteModel dte, string path, ProjectItemModel projectItem)
+        public DocumentModel(string path, ProjectItemModel projectItem)
             : base(typeof(Document))
         {
-            Dte = dte;
             FullName = System.IO.Path.GetFullPath(path);
             ProjectItemModel = projectItem;
             TextDocument = new TextDocumentModel(this);
-            WindowModel = new WindowModel(dte, this);
-            Reload();
-        }
 
-        public DteModel Dte { get; private set; }
+            using (StreamReader reader = new StreamReader(FullName, new UTF8Encoding(false), true))
+            {
+                TextDocument.Load(reader.ReadToEnd());
+                encoding = reader.CurrentEncoding;
+            }
+
+            Saved = true;
+        }
 
         public ProjectItemModel ProjectItemModel { get; private set; }
 
         public TextDocumentModel TextDocument { get; private set; }
-
-        public WindowModel WindowModel { get; private set; }
 
         public string FullName { get; private set; }
 
@@ -641,56 +464,11 @@ namespace VisualStudioStandIn.Model
             get { return System.IO.Path.GetFileName(FullName); }
         }
 
-        public string Path
-        {
-            get { return MsBuild.WithTrailingSeparator(System.IO.Path.GetDirectoryName(FullName)); }
-        }
-
         public bool Saved { get; set; }
-
-        public bool ReadOnly
-        {
-            get { return File.Exists(FullName) && (File.GetAttributes(FullName) & FileAttributes.ReadOnly) != 0; }
-        }
-
-        public string Kind
-        {
-            get { return "{8E7B96A8-E33D-11D0-A6D5-00C04FB67F6A}"; }
-        }
-
-        public string Type
-        {
-            get { return "Text"; }
-        }
-
-        public string Language
-        {
-            get { return "C/C++"; }
-        }
 
         public object ProjectItem
         {
             get { return ProjectItemModel == null ? null : ProjectItemModel.Com; }
-        }
-
-        public object DTE
-        {
-            get { return Dte.Com; }
-        }
-
-        public object Collection
-        {
-            get { return Dte.DocumentsModel.Com; }
-        }
-
-        public object Selection
-        {
-            get { return TextDocument.Selection; }
-        }
-
-        public object ActiveWindow
-        {
-            get { return WindowModel.Com; }
         }
 
         /// <summary>
@@ -702,92 +480,27 @@ namespace VisualStudioStandIn.Model
         }
 
         /// <summary>
-        /// Writes the text to the file (or to FileName), in the encoding it was read with.
+        /// Writes the text to the file, in the encoding it was read with.
         /// </summary>
-        public vsSaveStatus Save(string FileName)
+        public void Save()
         {
-            string target = string.IsNullOrEmpty(FileName) ? FullName : System.IO.Path.GetFullPath(FileName);
-            File.WriteAllText(target, TextDocument.Content, encoding);
-            Saved = true;
-            return vsSaveStatus.vsSaveSucceeded;
-        }
-
-        public void Activate()
-        {
-            Dte.ActiveDocumentModel = this;
-        }
-
-        public void Close(vsSaveChanges Save)
-        {
-            if (Save == vsSaveChanges.vsSaveChangesYes && !Saved)
-            {
-                this.Save(string.Empty);
-            }
-
-            Dte.CloseDocument(this);
-        }
-
-        /// <summary>
-        /// Reads the file again, dropping unsaved edits.
-        /// </summary>
-        public void Reload()
-        {
-            using (StreamReader reader = new StreamReader(FullName, new UTF8Encoding(false), true))
-            {
-                TextDocument.Load(reader.ReadToEnd());
-                encoding = reader.CurrentEncoding;
-            }
-
+            File.WriteAllText(FullName, TextDocument.Content, encoding);
             Saved = true;
         }
     }
 
     /// <summary>
-    /// A window: the main window or a document's. Activate tells the host.
+    /// DTE.MainWindow: the package only activates it.
     /// </summary>
     public class WindowModel : ComObject
     {
-        private readonly DteModel dte;
-
-        public WindowModel(DteModel dte, DocumentModel document)
+        public WindowModel()
             : base(typeof(Window))
         {
-            this.dte = dte;
-            DocumentModel = document;
-        }
-
-        public DocumentModel DocumentModel { get; private set; }
-
-        public string Caption
-        {
-            get { return DocumentModel == null ? dte.MainWindowCaption : DocumentModel.Name; }
-        }
-
-        public bool Visible
-        {
-            get { return true; }
-        }
-
-        public object Document
-        {
-            get { return DocumentModel == null ? null : DocumentModel.Com; }
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
         }
 
         public void Activate()
         {
-            if (DocumentModel != null)
-            {
-                DocumentModel.Activate();
-            }
-            else
-            {
-                dte.OnMainWindowActivated();
-            }
         }
     }
 
@@ -796,12 +509,9 @@ namespace VisualStudioStandIn.Model
     /// </summary>
     public class OutputWindowPaneModel : ComObject
     {
-        private readonly DteModel dte;
-
-        public OutputWindowPaneModel(DteModel dte, string name, Guid guid)
+        public OutputWindowPaneModel(string name, Guid guid)
             : base(typeof(OutputWindowPane))
         {
-            this.dte = dte;
             Name = name;
             Guid = "{" + guid.ToString().ToUpperInvariant() + "}";
             TextDocumentModel = new TextDocumentModel(null);
@@ -816,16 +526,6 @@ namespace VisualStudioStandIn.Model
         public object TextDocument
         {
             get { return TextDocumentModel.Com; }
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
-        }
-
-        public object Collection
-        {
-            get { return dte.OutputWindowModel.PaneList.Com; }
         }
 
         /// <summary>
@@ -853,24 +553,19 @@ namespace VisualStudioStandIn.Model
             }
         }
 
-        public void ForceItemsToTaskList()
-        {
-        }
     }
 
     public class OutputWindowModel : ComObject
     {
-        private readonly DteModel dte;
         private readonly List<OutputWindowPaneModel> panes = new List<OutputWindowPaneModel>();
 
-        public OutputWindowModel(DteModel dte)
+        public OutputWindowModel()
             : base(typeof(OutputWindow))
         {
-            this.dte = dte;
-            PaneList = new OutputWindowPanesModel(this);
+            PaneList = new ComCollection<OutputWindowPaneModel>(() => panes, (p, n) => p.Name == n, typeof(OutputWindowPanes));
         }
 
-        public OutputWindowPanesModel PaneList { get; private set; }
+        public ComCollection<OutputWindowPaneModel> PaneList { get; private set; }
 
         public IList<OutputWindowPaneModel> Panes
         {
@@ -880,18 +575,6 @@ namespace VisualStudioStandIn.Model
         public object OutputWindowPanes
         {
             get { return PaneList.Com; }
-        }
-
-        public object ActivePane
-        {
-            get { return ActivePaneModel == null ? null : ActivePaneModel.Com; }
-        }
-
-        public OutputWindowPaneModel ActivePaneModel { get; set; }
-
-        public object DTE
-        {
-            get { return dte.Com; }
         }
 
         /// <summary>
@@ -922,26 +605,10 @@ namespace VisualStudioStandIn.Model
                     }
                 }
 
-                OutputWindowPaneModel created = new OutputWindowPaneModel(dte, name, guid == System.Guid.Empty ? System.Guid.NewGuid() : guid);
+                OutputWindowPaneModel created = new OutputWindowPaneModel(name, guid == System.Guid.Empty ? System.Guid.NewGuid() : guid);
                 panes.Add(created);
                 return created;
             }
-        }
-    }
-
-    public class OutputWindowPanesModel : ComCollection<OutputWindowPaneModel>
-    {
-        private readonly OutputWindowModel window;
-
-        public OutputWindowPanesModel(OutputWindowModel window)
-            : base(() => window.Panes, (p, n) => p.Name == n, typeof(OutputWindowPanes))
-        {
-            this.window = window;
-        }
-
-        public object Add(string Name)
-        {
-            return window.Pane(Name, Guid.Empty).Com;
         }
     }
 
@@ -958,7 +625,7 @@ namespace VisualStudioStandIn.Model
             {
                 if (!document.Saved)
                 {
-                    document.Save(string.Empty);
+                    document.Save();
                 }
             }
         }

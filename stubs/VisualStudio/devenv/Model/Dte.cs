@@ -7,7 +7,6 @@ namespace VisualStudioStandIn.Model
 {
     using System;
     using System.Collections.Generic;
-    using System.Diagnostics;
     using System.IO;
     using System.Linq;
     using System.Runtime.InteropServices;
@@ -15,40 +14,33 @@ namespace VisualStudioStandIn.Model
     using EnvDTE80;
     using Microsoft.Win32;
 
-    public class DteModel : ComObject, System.IServiceProvider
+    public class DteModel : ComObject
     {
         private readonly List<DocumentModel> documents = new List<DocumentModel>();
         private readonly List<SelectedItemModel> selection = new List<SelectedItemModel>();
+        private readonly ToolWindowsModel toolWindows;
+        private readonly ItemOperationsModel itemOperations;
+        private readonly CommandsModel commands = new CommandsModel();
+        private readonly WindowModel mainWindow = new WindowModel();
         private DocumentModel activeDocument;
 
         /// <summary>
-        /// A DTE of that version ("9.0" is Visual Studio 2008). No solution is open yet.
+        /// A DTE of Visual Studio 2008 ("9.0"). No solution is open yet.
         /// </summary>
-        public DteModel(string version = "9.0")
-            : base(typeof(DTE), typeof(DTE2), typeof(Microsoft.VisualStudio.OLE.Interop.IServiceProvider), typeof(System.IServiceProvider))
+        public DteModel()
+            : base(typeof(DTE), typeof(DTE2))
         {
-            Version = version;
-            Edition = "Professional";
-            LocaleID = 1033;
-            MainWindowCaption = "Microsoft Visual Studio";
-            CommandBindings = new Dictionary<string, object[]>(StringComparer.OrdinalIgnoreCase);
             SolutionModel = new SolutionModel(this);
             DocumentsModel = new DocumentsModel(() => documents);
             SelectedItemList = new ComCollection<SelectedItemModel>(() => selection, null, typeof(SelectedItems));
             StatusBarModel = new StatusBarModel();
-            OutputWindowModel = new OutputWindowModel(this);
+            OutputWindowModel = new OutputWindowModel();
             EventsModel = new EventsModel(this);
             VsSolutionModel = new VsSolutionModel(this);
             VCEngineEvents = new VCProjectEngineEventsModel();
-            MainWindowModel = new WindowModel(this, null);
             toolWindows = new ToolWindowsModel(this);
             itemOperations = new ItemOperationsModel(this);
-            commands = new CommandsModel(this);
         }
-
-        private readonly ToolWindowsModel toolWindows;
-        private readonly ItemOperationsModel itemOperations;
-        private readonly CommandsModel commands;
 
         /// <summary>
         /// Named commands go here first (name, arguments); return true when handled. Commands
@@ -59,22 +51,11 @@ namespace VisualStudioStandIn.Model
         public Func<string, string, bool> CommandHandler { get; set; }
 
         /// <summary>
-        /// ItemOperations.Navigate(url); without a handler the URL is opened by the OS.
+        /// ItemOperations.Navigate(url).
         /// </summary>
         public Action<string> NavigateHandler { get; set; }
 
-        /// <summary>
-        /// Services the package asks the DTE for (a ServiceProvider over the DTE, as
-        /// Application.ToHierarchy makes), by service GUID. SVsSolution and the DTE itself are
-        /// served by the model; the host gives the others (it can pass its own service table).
-        /// </summary>
-        public Func<Guid, object> ServiceHandler { get; set; }
-
-        public event EventHandler MainWindowActivated;
-
         public event EventHandler ActiveDocumentChanged;
-
-        public event EventHandler<DocumentEventArgs> DocumentOpened;
 
         public event EventHandler<DocumentEventArgs> DocumentClosed;
 
@@ -83,33 +64,15 @@ namespace VisualStudioStandIn.Model
         /// </summary>
         public event EventHandler ExitRequested;
 
-        public string Version { get; set; }
-
-        public string Edition { get; set; }
-
-        public int LocaleID { get; set; }
-
-        public string Name
+        public string Version
         {
-            get { return "Microsoft Visual Studio"; }
+            get { return "9.0"; }
         }
 
-        public string FullName
+        public int LocaleID
         {
-            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "devenv.exe"); }
+            get { return 1033; }
         }
-
-        public string RegistryRoot
-        {
-            get { return "Software\\Microsoft\\VisualStudio\\" + Version; }
-        }
-
-        public string MainWindowCaption { get; set; }
-
-        /// <summary>
-        /// Key bindings Commands.Item(name).Bindings gives, e.g. "Global::Ctrl+Shift+F7".
-        /// </summary>
-        public Dictionary<string, object[]> CommandBindings { get; private set; }
 
         public SolutionModel SolutionModel { get; private set; }
 
@@ -123,22 +86,15 @@ namespace VisualStudioStandIn.Model
 
         public EventsModel EventsModel { get; private set; }
 
+        /// <summary>
+        /// The IVsSolution service (SVsSolution).
+        /// </summary>
         public VsSolutionModel VsSolutionModel { get; private set; }
 
         /// <summary>
         /// The VC project engine's events (ItemRemoved), one for the life of the DTE.
         /// </summary>
         public VCProjectEngineEventsModel VCEngineEvents { get; private set; }
-
-        public WindowModel MainWindowModel { get; private set; }
-
-        /// <summary>
-        /// The IVsSolution service (SVsSolution).
-        /// </summary>
-        public object VsSolution
-        {
-            get { return VsSolutionModel.Com; }
-        }
 
         public object Solution
         {
@@ -182,17 +138,7 @@ namespace VisualStudioStandIn.Model
 
         public object MainWindow
         {
-            get { return MainWindowModel.Com; }
-        }
-
-        public object DTE
-        {
-            get { return Com; }
-        }
-
-        public object ActiveWindow
-        {
-            get { return activeDocument != null ? activeDocument.WindowModel.Com : MainWindowModel.Com; }
+            get { return mainWindow.Com; }
         }
 
         public DocumentModel ActiveDocumentModel
@@ -251,8 +197,7 @@ namespace VisualStudioStandIn.Model
         }
 
         /// <summary>
-        /// Sets the Solution Explorer selection: ProjectModel and ProjectItemModel objects (or
-        /// their proxies).
+        /// Sets the Solution Explorer selection: ProjectModel and ProjectItemModel objects.
         /// </summary>
         public void Select(params object[] items)
         {
@@ -262,27 +207,20 @@ namespace VisualStudioStandIn.Model
 
                 foreach (object o in items)
                 {
-                    object backing = BackingOf(o);
-
-                    if (backing is ProjectModel)
+                    if (o is ProjectModel)
                     {
-                        selection.Add(new SelectedItemModel(this, (ProjectModel)backing, null));
+                        selection.Add(new SelectedItemModel((ProjectModel)o, null));
                     }
-                    else if (backing is ProjectItemModel)
+                    else if (o is ProjectItemModel)
                     {
-                        selection.Add(new SelectedItemModel(this, null, (ProjectItemModel)backing));
+                        selection.Add(new SelectedItemModel(null, (ProjectItemModel)o));
                     }
                 }
             }
         }
 
-        public IList<SelectedItemModel> Selection
-        {
-            get { return selection; }
-        }
-
         /// <summary>
-        /// Opens a solution (closing the open one), then raises SolutionEvents.Opened.
+        /// Opens a solution (closing the open one).
         /// </summary>
         public void OpenSolution(string path)
         {
@@ -291,12 +229,11 @@ namespace VisualStudioStandIn.Model
                 CloseSolution();
             }
 
-            SolutionModel.Open(path, FindVCInstallDir(Version));
-            EventsModel.SolutionEventsModel.RaiseOpened();
+            SolutionModel.Open(path, FindVCInstallDir());
         }
 
         /// <summary>
-        /// Raises BeforeClosing, closes the documents and the solution, raises AfterClosing.
+        /// Raises BeforeClosing, closes the documents and the solution.
         /// </summary>
         public void CloseSolution()
         {
@@ -309,35 +246,17 @@ namespace VisualStudioStandIn.Model
 
             Select();
             SolutionModel.Close();
-            EventsModel.SolutionEventsModel.RaiseAfterClosing();
         }
 
         /// <summary>
         /// $(VCInstallDir): the VC ProductDir the setup stand-in registers under
-        /// HKLM\Software\Microsoft\VisualStudio\&lt;version&gt;\Setup\VC (the key the package
-        /// compares it with), else under 8.0, 9.0 or 10.0, else the VC folder beside devenv.exe.
-        /// A registered value is taken as it is, so it compares equal to what the package reads;
-        /// like Visual Studio's it should end with a separator ("$(VCInstallDir)include").
+        /// HKLM\Software\Microsoft\VisualStudio\9.0\Setup\VC (the key the package compares it
+        /// with), else the VC folder beside devenv.exe.
         /// </summary>
-        public static string FindVCInstallDir(string version)
+        public static string FindVCInstallDir()
         {
-            foreach (string v in new[] { version, "8.0", "9.0", "10.0" })
-            {
-                try
-                {
-                    string dir = Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Microsoft\\VisualStudio\\" + v + "\\Setup\\VC", "ProductDir", null) as string;
-
-                    if (!string.IsNullOrEmpty(dir))
-                    {
-                        return dir;
-                    }
-                }
-                catch (Exception)
-                {
-                }
-            }
-
-            return MsBuild.WithTrailingSeparator(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VC"));
+            string dir = Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Microsoft\\VisualStudio\\9.0\\Setup\\VC", "ProductDir", null) as string;
+            return string.IsNullOrEmpty(dir) ? MsBuild.WithTrailingSeparator(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VC")) : dir;
         }
 
         /// <summary>
@@ -354,36 +273,25 @@ namespace VisualStudioStandIn.Model
         }
 
         /// <summary>
-        /// Opens a file as a document (or gives the open one) and, if activate, makes it the
-        /// active document. Its ProjectItem is the file's item in the solution, if any.
+        /// Opens a file as a document (or gives the open one) and makes it the active document.
+        /// Its ProjectItem is the file's item in the solution, if any.
         /// </summary>
-        public DocumentModel OpenDocument(string path, bool activate = true)
+        public DocumentModel OpenDocument(string path)
         {
             DocumentModel document = FindDocument(path);
 
             if (document == null)
             {
                 ProjectItemModel item = SolutionModel.AllProjects.Select(p => p.FindItem(path)).FirstOrDefault(i => i != null);
-                document = new DocumentModel(this, path, item);
+                document = new DocumentModel(path, item);
 
                 lock (documents)
                 {
                     documents.Add(document);
                 }
-
-                EventHandler<DocumentEventArgs> handler = DocumentOpened;
-
-                if (handler != null)
-                {
-                    handler(this, new DocumentEventArgs(document));
-                }
             }
 
-            if (activate)
-            {
-                ActiveDocumentModel = document;
-            }
-
+            ActiveDocumentModel = document;
             return document;
         }
 
@@ -435,7 +343,7 @@ namespace VisualStudioStandIn.Model
                 case "File.SaveSelectedItems":
                     if (activeDocument != null)
                     {
-                        activeDocument.Save(string.Empty);
+                        activeDocument.Save();
                     }
 
                     return;
@@ -469,75 +377,6 @@ namespace VisualStudioStandIn.Model
             }
 
             throw new COMException("Command \"" + CommandName + "\" is not available.", unchecked((int)0x80004005));
-        }
-
-        public void Quit()
-        {
-            ExecuteCommand("File.Exit", string.Empty);
-        }
-
-        public object GetObject(string Name)
-        {
-            return EventsModel.GetObject(Name);
-        }
-
-        public object GetService(Type serviceType)
-        {
-            return Service(serviceType.GUID);
-        }
-
-        /// <summary>
-        /// OLE IServiceProvider: the service as an IUnknown pointer (AddRef'd, the caller
-        /// releases it). Marshal.GetObjectForIUnknown gives the same proxy back under Mono.
-        /// </summary>
-        public int QueryService(ref Guid guidService, ref Guid riid, out IntPtr ppvObject)
-        {
-            object service = Service(guidService);
-            ppvObject = service == null ? IntPtr.Zero : Marshal.GetIUnknownForObject(service);
-            return service == null ? unchecked((int)0x80004002) : 0;
-        }
-
-        /// <summary>
-        /// SVsSolution/IVsSolution and _DTE/DTE by the model, any other by ServiceHandler.
-        /// </summary>
-        public object Service(Guid guid)
-        {
-            if (guid == typeof(Microsoft.VisualStudio.Shell.Interop.SVsSolution).GUID
-                || guid == typeof(Microsoft.VisualStudio.Shell.Interop.IVsSolution).GUID)
-            {
-                return VsSolution;
-            }
-
-            if (guid == typeof(_DTE).GUID || guid == typeof(DTE).GUID || guid == typeof(DTE2).GUID)
-            {
-                return Com;
-            }
-
-            Func<Guid, object> handler = ServiceHandler;
-            return handler == null ? null : handler(guid);
-        }
-
-        internal void OnMainWindowActivated()
-        {
-            EventHandler handler = MainWindowActivated;
-
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
-        }
-
-        internal void Navigate(string url)
-        {
-            Action<string> handler = NavigateHandler;
-
-            if (handler != null)
-            {
-                handler(url);
-                return;
-            }
-
-            System.Diagnostics.Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
         }
     }
 
@@ -595,18 +434,6 @@ namespace VisualStudioStandIn.Model
             OnChanged();
         }
 
-        public void Animate(bool On, object AnimationType)
-        {
-        }
-
-        public void Highlight(bool Highlight)
-        {
-        }
-
-        public void ShowTextUpdates(bool TextUpdates)
-        {
-        }
-
         private void OnChanged()
         {
             EventHandler handler = Changed;
@@ -632,11 +459,6 @@ namespace VisualStudioStandIn.Model
         {
             get { return dte.OutputWindowModel.Com; }
         }
-
-        public object DTE
-        {
-            get { return dte.Com; }
-        }
     }
 
     public class ItemOperationsModel : ComObject
@@ -651,80 +473,37 @@ namespace VisualStudioStandIn.Model
 
         public object Navigate(string URL, vsNavigateOptions Options)
         {
-            dte.Navigate(URL);
+            dte.NavigateHandler(URL);
             return null;
-        }
-
-        public object OpenFile(string FileName, string ViewKind)
-        {
-            return dte.OpenDocument(FileName).WindowModel.Com;
-        }
-
-        public bool IsFileOpen(string FileName, string ViewKind)
-        {
-            return dte.FindDocument(FileName) != null;
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
         }
     }
 
+    /// <summary>
+    /// DTE.Commands: any name gives a command, without key bindings.
+    /// </summary>
     public class CommandsModel : ComObject
     {
-        private readonly DteModel dte;
-
-        public CommandsModel(DteModel dte)
+        public CommandsModel()
             : base(typeof(Commands), typeof(Commands2))
         {
-            this.dte = dte;
         }
 
-        /// <summary>
-        /// Any name gives a command; its Bindings are those set in DteModel.CommandBindings.
-        /// </summary>
         public object Item(object index, int ID)
         {
-            return new CommandModel(dte, Convert.ToString(index)).Com;
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
+            return new CommandModel().Com;
         }
     }
 
     public class CommandModel : ComObject
     {
-        private readonly DteModel dte;
-
-        public CommandModel(DteModel dte, string name)
+        public CommandModel()
             : base(typeof(Command))
         {
-            this.dte = dte;
-            Name = name;
-        }
-
-        public string Name { get; private set; }
-
-        public bool IsAvailable
-        {
-            get { return true; }
         }
 
         public object Bindings
         {
-            get
-            {
-                object[] bindings;
-                return dte.CommandBindings.TryGetValue(Name, out bindings) ? bindings : new object[0];
-            }
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
+            get { return new object[0]; }
         }
     }
 
@@ -787,19 +566,7 @@ namespace VisualStudioStandIn.Model
         {
         }
 
-        public event _dispDTEEvents_OnStartupCompleteEventHandler OnStartupComplete;
-
         public event _dispDTEEvents_OnBeginShutdownEventHandler OnBeginShutdown;
-
-        public void RaiseOnStartupComplete()
-        {
-            _dispDTEEvents_OnStartupCompleteEventHandler handler = OnStartupComplete;
-
-            if (handler != null)
-            {
-                handler();
-            }
-        }
 
         public void RaiseOnBeginShutdown()
         {
@@ -819,24 +586,13 @@ namespace VisualStudioStandIn.Model
         {
         }
 
-        public event _dispSolutionEvents_OpenedEventHandler Opened;
-
         public event _dispSolutionEvents_BeforeClosingEventHandler BeforeClosing;
 
-        public event _dispSolutionEvents_AfterClosingEventHandler AfterClosing;
-
-        public event _dispSolutionEvents_ProjectAddedEventHandler ProjectAdded;
-
-        public event _dispSolutionEvents_ProjectRemovedEventHandler ProjectRemoved;
-
-        public void RaiseOpened()
+        /// <summary>
+        /// The stand-in never removes a project, so the package's handler is not kept.
+        /// </summary>
+        public void add_ProjectRemoved(Delegate handler)
         {
-            _dispSolutionEvents_OpenedEventHandler handler = Opened;
-
-            if (handler != null)
-            {
-                handler();
-            }
         }
 
         public void RaiseBeforeClosing()
@@ -846,36 +602,6 @@ namespace VisualStudioStandIn.Model
             if (handler != null)
             {
                 handler();
-            }
-        }
-
-        public void RaiseAfterClosing()
-        {
-            _dispSolutionEvents_AfterClosingEventHandler handler = AfterClosing;
-
-            if (handler != null)
-            {
-                handler();
-            }
-        }
-
-        public void RaiseProjectAdded(ProjectModel project)
-        {
-            _dispSolutionEvents_ProjectAddedEventHandler handler = ProjectAdded;
-
-            if (handler != null)
-            {
-                handler((Project)project.Com);
-            }
-        }
-
-        public void RaiseProjectRemoved(ProjectModel project)
-        {
-            _dispSolutionEvents_ProjectRemovedEventHandler handler = ProjectRemoved;
-
-            if (handler != null)
-            {
-                handler((Project)project.Com);
             }
         }
     }
@@ -890,10 +616,6 @@ namespace VisualStudioStandIn.Model
         public event _dispBuildEvents_OnBuildBeginEventHandler OnBuildBegin;
 
         public event _dispBuildEvents_OnBuildDoneEventHandler OnBuildDone;
-
-        public event _dispBuildEvents_OnBuildProjConfigBeginEventHandler OnBuildProjConfigBegin;
-
-        public event _dispBuildEvents_OnBuildProjConfigDoneEventHandler OnBuildProjConfigDone;
 
         public void RaiseOnBuildBegin(vsBuildScope scope, vsBuildAction action)
         {
@@ -912,26 +634,6 @@ namespace VisualStudioStandIn.Model
             if (handler != null)
             {
                 handler(scope, action);
-            }
-        }
-
-        public void RaiseOnBuildProjConfigBegin(string project, string projectConfig, string platform, string solutionConfig)
-        {
-            _dispBuildEvents_OnBuildProjConfigBeginEventHandler handler = OnBuildProjConfigBegin;
-
-            if (handler != null)
-            {
-                handler(project, projectConfig, platform, solutionConfig);
-            }
-        }
-
-        public void RaiseOnBuildProjConfigDone(string project, string projectConfig, string platform, string solutionConfig, bool success)
-        {
-            _dispBuildEvents_OnBuildProjConfigDoneEventHandler handler = OnBuildProjConfigDone;
-
-            if (handler != null)
-            {
-                handler(project, projectConfig, platform, solutionConfig, success);
             }
         }
     }

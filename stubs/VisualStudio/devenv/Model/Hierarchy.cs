@@ -1,12 +1,11 @@
 // Part of the Visual Studio stand-in (stubs/VisualStudio/devenv): stands in for the shell's
 // solution service and project hierarchies (IVsSolution, IVsHierarchy, IEnumHierarchies) as the
-// package walks them: projects of a type, a project by unique name or GUID, and each project's
-// files as the root's children.
+// package walks them: projects of a type, a project by unique name, and each project's files as
+// the root's children.
 namespace VisualStudioStandIn.Model
 {
     using System;
     using System.Collections.Generic;
-    using System.IO;
     using System.Linq;
     using Microsoft.VisualStudio.Shell.Interop;
 
@@ -58,22 +57,19 @@ namespace VisualStudioStandIn.Model
         {
             bool matchType = (grfEnumFlags & (uint)__VSENUMPROJFLAGS.EPF_MATCHTYPE) != 0;
             bool loaded = (grfEnumFlags & (uint)__VSENUMPROJFLAGS.EPF_LOADEDINSOLUTION) != 0;
-            Guid type = rguidEnumOnlyThisType;
             List<IVsHierarchy> found = new List<IVsHierarchy>();
 
             foreach (ProjectModel project in dte.SolutionModel.AllProjects)
             {
                 HierarchyModel hierarchy = HierarchyOf(project);
 
-                if (hierarchy == null || !loaded || (matchType && new Guid(project.Entry.TypeGuid) != type))
+                if (hierarchy != null && loaded && (!matchType || new Guid(project.Entry.TypeGuid) == rguidEnumOnlyThisType))
                 {
-                    continue;
+                    found.Add((IVsHierarchy)hierarchy.Com);
                 }
-
-                found.Add((IVsHierarchy)hierarchy.Com);
             }
 
-            ppenum = new HierarchyEnumerator(found);
+            ppenum = (IEnumHierarchies)new HierarchyEnumerator(found).Com;
             return S_OK;
         }
 
@@ -87,59 +83,15 @@ namespace VisualStudioStandIn.Model
             return hierarchy == null ? E_FAIL : S_OK;
         }
 
+        /// <summary>
+        /// VsShellUtilities.GetHierarchy (the package's ToHierarchy) asks with the project GUID.
+        /// </summary>
         public int GetProjectOfGuid(ref Guid rguidProjectID, out IVsHierarchy ppHierarchy)
         {
             Guid id = rguidProjectID;
             HierarchyModel hierarchy = HierarchyOf(dte.SolutionModel.AllProjects.FirstOrDefault(p => p.ProjectGuid == id));
             ppHierarchy = hierarchy == null ? null : (IVsHierarchy)hierarchy.Com;
             return hierarchy == null ? E_INVALIDARG : S_OK;
-        }
-
-        public int GetGuidOfProject(IVsHierarchy pHierarchy, out Guid pguidProjectID)
-        {
-            HierarchyModel hierarchy = BackingOf<HierarchyModel>(pHierarchy);
-            pguidProjectID = hierarchy == null ? Guid.Empty : hierarchy.Project.ProjectGuid;
-            return hierarchy == null ? E_INVALIDARG : S_OK;
-        }
-
-        public int GetUniqueNameOfProject(IVsHierarchy pHierarchy, out string pbstrUniqueName)
-        {
-            HierarchyModel hierarchy = BackingOf<HierarchyModel>(pHierarchy);
-            pbstrUniqueName = hierarchy == null ? null : hierarchy.Project.UniqueName;
-            return hierarchy == null ? E_INVALIDARG : S_OK;
-        }
-
-        public int GetSolutionInfo(out string pbstrSolutionDirectory, out string pbstrSolutionFile, out string pbstrUserOptsFile)
-        {
-            SolutionFile file = dte.SolutionModel.File;
-            pbstrSolutionDirectory = file == null ? null : file.Directory;
-            pbstrSolutionFile = file == null ? null : file.FullName;
-            pbstrUserOptsFile = file == null ? null : Path.ChangeExtension(file.FullName, ".suo");
-            return S_OK;
-        }
-
-        public int GetProperty(int propid, out object pvar)
-        {
-            SolutionModel solution = dte.SolutionModel;
-
-            switch (propid)
-            {
-                case (int)__VSPROPID.VSPROPID_IsSolutionOpen:
-                    pvar = solution.IsOpen;
-                    return S_OK;
-                case (int)__VSPROPID.VSPROPID_SolutionDirectory:
-                    pvar = solution.IsOpen ? solution.File.Directory : null;
-                    return S_OK;
-                case (int)__VSPROPID.VSPROPID_SolutionFileName:
-                    pvar = solution.FullName;
-                    return S_OK;
-                case (int)__VSPROPID.VSPROPID_ProjectCount:
-                    pvar = solution.AllProjects.Count(p => p.Kind != ProjectKinds.SolutionFolder);
-                    return S_OK;
-                default:
-                    pvar = null;
-                    return E_INVALIDARG;
-            }
         }
     }
 
@@ -161,15 +113,6 @@ namespace VisualStudioStandIn.Model
         }
 
         public ProjectModel Project { get; private set; }
-
-        /// <summary>
-        /// The item id of a project item (its place among the project's items, from 1).
-        /// </summary>
-        public uint ItemIdOf(ProjectItemModel item)
-        {
-            int index = Project.Items.IndexOf(item);
-            return index < 0 ? Nil : (uint)(index + 1);
-        }
 
         public int GetProperty(uint itemid, int propid, out object pvar)
         {
@@ -204,23 +147,6 @@ namespace VisualStudioStandIn.Model
                     pvar = (int)(item != null && itemid < items.Count ? itemid + 1 : Nil);
                     return VsSolutionModel.S_OK;
 
-                case (int)__VSHPROPID.VSHPROPID_Parent:
-                    pvar = (int)(item == null ? Nil : Root);
-                    return VsSolutionModel.S_OK;
-
-                case (int)__VSHPROPID.VSHPROPID_Name:
-                case (int)__VSHPROPID.VSHPROPID_Caption:
-                    pvar = item == null ? Project.Name : item.Name;
-                    return VsSolutionModel.S_OK;
-
-                case (int)__VSHPROPID.VSHPROPID_SaveName:
-                    pvar = item == null ? Path.GetFileName(Project.FullName) : item.File.FullPath;
-                    return VsSolutionModel.S_OK;
-
-                case (int)__VSHPROPID.VSHPROPID_IsHiddenItem:
-                    pvar = false;
-                    return VsSolutionModel.S_OK;
-
                 default:
                     return DISP_E_MEMBERNOTFOUND;
             }
@@ -228,49 +154,21 @@ namespace VisualStudioStandIn.Model
 
         public int GetGuidProperty(uint itemid, int propid, out Guid pguid)
         {
-            switch (propid)
-            {
-                case (int)__VSHPROPID.VSHPROPID_ProjectIDGuid:
-                    pguid = Project.ProjectGuid;
-                    return VsSolutionModel.S_OK;
-
-                case (int)__VSHPROPID.VSHPROPID_TypeGuid:
-                    pguid = new Guid(itemid == Root ? Project.Entry.TypeGuid : ProjectKinds.PhysicalFile);
-                    return VsSolutionModel.S_OK;
-
-                default:
-                    pguid = Guid.Empty;
-                    return DISP_E_MEMBERNOTFOUND;
-            }
-        }
-
-        /// <summary>
-        /// An item's full path; the root's is the project file.
-        /// </summary>
-        public int GetCanonicalName(uint itemid, out string pbstrName)
-        {
-            IList<ProjectItemModel> items = Project.Items;
-            pbstrName = itemid == Root ? Project.FullName : (itemid >= 1 && itemid <= items.Count ? items[(int)itemid - 1].File.FullPath : null);
-            return pbstrName == null ? VsSolutionModel.E_INVALIDARG : VsSolutionModel.S_OK;
-        }
-
-        public int ParseCanonicalName(string pszName, out uint pitemid)
-        {
-            ProjectItemModel item = Project.FindItem(pszName);
-            pitemid = item == null ? Nil : ItemIdOf(item);
-            return item == null ? VsSolutionModel.E_FAIL : VsSolutionModel.S_OK;
+            pguid = propid == (int)__VSHPROPID.VSHPROPID_ProjectIDGuid ? Project.ProjectGuid : Guid.Empty;
+            return pguid == Guid.Empty ? DISP_E_MEMBERNOTFOUND : VsSolutionModel.S_OK;
         }
     }
 
     /// <summary>
     /// IEnumHierarchies over a fixed list.
     /// </summary>
-    public class HierarchyEnumerator : IEnumHierarchies
+    public class HierarchyEnumerator : ComObject
     {
         private readonly List<IVsHierarchy> items;
         private int position;
 
         public HierarchyEnumerator(List<IVsHierarchy> items)
+            : base(typeof(IEnumHierarchies))
         {
             this.items = items;
         }
@@ -285,24 +183,6 @@ namespace VisualStudioStandIn.Model
             }
 
             return pceltFetched == celt ? VsSolutionModel.S_OK : VsSolutionModel.S_FALSE;
-        }
-
-        public int Skip(uint celt)
-        {
-            position = (int)Math.Min(items.Count, position + celt);
-            return position < items.Count ? VsSolutionModel.S_OK : VsSolutionModel.S_FALSE;
-        }
-
-        public int Reset()
-        {
-            position = 0;
-            return VsSolutionModel.S_OK;
-        }
-
-        public int Clone(out IEnumHierarchies ppenum)
-        {
-            ppenum = new HierarchyEnumerator(items) { position = position };
-            return VsSolutionModel.S_OK;
         }
     }
 }

@@ -124,12 +124,12 @@ namespace VisualStudioStandIn.Model
                         tokens.Add("'" + text.Substring(i + 1, end - i - 1));
                         i = end + 1;
                     }
-                    else if ((c == '=' || c == '!' || c == '<' || c == '>') && i + 1 < text.Length && text[i + 1] == '=')
+                    else if ((c == '=' || c == '!') && i + 1 < text.Length && text[i + 1] == '=')
                     {
                         tokens.Add(text.Substring(i, 2));
                         i += 2;
                     }
-                    else if (c == '(' || c == ')' || c == '!' || c == '<' || c == '>' || c == ',')
+                    else if (c == '(' || c == ')' || c == '!')
                     {
                         tokens.Add(c.ToString());
                         i++;
@@ -138,7 +138,7 @@ namespace VisualStudioStandIn.Model
                     {
                         StringBuilder word = new StringBuilder();
 
-                        while (i < text.Length && !char.IsWhiteSpace(text[i]) && "()'=!<>,".IndexOf(text[i]) < 0)
+                        while (i < text.Length && !char.IsWhiteSpace(text[i]) && "()'=!".IndexOf(text[i]) < 0)
                         {
                             word.Append(text[i++]);
                         }
@@ -237,29 +237,12 @@ namespace VisualStudioStandIn.Model
 
                 if (Peek() == "(")
                 {
-                    // A function such as Exists('path') or HasTrailingSlash('path').
+                    // Exists('path'); any other function is false.
                     Next();
-                    string argument = Operand();
-
-                    while (Peek() != null && Peek() != ")")
-                    {
-                        Next();
-                    }
-
+                    string path = NativePath(Operand());
                     Next();
-
-                    if (string.Equals(token, "Exists", StringComparison.OrdinalIgnoreCase))
-                    {
-                        string path = NativePath(argument);
-                        return (File.Exists(path) || Directory.Exists(path)) ? "true" : "false";
-                    }
-
-                    if (string.Equals(token, "HasTrailingSlash", StringComparison.OrdinalIgnoreCase))
-                    {
-                        return (argument.EndsWith("\\") || argument.EndsWith("/")) ? "true" : "false";
-                    }
-
-                    return "false";
+                    bool exists = string.Equals(token, "Exists", StringComparison.OrdinalIgnoreCase) && (File.Exists(path) || Directory.Exists(path));
+                    return exists ? "true" : "false";
                 }
 
                 return token;

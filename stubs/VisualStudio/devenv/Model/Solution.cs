@@ -18,7 +18,6 @@ namespace VisualStudioStandIn.Model
         public const string VisualCpp = "{8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942}";
         public const string SolutionFolder = "{66A26722-8FB5-11D2-AA7E-00C04F688DDE}";
         public const string Unloaded = "{67294A52-A4F0-11D2-AA88-00C04F688DDE}";
-        public const string PhysicalFile = "{6BB5F8EE-4483-11D3-8BCF-00C04F8EC28C}";
     }
 
     public class SolutionModel : ComObject
@@ -31,8 +30,7 @@ namespace VisualStudioStandIn.Model
         {
             this.dte = dte;
             ProjectList = new ComCollection<ProjectModel>(() => TopLevel, (p, n) => p.Matches(n), typeof(Projects));
-            ProjectList.Parent = this;
-            Build = new SolutionBuildModel(dte, this);
+            Build = new SolutionBuildModel(this);
         }
 
         /// <summary>
@@ -74,44 +72,14 @@ namespace VisualStudioStandIn.Model
             get { return FullName; }
         }
 
-        public int Count
-        {
-            get { return TopLevel.Count; }
-        }
-
         public object Projects
         {
             get { return ProjectList.Com; }
         }
 
-        public object Item(object index)
-        {
-            return ProjectList.Item(index);
-        }
-
-        public System.Collections.IEnumerator GetEnumerator()
-        {
-            return ProjectList.GetEnumerator();
-        }
-
         public object SolutionBuild
         {
             get { return Build.Com; }
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
-        }
-
-        public object Parent
-        {
-            get { return dte.Com; }
-        }
-
-        public bool Saved
-        {
-            get { return true; }
         }
 
         /// <summary>
@@ -129,7 +97,7 @@ namespace VisualStudioStandIn.Model
         public void Open(string path, string vcInstallDir)
         {
             SolutionFile file = new SolutionFile(path);
-            Engine = new VCProjectEngineModel(vcInstallDir, dte.VCEngineEvents);
+            Engine = new VCProjectEngineModel(vcInstallDir);
             Dictionary<string, string> globals = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
             {
                 { "SolutionDir", file.Directory },
@@ -144,7 +112,7 @@ namespace VisualStudioStandIn.Model
 
             foreach (SolutionFile.Entry entry in file.Projects)
             {
-                read.Add(new ProjectModel(dte, this, file, entry, globals));
+                read.Add(new ProjectModel(this, file, entry, globals));
             }
 
             foreach (ProjectModel project in read)
@@ -182,14 +150,13 @@ namespace VisualStudioStandIn.Model
 
     public class ProjectModel : ComObject
     {
-        private readonly DteModel dte;
         private readonly SolutionModel solution;
         private readonly List<ProjectItemModel> items = new List<ProjectItemModel>();
+        private ProjectItemModel folderItem;
 
-        public ProjectModel(DteModel dte, SolutionModel solution, SolutionFile file, SolutionFile.Entry entry, IDictionary<string, string> globals)
+        public ProjectModel(SolutionModel solution, SolutionFile file, SolutionFile.Entry entry, IDictionary<string, string> globals)
             : base(typeof(Project))
         {
-            this.dte = dte;
             this.solution = solution;
             Entry = entry;
             string path = Path.Combine(file.Directory, MsBuild.NativePath(entry.RelativePath));
@@ -203,11 +170,11 @@ namespace VisualStudioStandIn.Model
             {
                 Kind = ProjectKinds.VisualCpp;
                 FullName = Path.GetFullPath(path);
-                VC = new VCProjectModel(solution.Engine, new VcxprojFile(path), entry.Name, globals);
+                VC = new VCProjectModel(solution.Engine, new VcxprojFile(path), globals);
 
                 foreach (VCFileModel vcFile in VC.FileModels)
                 {
-                    items.Add(new ProjectItemModel(dte, this, vcFile, null));
+                    items.Add(new ProjectItemModel(this, vcFile, null));
                 }
             }
             else
@@ -217,16 +184,11 @@ namespace VisualStudioStandIn.Model
                 FullName = Path.GetFullPath(path);
             }
 
-            ItemList = new ProjectItemsModel(this, () => Items);
+            ItemList = new ComCollection<ProjectItemModel>(() => Items, (i, n) => string.Equals(i.Name, n, StringComparison.OrdinalIgnoreCase), typeof(ProjectItems));
             ConfigurationManagerModel = VC == null ? null : new ConfigurationManagerModel(this);
         }
 
         public SolutionFile.Entry Entry { get; private set; }
-
-        public SolutionModel Solution
-        {
-            get { return solution; }
-        }
 
         /// <summary>
         /// The VC project of a loaded .vcxproj, else null.
@@ -240,7 +202,7 @@ namespace VisualStudioStandIn.Model
 
         public ConfigurationManagerModel ConfigurationManagerModel { get; private set; }
 
-        public ProjectItemsModel ItemList { get; private set; }
+        public ComCollection<ProjectItemModel> ItemList { get; private set; }
 
         /// <summary>
         /// The project's files; for a solution folder one item per nested project.
@@ -267,14 +229,12 @@ namespace VisualStudioStandIn.Model
             {
                 if (folderItem == null)
                 {
-                    folderItem = new ProjectItemModel(dte, ParentFolder, null, this);
+                    folderItem = new ProjectItemModel(ParentFolder, null, this);
                 }
 
                 return folderItem;
             }
         }
-
-        private ProjectItemModel folderItem;
 
         public string Kind { get; private set; }
 
@@ -292,11 +252,6 @@ namespace VisualStudioStandIn.Model
         }
 
         public string FullName { get; private set; }
-
-        public string FileName
-        {
-            get { return FullName; }
-        }
 
         public Guid ProjectGuid
         {
@@ -316,26 +271,6 @@ namespace VisualStudioStandIn.Model
         public object ConfigurationManager
         {
             get { return ConfigurationManagerModel == null ? null : ConfigurationManagerModel.Com; }
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
-        }
-
-        public object Collection
-        {
-            get { return solution.ProjectList.Com; }
-        }
-
-        public object ParentProjectItem
-        {
-            get { return ParentFolder == null ? null : FolderItem.Com; }
-        }
-
-        public bool Saved
-        {
-            get { return true; }
         }
 
         /// <summary>
@@ -382,53 +317,25 @@ namespace VisualStudioStandIn.Model
             string full = Path.GetFullPath(MsBuild.NativePath(path));
             return items.FirstOrDefault(i => i.File != null && string.Equals(i.File.FullPath, full, StringComparison.OrdinalIgnoreCase));
         }
-
-        public void Save(string FileName)
-        {
-        }
-    }
-
-    public class ProjectItemsModel : ComCollection<ProjectItemModel>
-    {
-        private readonly ProjectModel project;
-
-        public ProjectItemsModel(ProjectModel project, Func<IList<ProjectItemModel>> items)
-            : base(items, (i, n) => string.Equals(i.Name, n, StringComparison.OrdinalIgnoreCase), typeof(ProjectItems))
-        {
-            this.project = project;
-            Parent = project;
-        }
-
-        public object ContainingProject
-        {
-            get { return project == null ? null : project.Com; }
-        }
-
-        public string Kind
-        {
-            get { return ProjectKinds.PhysicalFile; }
-        }
     }
 
     /// <summary>
     /// A file of a project (Object is its VCFile), or a project nested in a solution folder
-    /// (Object and SubProject are that project).
+    /// (Object is that project).
     /// </summary>
     public class ProjectItemModel : ComObject
     {
-        private readonly DteModel dte;
-        private readonly ProjectModel project;
-        private readonly ProjectItemsModel children;
+        private static readonly ComCollection<ProjectItemModel> NoChildren =
+            new ComCollection<ProjectItemModel>(() => new List<ProjectItemModel>(), null, typeof(ProjectItems));
 
-        public ProjectItemModel(DteModel dte, ProjectModel project, VCFileModel file, ProjectModel subProject)
+        private readonly ProjectModel project;
+
+        public ProjectItemModel(ProjectModel project, VCFileModel file, ProjectModel subProject)
             : base(typeof(ProjectItem))
         {
-            this.dte = dte;
             this.project = project;
             File = file;
             SubProjectModel = subProject;
-            List<ProjectItemModel> none = new List<ProjectItemModel>();
-            children = new ProjectItemsModel(project, () => none);
         }
 
         public VCFileModel File { get; private set; }
@@ -445,19 +352,9 @@ namespace VisualStudioStandIn.Model
             get { return File != null ? File.Name : SubProjectModel.Name; }
         }
 
-        public string Kind
-        {
-            get { return File != null ? ProjectKinds.PhysicalFile : ProjectKinds.SolutionFolder; }
-        }
-
         public object Object
         {
             get { return File != null ? File.Com : SubProjectModel.Com; }
-        }
-
-        public object SubProject
-        {
-            get { return SubProjectModel == null ? null : SubProjectModel.Com; }
         }
 
         public object ContainingProject
@@ -467,22 +364,7 @@ namespace VisualStudioStandIn.Model
 
         public object ProjectItems
         {
-            get { return children.Com; }
-        }
-
-        public object Collection
-        {
-            get { return project == null ? null : project.ItemList.Com; }
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
-        }
-
-        public short FileCount
-        {
-            get { return (short)(File != null ? 1 : 0); }
+            get { return NoChildren.Com; }
         }
 
         /// <summary>
@@ -491,33 +373,6 @@ namespace VisualStudioStandIn.Model
         public string FileNames(short index)
         {
             return File != null ? File.FullPath : string.Empty;
-        }
-
-        public bool Saved
-        {
-            get { return Document == null || ((DocumentModel)BackingOf(Document)).Saved; }
-        }
-
-        public object Document
-        {
-            get
-            {
-                DocumentModel document = File == null ? null : dte.FindDocument(File.FullPath);
-                return document == null ? null : document.Com;
-            }
-        }
-
-        public bool get_IsOpen(string ViewKind)
-        {
-            return Document != null;
-        }
-
-        /// <summary>
-        /// Opens the file as a document (not shown until activated) and gives its window.
-        /// </summary>
-        public object Open(string ViewKind)
-        {
-            return dte.OpenDocument(File.FullPath, false).WindowModel.Com;
         }
     }
 
@@ -536,7 +391,7 @@ namespace VisualStudioStandIn.Model
             get
             {
                 string name = project.ActiveConfigurationName;
-                return name == null ? null : new ConfigurationModel(project, name).Com;
+                return name == null ? null : new ConfigurationModel(name).Com;
             }
         }
 
@@ -547,54 +402,15 @@ namespace VisualStudioStandIn.Model
         {
             get { return project.VC.File.Configurations.Select(c => (object)c.Split('|').Last()).Distinct().ToArray(); }
         }
-
-        public object PlatformNames
-        {
-            get { return SupportedPlatforms; }
-        }
-
-        public object ConfigurationRowNames
-        {
-            get { return project.VC.File.Configurations.Select(c => (object)c.Split('|')[0]).Distinct().ToArray(); }
-        }
-
-        public int Count
-        {
-            get { return project.VC.File.Configurations.Count; }
-        }
-
-        public object Item(object index, string Platform)
-        {
-            string name = index is string ? index + "|" + Platform : project.VC.File.Configurations[Convert.ToInt32(index) - 1];
-
-            if (project.VC.Configuration(name) == null)
-            {
-                throw new ArgumentException("No configuration " + name + ".");
-            }
-
-            return new ConfigurationModel(project, name).Com;
-        }
-
-        public object Parent
-        {
-            get { return project.Com; }
-        }
-
-        public object DTE
-        {
-            get { return project.DTE; }
-        }
     }
 
     public class ConfigurationModel : ComObject
     {
-        private readonly ProjectModel project;
         private readonly string[] name;
 
-        public ConfigurationModel(ProjectModel project, string name)
+        public ConfigurationModel(string name)
             : base(typeof(Configuration))
         {
-            this.project = project;
             this.name = name.Split('|');
         }
 
@@ -607,41 +423,16 @@ namespace VisualStudioStandIn.Model
         {
             get { return name.Length > 1 ? name[1] : string.Empty; }
         }
-
-        public bool IsBuildable
-        {
-            get { return true; }
-        }
-
-        public object Owner
-        {
-            get { return project.Com; }
-        }
-
-        /// <summary>
-        /// The VCConfiguration of this configuration.
-        /// </summary>
-        public object Object
-        {
-            get { return project.VC.Configuration(string.Join("|", name)).Com; }
-        }
-
-        public object DTE
-        {
-            get { return project.DTE; }
-        }
     }
 
     public class SolutionBuildModel : ComObject
     {
-        private readonly DteModel dte;
         private readonly SolutionModel solution;
         private readonly List<SolutionConfigurationModel> configurations = new List<SolutionConfigurationModel>();
 
-        public SolutionBuildModel(DteModel dte, SolutionModel solution)
+        public SolutionBuildModel(SolutionModel solution)
             : base(typeof(SolutionBuild), typeof(SolutionBuild2))
         {
-            this.dte = dte;
             this.solution = solution;
             ConfigurationList = new ComCollection<SolutionConfigurationModel>(() => configurations, (c, n) => c.Name == n || c.FullName == n, typeof(SolutionConfigurations));
         }
@@ -668,28 +459,12 @@ namespace VisualStudioStandIn.Model
             get { return ConfigurationList.Com; }
         }
 
-        public object Parent
-        {
-            get { return solution.Com; }
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
-        }
-
-        public vsBuildState BuildState { get; set; }
-
-        public int LastBuildInfo { get; set; }
-
         /// <summary>
         /// Makes active the configuration with that name, keeping the platform if it can.
         /// </summary>
         public bool ActivateName(string name)
         {
-            SolutionConfigurationModel found = configurations.FirstOrDefault(c => c.Name == name && Active != null && c.PlatformName == Active.PlatformName)
-                ?? configurations.FirstOrDefault(c => c.Name == name);
-            return Activate(found);
+            return Activate(c => c.Name == name, c => c.PlatformName == Active.PlatformName);
         }
 
         /// <summary>
@@ -697,20 +472,7 @@ namespace VisualStudioStandIn.Model
         /// </summary>
         public bool ActivatePlatform(string platform)
         {
-            SolutionConfigurationModel found = configurations.FirstOrDefault(c => string.Equals(c.PlatformName, platform, StringComparison.OrdinalIgnoreCase) && Active != null && c.Name == Active.Name)
-                ?? configurations.FirstOrDefault(c => string.Equals(c.PlatformName, platform, StringComparison.OrdinalIgnoreCase));
-            return Activate(found);
-        }
-
-        public bool Activate(SolutionConfigurationModel configuration)
-        {
-            if (configuration == null)
-            {
-                return false;
-            }
-
-            Active = configuration;
-            return true;
+            return Activate(c => string.Equals(c.PlatformName, platform, StringComparison.OrdinalIgnoreCase), c => c.Name == Active.Name);
         }
 
         internal void Load(SolutionFile file)
@@ -725,25 +487,34 @@ namespace VisualStudioStandIn.Model
 
             foreach (string name in file.Configurations)
             {
-                configurations.Add(new SolutionConfigurationModel(dte, solution, name));
+                configurations.Add(new SolutionConfigurationModel(solution, name));
             }
 
             Active = configurations.FirstOrDefault();
+        }
+
+        private bool Activate(Func<SolutionConfigurationModel, bool> wanted, Func<SolutionConfigurationModel, bool> keep)
+        {
+            SolutionConfigurationModel found = configurations.FirstOrDefault(c => wanted(c) && Active != null && keep(c))
+                ?? configurations.FirstOrDefault(wanted);
+
+            if (found == null)
+            {
+                return false;
+            }
+
+            Active = found;
+            return true;
         }
     }
 
     public class SolutionConfigurationModel : ComObject
     {
-        private readonly DteModel dte;
-        private readonly SolutionModel solution;
-
-        public SolutionConfigurationModel(DteModel dte, SolutionModel solution, string fullName)
+        public SolutionConfigurationModel(SolutionModel solution, string fullName)
             : base(typeof(SolutionConfiguration), typeof(SolutionConfiguration2))
         {
-            this.dte = dte;
-            this.solution = solution;
             FullName = fullName;
-            List<SolutionContextModel> contexts = solution.AllProjects.Where(p => p.VC != null).Select(p => new SolutionContextModel(dte, solution, this, p)).ToList();
+            List<SolutionContextModel> contexts = solution.AllProjects.Where(p => p.VC != null).Select(p => new SolutionContextModel(solution, this, p)).ToList();
             ContextList = new ComCollection<SolutionContextModel>(() => contexts, (c, n) => c.Matches(n), typeof(SolutionContexts));
         }
 
@@ -768,73 +539,23 @@ namespace VisualStudioStandIn.Model
         {
             get { return ContextList.Com; }
         }
-
-        public object Collection
-        {
-            get { return solution.Build.ConfigurationList.Com; }
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
-        }
-
-        public void Activate()
-        {
-            solution.Build.Activate(this);
-        }
     }
 
     /// <summary>
-    /// What a solution configuration builds of one project (the .sln's ActiveCfg and Build.0).
+    /// Whether a solution configuration builds one project (the .sln's Build.0).
     /// </summary>
     public class SolutionContextModel : ComObject
     {
-        private readonly DteModel dte;
         private readonly ProjectModel project;
-        private readonly string configuration;
-        private bool? shouldBuild;
 
-        public SolutionContextModel(DteModel dte, SolutionModel solution, SolutionConfigurationModel owner, ProjectModel project)
+        public SolutionContextModel(SolutionModel solution, SolutionConfigurationModel owner, ProjectModel project)
             : base(typeof(SolutionContext))
         {
-            this.dte = dte;
             this.project = project;
-            configuration = solution.File.ActiveConfigurationOf(project.Entry, owner.FullName)
-                ?? project.VC.File.Configurations.FirstOrDefault() ?? string.Empty;
-            shouldBuild = solution.File.Builds(project.Entry, owner.FullName);
+            ShouldBuild = solution.File.Builds(project.Entry, owner.FullName);
         }
 
-        public string ProjectName
-        {
-            get { return project.UniqueName; }
-        }
-
-        public string ConfigurationName
-        {
-            get { return configuration.Split('|')[0]; }
-        }
-
-        public string PlatformName
-        {
-            get { return configuration.Contains("|") ? configuration.Substring(configuration.IndexOf('|') + 1) : string.Empty; }
-        }
-
-        public bool ShouldBuild
-        {
-            get { return shouldBuild == true; }
-            set { shouldBuild = value; }
-        }
-
-        public bool ShouldDeploy
-        {
-            get { return false; }
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
-        }
+        public bool ShouldBuild { get; private set; }
 
         public bool Matches(string name)
         {
@@ -844,12 +565,9 @@ namespace VisualStudioStandIn.Model
 
     public class SelectedItemModel : ComObject
     {
-        private readonly DteModel dte;
-
-        public SelectedItemModel(DteModel dte, ProjectModel project, ProjectItemModel item)
+        public SelectedItemModel(ProjectModel project, ProjectItemModel item)
             : base(typeof(SelectedItem))
         {
-            this.dte = dte;
             ProjectModel = project;
             ProjectItemModel = item;
         }
@@ -866,16 +584,6 @@ namespace VisualStudioStandIn.Model
         public object ProjectItem
         {
             get { return ProjectItemModel == null ? null : ProjectItemModel.Com; }
-        }
-
-        public string Name
-        {
-            get { return ProjectModel != null ? ProjectModel.Name : ProjectItemModel.Name; }
-        }
-
-        public object DTE
-        {
-            get { return dte.Com; }
         }
     }
 }

@@ -9,14 +9,12 @@ namespace VisualStudioStandIn.Model
     using System.Linq;
 
     /// <summary>
-    /// The VC project engine interfaces, found by name at run time. They are compiled into the
-    /// package (BelraVex.ObmeRix.dll) and most carry [TypeIdentifier], which hides them from any
-    /// other assembly at compile time (CS1748), so this model never names them in code; enum
-    /// values are given as the numbers below, which the proxy turns into the interface's enum.
+    /// The VC project engine interfaces, found by name at run time: they are compiled into the
+    /// package with [TypeIdentifier], which hides them from other assemblies at compile time
+    /// (CS1748). Enum values are given as the numbers below; the proxy makes them the engine's.
     /// </summary>
     public static class VcTypes
     {
-        public const string Namespace = "Microsoft.VisualStudio.VCProjectEngine";
         private static readonly Dictionary<string, Type> Found = new Dictionary<string, Type>();
 
         public static Type Get(string name)
@@ -27,7 +25,7 @@ namespace VisualStudioStandIn.Model
 
                 if (!Found.TryGetValue(name, out type))
                 {
-                    string fullName = Namespace + "." + name;
+                    string fullName = "Microsoft.VisualStudio.VCProjectEngine." + name;
                     type = AppDomain.CurrentDomain.GetAssemblies()
                         .OrderBy(a => a.GetName().Name == "BelraVex.ObmeRix" ? 0 : 1)
                         .Select(a => a.GetType(fullName, false))
@@ -44,11 +42,7 @@ namespace VisualStudioStandIn.Model
     /// <summary>
     /// Values of the VC project engine enums the model gives (same numbers as the engine's).
     /// </summary>
-    public enum VcFileType
-    {
-        Default = -1, CppCode = 0, CppHeader = 2, Text = 5, DEF = 6, IDL = 7, RGS = 9, RC = 10, RES = 11, XML = 13,
-        HTML = 14, CSS = 15, BMP = 16, ICO = 17, Resx = 18, PropertySheet = 31, CUR = 32, Manifest = 33, Filters = 35,
-    }
+    public enum VcFileType { Default = -1, CppCode = 0, CppHeader = 2 }
 
     public enum VcExceptionHandling { No, Yes, YesWithSEH }
 
@@ -78,18 +72,17 @@ namespace VisualStudioStandIn.Model
     public enum VcEnhancedInstructionSet { NotSet, SIMD, SIMD2 }
 
     /// <summary>
-    /// The engine, one per solution: the platforms with their default directories, the
-    /// macros that do not depend on a project, and the events object.
+    /// The engine, one per solution: the platforms with their default directories and
+    /// $(VCInstallDir).
     /// </summary>
     public class VCProjectEngineModel : ComObject
     {
         private readonly List<VCPlatformModel> platforms = new List<VCPlatformModel>();
 
-        public VCProjectEngineModel(string vcInstallDir, VCProjectEngineEventsModel events)
+        public VCProjectEngineModel(string vcInstallDir)
             : base("VCProjectEngine")
         {
             VCInstallDir = vcInstallDir;
-            Events = events;
             PlatformList = new ComCollection<VCPlatformModel>(() => platforms, (p, name) => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
@@ -97,8 +90,6 @@ namespace VisualStudioStandIn.Model
         /// $(VCInstallDir), as DteModel.FindVCInstallDir gives it.
         /// </summary>
         public string VCInstallDir { get; private set; }
-
-        public VCProjectEngineEventsModel Events { get; private set; }
 
         public ComCollection<VCPlatformModel> PlatformList { get; private set; }
 
@@ -108,48 +99,29 @@ namespace VisualStudioStandIn.Model
         }
 
         /// <summary>
-        /// The platform of that name, made on first use.
+        /// Makes the platform of that name if it is not there yet.
         /// </summary>
-        public VCPlatformModel Platform(string name)
+        public void AddPlatform(string name)
         {
             lock (platforms)
             {
-                VCPlatformModel platform = platforms.FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
-
-                if (platform == null)
+                if (!platforms.Any(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)))
                 {
-                    platform = new VCPlatformModel(this, name);
-                    platforms.Add(platform);
+                    platforms.Add(new VCPlatformModel(name));
                 }
-
-                return platform;
             }
         }
 
         public string Evaluate(string In)
         {
-            return MsBuild.Expand(In, Macro);
-        }
-
-        /// <summary>
-        /// The engine's own macros; everything else comes from the environment.
-        /// </summary>
-        public string Macro(string name)
-        {
-            switch (name.ToLowerInvariant())
-            {
-                case "vcinstalldir":
-                    return VCInstallDir;
-                case "vsinstalldir":
-                    return MsBuild.WithTrailingSeparator(Path.GetDirectoryName(VCInstallDir.TrimEnd('/', '\\')));
-                case "vctargetspath":
-                    return MsBuild.WithTrailingSeparator(Path.Combine(VCInstallDir, "VCTargets"));
-                default:
-                    return null;
-            }
+            return MsBuild.Expand(In, n => string.Equals(n, "VCInstallDir", StringComparison.OrdinalIgnoreCase) ? VCInstallDir : null);
         }
     }
 
+    /// <summary>
+    /// The VC project engine's events. The stand-in never removes a file, so the package's
+    /// ItemRemoved handler is not kept (its delegate type is hidden, see VcTypes).
+    /// </summary>
     public class VCProjectEngineEventsModel : ComObject
     {
         public VCProjectEngineEventsModel()
@@ -157,80 +129,29 @@ namespace VisualStudioStandIn.Model
         {
         }
 
-        private readonly List<Delegate> itemRemoved = new List<Delegate>();
-
-        /// <summary>
-        /// The package's ItemRemoved handlers (the delegate type is hidden, see VcTypes).
-        /// </summary>
         public void add_ItemRemoved(Delegate handler)
         {
-            lock (itemRemoved)
-            {
-                itemRemoved.Add(handler);
-            }
-        }
-
-        public void remove_ItemRemoved(Delegate handler)
-        {
-            lock (itemRemoved)
-            {
-                itemRemoved.Remove(handler);
-            }
-        }
-
-        /// <summary>
-        /// Raised by the host when it removes a file (item: the VCFile, parent: its VCProject).
-        /// </summary>
-        public void RaiseItemRemoved(object item, object itemParent)
-        {
-            Delegate[] handlers;
-
-            lock (itemRemoved)
-            {
-                handlers = itemRemoved.ToArray();
-            }
-
-            foreach (Delegate handler in handlers)
-            {
-                handler.DynamicInvoke(ToCom(item, null), ToCom(itemParent, null));
-            }
         }
     }
 
     public class VCPlatformModel : ComObject
     {
-        private readonly VCProjectEngineModel engine;
-
-        public VCPlatformModel(VCProjectEngineModel engine, string name)
+        public VCPlatformModel(string name)
             : base("VCPlatform")
         {
-            this.engine = engine;
             Name = name;
             string sep = Path.DirectorySeparatorChar.ToString();
             string lib = string.Equals(name, "Win32", StringComparison.OrdinalIgnoreCase) ? string.Empty
                 : sep + (string.Equals(name, "x64", StringComparison.OrdinalIgnoreCase) ? "amd64" : name.ToLowerInvariant());
             IncludeDirectories = "$(VCInstallDir)include;$(VCInstallDir)atlmfc" + sep + "include";
             LibraryDirectories = "$(VCInstallDir)lib" + lib + ";$(VCInstallDir)atlmfc" + sep + "lib" + lib;
-            ExecutableDirectories = "$(VCInstallDir)bin";
         }
 
         public string Name { get; private set; }
 
-        public string IncludeDirectories { get; set; }
+        public string IncludeDirectories { get; private set; }
 
-        public string LibraryDirectories { get; set; }
-
-        public string ExecutableDirectories { get; set; }
-
-        public object VCProjectEngine
-        {
-            get { return engine.Com; }
-        }
-
-        public string Evaluate(string In)
-        {
-            return MsBuild.Expand(In, n => string.Equals(n, "PlatformName", StringComparison.OrdinalIgnoreCase) ? Name : engine.Macro(n));
-        }
+        public string LibraryDirectories { get; private set; }
     }
 
     /// <summary>
@@ -239,107 +160,36 @@ namespace VisualStudioStandIn.Model
     /// </summary>
     public class VCProjectModel : ComObject
     {
-        private readonly List<VCFileModel> files = new List<VCFileModel>();
         private readonly List<VCConfigurationModel> configurations = new List<VCConfigurationModel>();
 
-        public VCProjectModel(VCProjectEngineModel engine, VcxprojFile file, string name, IDictionary<string, string> globals)
+        public VCProjectModel(VCProjectEngineModel engine, VcxprojFile file, IDictionary<string, string> globals)
             : base("VCProject")
         {
             Engine = engine;
             File = file;
-            Name = name;
             Dictionary<string, string> all = new Dictionary<string, string>(globals, StringComparer.OrdinalIgnoreCase);
             all["VCInstallDir"] = engine.VCInstallDir;
-            all["VSInstallDir"] = engine.Macro("VSInstallDir");
-            all["VCTargetsPath"] = engine.Macro("VCTargetsPath");
 
             foreach (string configuration in file.Configurations)
             {
-                VCConfigurationModel model = new VCConfigurationModel(this, file.Evaluate(configuration, all));
+                VCConfigurationModel model = new VCConfigurationModel(file.Evaluate(configuration, all));
                 configurations.Add(model);
-                engine.Platform(model.Evaluation.Platform);
+                engine.AddPlatform(model.Evaluation.Platform);
             }
 
-            foreach (VcxprojFile.Item item in file.Items)
-            {
-                files.Add(new VCFileModel(this, item));
-            }
-
-            FileList = new ComCollection<VCFileModel>(() => files, (f, n) => f.Matches(n));
-            ConfigurationList = new ComCollection<VCConfigurationModel>(() => configurations, (c, n) => string.Equals(c.Name, n, StringComparison.OrdinalIgnoreCase));
+            FileModels = file.Items.Select(item => new VCFileModel(configurations, item)).ToList();
         }
 
         public VCProjectEngineModel Engine { get; private set; }
 
         public VcxprojFile File { get; private set; }
 
-        public string Name { get; private set; }
-
-        public string Kind
-        {
-            get { return "VCProject"; }
-        }
-
-        /// <summary>
-        /// The project's directory with a trailing separator.
-        /// </summary>
-        public string ProjectDirectory
-        {
-            get { return File.Directory; }
-        }
-
-        public string ProjectFile
-        {
-            get { return File.FullName; }
-        }
-
-        public string ProjectGUID
-        {
-            get { return File.Guid; }
-        }
-
         public object VCProjectEngine
         {
             get { return Engine.Com; }
         }
 
-        public IList<VCFileModel> FileModels
-        {
-            get { return files; }
-        }
-
-        public IList<VCConfigurationModel> ConfigurationModels
-        {
-            get { return configurations; }
-        }
-
-        public ComCollection<VCFileModel> FileList { get; private set; }
-
-        public ComCollection<VCConfigurationModel> ConfigurationList { get; private set; }
-
-        public object Files
-        {
-            get { return FileList.Com; }
-        }
-
-        public object Configurations
-        {
-            get { return ConfigurationList.Com; }
-        }
-
-        public object Platforms
-        {
-            get
-            {
-                List<VCPlatformModel> used = configurations.Select(c => Engine.Platform(c.Evaluation.Platform)).Distinct().ToList();
-                return new ComCollection<VCPlatformModel>(() => used, (p, n) => string.Equals(p.Name, n, StringComparison.OrdinalIgnoreCase)).Com;
-            }
-        }
-
-        public object project
-        {
-            get { return Com; }
-        }
+        public IList<VCFileModel> FileModels { get; private set; }
 
         public VCConfigurationModel Configuration(string name)
         {
@@ -352,20 +202,14 @@ namespace VisualStudioStandIn.Model
     /// </summary>
     public class VCConfigurationModel : ComObject
     {
-        private readonly VCProjectModel owner;
-        private readonly VCCLCompilerToolModel compiler;
+        private static readonly ComCollection<ComObject> NoPropertySheets = new ComCollection<ComObject>(() => new List<ComObject>(), null);
 
-        public VCConfigurationModel(VCProjectModel owner, VcxprojFile.Evaluation evaluation)
+        public VCConfigurationModel(VcxprojFile.Evaluation evaluation)
             : base("VCConfiguration")
         {
-            this.owner = owner;
             Evaluation = evaluation;
-            compiler = new VCCLCompilerToolModel(evaluation.ClCompile, null);
-            List<VCCLCompilerToolModel> tools = new List<VCCLCompilerToolModel> { compiler };
-            ToolList = new ComCollection<VCCLCompilerToolModel>(() => tools, (t, n) => t.Matches(n));
-            List<VCRulePropertyStorageModel> rules = new List<VCRulePropertyStorageModel> { new VCRulePropertyStorageModel(this, "ConfigurationDirectories") };
-            RuleList = new ComCollection<VCRulePropertyStorageModel>(() => rules, (r, n) => string.Equals(r.Name, n, StringComparison.OrdinalIgnoreCase));
-            PropertySheetList = new ComCollection<ComObject>(() => new List<ComObject>(), null);
+            List<VCCLCompilerToolModel> tools = new List<VCCLCompilerToolModel> { new VCCLCompilerToolModel(evaluation.ClCompile, null) };
+            ToolList = new ComCollection<VCCLCompilerToolModel>(() => tools, (t, n) => n == "VCCLCompilerTool");
         }
 
         public VcxprojFile.Evaluation Evaluation { get; private set; }
@@ -375,40 +219,11 @@ namespace VisualStudioStandIn.Model
             get { return Evaluation.Configuration + "|" + Evaluation.Platform; }
         }
 
-        public string ConfigurationName
-        {
-            get { return Evaluation.Configuration; }
-        }
-
-        public object Platform
-        {
-            get { return owner.Engine.Platform(Evaluation.Platform).Com; }
-        }
-
-        public object project
-        {
-            get { return owner.Com; }
-        }
-
         public ComCollection<VCCLCompilerToolModel> ToolList { get; private set; }
-
-        public ComCollection<VCRulePropertyStorageModel> RuleList { get; private set; }
-
-        public ComCollection<ComObject> PropertySheetList { get; private set; }
-
-        public VCCLCompilerToolModel CompilerTool
-        {
-            get { return compiler; }
-        }
 
         public object Tools
         {
             get { return ToolList.Com; }
-        }
-
-        public object Rules
-        {
-            get { return RuleList.Com; }
         }
 
         /// <summary>
@@ -416,7 +231,7 @@ namespace VisualStudioStandIn.Model
         /// </summary>
         public object PropertySheets
         {
-            get { return PropertySheetList.Com; }
+            get { return NoPropertySheets.Com; }
         }
 
         public VcUseOfMfc useOfMfc
@@ -482,21 +297,6 @@ namespace VisualStudioStandIn.Model
             }
         }
 
-        public string ConfigurationType
-        {
-            get { return Evaluation.Property("ConfigurationType") ?? "Application"; }
-        }
-
-        public string IntermediateDirectory
-        {
-            get { return Evaluation.Property("IntDir"); }
-        }
-
-        public string OutputDirectory
-        {
-            get { return Evaluation.Property("OutDir"); }
-        }
-
         public string Evaluate(string In)
         {
             return Evaluation.Expand(In);
@@ -508,48 +308,15 @@ namespace VisualStudioStandIn.Model
         }
     }
 
-    /// <summary>
-    /// Rules.Item("ConfigurationDirectories"): the evaluated IncludePath, LibraryPath, … of a
-    /// configuration.
-    /// </summary>
-    public class VCRulePropertyStorageModel : ComObject
-    {
-        private readonly VCConfigurationModel configuration;
-
-        public VCRulePropertyStorageModel(VCConfigurationModel configuration, string name)
-            : base("IVCRulePropertyStorage")
-        {
-            this.configuration = configuration;
-            Name = name;
-        }
-
-        public string Name { get; private set; }
-
-        public string GetEvaluatedPropertyValue(string bstrPropertyName)
-        {
-            return configuration.Evaluation.Property(bstrPropertyName) ?? string.Empty;
-        }
-    }
-
     public class VCFileModel : ComObject
     {
-        private readonly List<VCFileConfigurationModel> configurations = new List<VCFileConfigurationModel>();
-
-        public VCFileModel(VCProjectModel project, VcxprojFile.Item item)
+        public VCFileModel(IList<VCConfigurationModel> configurations, VcxprojFile.Item item)
             : base("VCFile")
         {
-            Project = project;
             Item = item;
-
-            foreach (VCConfigurationModel configuration in project.ConfigurationModels)
-            {
-                configurations.Add(new VCFileConfigurationModel(this, configuration));
-            }
-
-            ConfigurationList = new ComCollection<VCFileConfigurationModel>(() => configurations, (c, n) => string.Equals(c.Name, n, StringComparison.OrdinalIgnoreCase));
+            List<VCFileConfigurationModel> list = configurations.Select(c => new VCFileConfigurationModel(this, c)).ToList();
+            ConfigurationList = new ComCollection<VCFileConfigurationModel>(() => list, (c, n) => string.Equals(c.Name, n, StringComparison.OrdinalIgnoreCase));
         }
-
-        public VCProjectModel Project { get; private set; }
 
         public VcxprojFile.Item Item { get; private set; }
 
@@ -560,52 +327,9 @@ namespace VisualStudioStandIn.Model
             get { return Path.GetFileName(Item.FullPath); }
         }
 
-        public string ItemName
-        {
-            get { return Name; }
-        }
-
-        public string Kind
-        {
-            get { return "VCFile"; }
-        }
-
-        /// <summary>
-        /// The path as the project file writes it.
-        /// </summary>
-        public string RelativePath
-        {
-            get { return Item.Include; }
-        }
-
         public string FullPath
         {
             get { return Item.FullPath; }
-        }
-
-        public string Extension
-        {
-            get { return Path.GetExtension(Item.FullPath); }
-        }
-
-        public string ItemType
-        {
-            get { return Item.ItemType; }
-        }
-
-        public object project
-        {
-            get { return Project.Com; }
-        }
-
-        public object Parent
-        {
-            get { return Project.Com; }
-        }
-
-        public object VCProjectEngine
-        {
-            get { return Project.Engine.Com; }
         }
 
         public object FileConfigurations
@@ -624,57 +348,24 @@ namespace VisualStudioStandIn.Model
                 {
                     case "ClCompile": return VcFileType.CppCode;
                     case "ClInclude": return VcFileType.CppHeader;
-                    case "ResourceCompile": return VcFileType.RC;
-                    case "Midl": return VcFileType.IDL;
                 }
 
-                switch (Extension.ToLowerInvariant())
+                switch (Path.GetExtension(Item.FullPath).ToLowerInvariant())
                 {
                     case ".c":
                     case ".cpp":
                     case ".cxx":
                     case ".cc":
-                    case ".c++":
                         return VcFileType.CppCode;
                     case ".h":
                     case ".hpp":
                     case ".hxx":
-                    case ".hh":
                     case ".inl":
                         return VcFileType.CppHeader;
-                    case ".rc": return VcFileType.RC;
-                    case ".def": return VcFileType.DEF;
-                    case ".idl":
-                    case ".odl":
-                        return VcFileType.IDL;
-                    case ".txt": return VcFileType.Text;
-                    case ".rgs": return VcFileType.RGS;
-                    case ".res": return VcFileType.RES;
-                    case ".xml": return VcFileType.XML;
-                    case ".htm":
-                    case ".html":
-                        return VcFileType.HTML;
-                    case ".css": return VcFileType.CSS;
-                    case ".bmp": return VcFileType.BMP;
-                    case ".ico": return VcFileType.ICO;
-                    case ".cur": return VcFileType.CUR;
-                    case ".resx": return VcFileType.Resx;
-                    case ".props": return VcFileType.PropertySheet;
-                    case ".manifest": return VcFileType.Manifest;
-                    case ".filters": return VcFileType.Filters;
-                    default: return VcFileType.Default;
+                    default:
+                        return VcFileType.Default;
                 }
             }
-        }
-
-        /// <summary>
-        /// A file is found by its name, its relative path or its full path.
-        /// </summary>
-        public bool Matches(string name)
-        {
-            return string.Equals(name, Name, StringComparison.OrdinalIgnoreCase)
-                || string.Equals(name, Item.Include, StringComparison.OrdinalIgnoreCase)
-                || string.Equals(MsBuild.NativePath(name), Item.FullPath, StringComparison.OrdinalIgnoreCase);
         }
     }
 
@@ -687,7 +378,6 @@ namespace VisualStudioStandIn.Model
         private readonly VCFileModel file;
         private readonly VCConfigurationModel configuration;
         private readonly Dictionary<string, string> metadata;
-        private readonly VCCLCompilerToolModel tool;
 
         public VCFileConfigurationModel(VCFileModel file, VCConfigurationModel configuration)
             : base("VCFileConfiguration")
@@ -698,7 +388,7 @@ namespace VisualStudioStandIn.Model
 
             if (file.Item.ItemType == "ClCompile")
             {
-                tool = new VCCLCompilerToolModel(metadata, file.Item);
+                CompilerTool = new VCCLCompilerToolModel(metadata, file.Item);
             }
         }
 
@@ -707,22 +397,14 @@ namespace VisualStudioStandIn.Model
             get { return configuration.Name; }
         }
 
-        public VCConfigurationModel Configuration
-        {
-            get { return configuration; }
-        }
-
-        public VCCLCompilerToolModel CompilerTool
-        {
-            get { return tool; }
-        }
-
         /// <summary>
         /// The file's compiler tool; null for a file that is not compiled (headers, resources).
         /// </summary>
+        public VCCLCompilerToolModel CompilerTool { get; private set; }
+
         public object Tool
         {
-            get { return tool == null ? null : tool.Com; }
+            get { return CompilerTool == null ? null : CompilerTool.Com; }
         }
 
         public bool ExcludedFromBuild
@@ -737,16 +419,6 @@ namespace VisualStudioStandIn.Model
         public object ProjectConfiguration
         {
             get { return configuration.Com; }
-        }
-
-        public object File
-        {
-            get { return file.Com; }
-        }
-
-        public object Parent
-        {
-            get { return file.Com; }
         }
 
         /// <summary>
@@ -787,22 +459,6 @@ namespace VisualStudioStandIn.Model
         {
             this.metadata = metadata;
             this.item = item;
-        }
-
-        public string toolName
-        {
-            get { return "VCCLCompilerTool"; }
-        }
-
-        public string ToolKind
-        {
-            get { return "VCCLCompilerTool"; }
-        }
-
-        public bool Matches(string name)
-        {
-            return string.Equals(name, "VCCLCompilerTool", StringComparison.OrdinalIgnoreCase)
-                || string.Equals(name, "C/C++ Compiler Tool", StringComparison.OrdinalIgnoreCase);
         }
 
         public string AdditionalOptions { get { return Text("AdditionalOptions"); } }

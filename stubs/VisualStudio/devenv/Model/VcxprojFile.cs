@@ -22,13 +22,10 @@ namespace VisualStudioStandIn.Model
         /// </summary>
         private static readonly HashSet<string> PathProperties = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "IntDir", "OutDir", "ProjectDir", "SolutionDir", "VCInstallDir", "VSInstallDir", "VCTargetsPath",
-            "IncludePath", "LibraryPath", "ExecutablePath", "ReferencePath", "SourcePath", "TargetDir", "TargetPath",
-            "ProjectPath", "SolutionPath",
+            "IntDir", "OutDir", "ProjectDir", "SolutionDir", "VCInstallDir", "TargetDir", "TargetPath", "ProjectPath", "SolutionPath",
         };
 
         private readonly XDocument document;
-        private readonly Dictionary<string, Evaluation> evaluations = new Dictionary<string, Evaluation>(StringComparer.OrdinalIgnoreCase);
 
         public VcxprojFile(string path)
         {
@@ -66,17 +63,6 @@ namespace VisualStudioStandIn.Model
                     }
                 }
             }
-
-            foreach (XElement group in Elements(document.Root, "PropertyGroup"))
-            {
-                foreach (XElement property in group.Elements())
-                {
-                    if (property.Name.LocalName == "ProjectGuid")
-                    {
-                        Guid = property.Value.Trim().ToUpperInvariant();
-                    }
-                }
-            }
         }
 
         public string FullName { get; private set; }
@@ -94,8 +80,6 @@ namespace VisualStudioStandIn.Model
             get { return Path.GetFileNameWithoutExtension(FullName); }
         }
 
-        public string Guid { get; private set; }
-
         /// <summary>
         /// The project's configurations, each "Name|Platform", in file order.
         /// </summary>
@@ -109,18 +93,7 @@ namespace VisualStudioStandIn.Model
         /// </summary>
         public Evaluation Evaluate(string configuration, IDictionary<string, string> globals)
         {
-            lock (evaluations)
-            {
-                Evaluation result;
-
-                if (!evaluations.TryGetValue(configuration, out result))
-                {
-                    result = new Evaluation(this, configuration, globals);
-                    evaluations[configuration] = result;
-                }
-
-                return result;
-            }
+            return new Evaluation(this, configuration, globals);
         }
 
         private static IEnumerable<XElement> Elements(XElement parent, string name)
@@ -136,7 +109,7 @@ namespace VisualStudioStandIn.Model
             public XElement Element;
 
             /// <summary>
-            /// MSBuild's well-known item metadata: Filename, Extension, FullPath, …
+            /// MSBuild's well-known item metadata: Filename, Extension, FullPath, Identity, RelativeDir.
             /// </summary>
             public string WellKnown(string name)
             {
@@ -147,8 +120,6 @@ namespace VisualStudioStandIn.Model
                     case "fullpath": return FullPath;
                     case "identity": return Include;
                     case "relativedir": return MsBuild.WithTrailingSeparator(Path.GetDirectoryName(Include)) ?? string.Empty;
-                    case "rootdir": return Path.GetPathRoot(FullPath);
-                    case "directory": return MsBuild.WithTrailingSeparator(Path.GetDirectoryName(FullPath)).Substring(Path.GetPathRoot(FullPath).Length);
                     default: return null;
                 }
             }
@@ -173,7 +144,6 @@ namespace VisualStudioStandIn.Model
                 }
 
                 bool win32 = string.Equals(Platform, "Win32", StringComparison.OrdinalIgnoreCase);
-                string lib = win32 ? string.Empty : (Platform.Equals("x64", StringComparison.OrdinalIgnoreCase) ? "\\amd64" : "\\" + Platform.ToLowerInvariant());
                 Define("Configuration", Configuration);
                 Define("ConfigurationName", Configuration);
                 Define("Platform", Platform);
@@ -183,18 +153,9 @@ namespace VisualStudioStandIn.Model
                 Define("ProjectFileName", Path.GetFileName(project.FullName));
                 Define("ProjectName", project.Name);
                 Define("ProjectExt", Path.GetExtension(project.FullName));
-                Define("MSBuildProjectDirectory", Path.GetDirectoryName(project.FullName));
-                Define("MSBuildProjectFullPath", project.FullName);
-                Define("MSBuildProjectName", project.Name);
-                Define("MSBuildProjectFile", Path.GetFileName(project.FullName));
-                Define("MSBuildThisFileDirectory", project.Directory);
                 Define("IntDir", win32 ? "$(Configuration)\\" : "$(Platform)\\$(Configuration)\\");
                 Define("OutDir", win32 ? "$(SolutionDir)$(Configuration)\\" : "$(SolutionDir)$(Platform)\\$(Configuration)\\");
-                Define("IncludePath", "$(VCInstallDir)include;$(VCInstallDir)atlmfc\\include");
-                Define("LibraryPath", "$(VCInstallDir)lib" + lib + ";$(VCInstallDir)atlmfc\\lib" + lib);
-                Define("ExecutablePath", "$(VCInstallDir)bin");
                 Define("TargetName", "$(ProjectName)");
-                Define("CharacterSet", "NotSet");
 
                 foreach (XElement group in Elements(project.document.Root, "PropertyGroup"))
                 {
