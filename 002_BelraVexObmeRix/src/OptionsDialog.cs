@@ -109,6 +109,8 @@ namespace BelraVex.ObmeRix
             if (currentPage != null)
                 currentPage.Activate();
             propertyGrid.SelectedObject = currentPage;
+            // The grid keeps the values it last showed, such as values edited and then cancelled.
+            propertyGrid.Refresh();
         }
 
         private void PageList_SelectedIndexChanged(object sender, EventArgs e)

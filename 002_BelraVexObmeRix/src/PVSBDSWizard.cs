@@ -1336,7 +1336,7 @@ namespace BelraVex.ObmeRix
           // All editors are saved first so the analyzer reads the same text that is shown in the
           // IDE.
           BorlandIDE.ModuleServices.SaveAll();
-          ProcessingEngine.Instance.ProcessFiles(CPPModulesGroup, SystemInformation.UserInteractive, ProcessingEngine.Instance.RunFromCommandLine, false, PreprocessorEnum.BorlandCpp);
+          ProcessingEngine.Instance.ProcessFiles(CPPModulesGroup, Utility.UserInteractive, ProcessingEngine.Instance.RunFromCommandLine, false, PreprocessorEnum.BorlandCpp);
         }
       }
       catch (Exception ex)
@@ -1398,7 +1398,7 @@ namespace BelraVex.ObmeRix
           List<object> CPPModules = new List<object>();
           GetCPPModulesForProject(ref CPPModules, ActiveProject);
           BorlandIDE.ModuleServices.SaveAll();
-          ProcessingEngine.Instance.ProcessFiles(CPPModules, SystemInformation.UserInteractive, false, false, PreprocessorEnum.BorlandCpp);
+          ProcessingEngine.Instance.ProcessFiles(CPPModules, Utility.UserInteractive, false, false, PreprocessorEnum.BorlandCpp);
         }
       }
       catch (Exception ex)
@@ -1449,7 +1449,7 @@ namespace BelraVex.ObmeRix
 
           GetCPPModuleForProject(ref CPPModules, project, fileName);
           BorlandIDE.ModuleServices.SaveAll();
-          ProcessingEngine.Instance.ProcessFiles(CPPModules, SystemInformation.UserInteractive, false, false, PreprocessorEnum.BorlandCpp);
+          ProcessingEngine.Instance.ProcessFiles(CPPModules, Utility.UserInteractive, false, false, PreprocessorEnum.BorlandCpp);
         }
       }
       catch (Exception ex)

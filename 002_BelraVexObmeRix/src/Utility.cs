@@ -21,6 +21,15 @@ namespace BelraVex.ObmeRix
 		public static bool ProcessInternalErrorFlag = false;
 
 		/// <summary>
+		/// SystemInformation.UserInteractive, which Mono answers false on every desktop; there the
+		/// desktop the IDE runs on counts, as it does on Windows.
+		/// </summary>
+		public static bool UserInteractive
+		{
+			get { return SystemInformation.UserInteractive || Type.GetType("Mono.Runtime") != null; }
+		}
+
+		/// <summary>
 		/// Builds the false-alarm comment from the configured template lines and places it at the
 		/// warning's location. A template that is empty or only whitespace places nothing.
 		/// </summary>

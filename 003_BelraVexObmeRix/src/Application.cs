@@ -96,9 +96,16 @@ namespace BelraVex.ObmeRix
             //here we're going to get a list of all running processes on
             //the computer
             foreach (System.Diagnostics.Process clsProcess in System.Diagnostics.Process.GetProcesses())
-                if (clsProcess.ProcessName.Contains(name) && GetProcessOwner(clsProcess.Id).ToLower().Contains(Environment.UserName.ToLower()))
+                try
                 {
-                    return true;
+                    if (clsProcess.ProcessName.Contains(name) && GetProcessOwner(clsProcess.Id).ToLower().Contains(Environment.UserName.ToLower()))
+                    {
+                        return true;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // Mono reads ProcessName lazily: a process that has exited since GetProcesses is passed over.
                 }
             return false;
         }
@@ -376,7 +383,7 @@ namespace BelraVex.ObmeRix
 
             try
             {
-                ObmeRix.InteractiveMode = SystemInformation.UserInteractive;
+                ObmeRix.InteractiveMode = Utility.UserInteractive;
                 bool ShowWindow = ObmeRix.InteractiveMode;
 
                 if (!string.IsNullOrEmpty(param))
@@ -756,7 +763,7 @@ namespace BelraVex.ObmeRix
             try
             {
                 ProcessingEngine.Instance.StartedAsIncremental = true;
-                ObmeRix.InteractiveMode = SystemInformation.UserInteractive;
+                ObmeRix.InteractiveMode = Utility.UserInteractive;
                 bool ShowWindow = ObmeRix.InteractiveMode;
 
                 List<object> files = new List<object>();
@@ -926,7 +933,7 @@ namespace BelraVex.ObmeRix
             try
             {
                 ProcessingEngine.Instance.StartedAsIncremental = false;
-                ObmeRix.InteractiveMode = SystemInformation.UserInteractive;
+                ObmeRix.InteractiveMode = Utility.UserInteractive;
                 bool ShowWindow = ObmeRix.InteractiveMode;
 
                 if (ObmeRix.EVBENORErrorList_pane != null)
@@ -1046,7 +1053,7 @@ namespace BelraVex.ObmeRix
             try
             {
                 ProcessingEngine.Instance.StartedAsIncremental = false;
-                ObmeRix.InteractiveMode = SystemInformation.UserInteractive;
+                ObmeRix.InteractiveMode = Utility.UserInteractive;
                 
                 if (ObmeRix.EVBENORErrorList_pane != null)
                 {
@@ -1173,7 +1180,7 @@ namespace BelraVex.ObmeRix
         {
             ProcessingEngine.Instance.StartedAsIncremental = false;
 
-            ObmeRix.InteractiveMode = SystemInformation.UserInteractive;
+            ObmeRix.InteractiveMode = Utility.UserInteractive;
             bool ShowWindow = ObmeRix.InteractiveMode;
 
             ProjectItem activeItem = GetCurrentFile();

@@ -24,6 +24,9 @@ namespace BelraVex.ObmeRix
                 {
                     components.Dispose();
                 }
+                // Mono's drop-down button leaves its drop-down undisposed; the quick filter's text
+                // boxes would then be disposed by their finalizers, which fail in GDI+.
+                toolStripDropDown_QuickFilter.DropDown.Dispose();
                 if (ReferenceEquals(Instance, this))
                 {
                     Instance = null;

@@ -529,7 +529,7 @@ namespace BelraVex.ObmeRix
 
         /// <summary>
         /// Writes the messages and the solution entry as DataSet XML (with its schema). An empty
-        /// path asks for one.
+        /// path asks for one, except in a command-line run, which then writes nothing.
         /// </summary>
         public void SaveXMLLog(string fileName)
         {
@@ -542,6 +542,9 @@ namespace BelraVex.ObmeRix
 
             if (file.Length == 0)
             {
+                // A command-line run has nobody to ask.
+                if (ProcessingEngine.Instance.RunFromCommandLine)
+                    return;
                 using (SaveFileDialog dialog = new SaveFileDialog())
                 {
                     dialog.AddExtension = true;
@@ -1702,6 +1705,7 @@ namespace BelraVex.ObmeRix
                 }
             }
 
+            UpdateCounters(BuildSuppressionFilter());
             if (refusals.Count != 0)
                 Utility.InformationMessage(string.Join(Environment.NewLine, refusals.ToArray()));
         }

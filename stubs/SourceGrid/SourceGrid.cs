@@ -318,6 +318,18 @@ namespace SourceGrid
             {
                 DoubleBuffered = true;
             }
+
+            /// <summary>
+            /// Mono's grid selects the row under any mouse button alone; a right click inside the
+            /// selection keeps it, so that the context menu acts on all its rows.
+            /// </summary>
+            protected override void OnMouseDown(MouseEventArgs e)
+            {
+                HitTestInfo hit = HitTest(e.X, e.Y);
+                if (e.Button == MouseButtons.Right && hit.RowIndex >= 0 && Rows[hit.RowIndex].Selected)
+                    return;
+                base.OnMouseDown(e);
+            }
         }
 
         private readonly GridView m_View;

@@ -119,5 +119,14 @@ namespace BelraVex.Tests
                 .Select(r => (string)r["ErrorCode"]).OrderBy(c => c));
             Assert.StartsWith("BDS:", (string)report.Tables["Solution_Path"].Rows[0]["SolutionVersion"]);
         }
+
+        [Fact]
+        public void BatchCheckWithoutALogFileExitsWithoutAsking()
+        {
+            SampleProjectGroup sample = new SampleProjectGroup();
+            using (Process bds = LauncherTests.Mono("bds.exe", "\"" + sample.Path + "\" \"ObmeRix.CheckSolution:Win32|Debug\""))
+                Assert.True(bds.WaitForExit(180000), "bds did not exit");
+            Assert.Empty(Directory.GetFiles(sample.Folder, "*.plog", SearchOption.AllDirectories));
+        }
     }
 }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Windows.Forms;
 using BelraVex.ObmeRix;
 using VisualStudioStandIn;
 using Xunit;
@@ -82,6 +83,7 @@ namespace BelraVex.Tests
         public void CheckSolutionListsTheAnalyzerFindings()
         {
             Run("ObmeRix.CheckSolution");
+            Assert.True(Host.WaitFor(() => System.Windows.Forms.Application.OpenForms.OfType<ExecutionDlg>().Any(), 20000), "no progress dialog");
             Assert.True(Host.WaitFor(() => !ProcessingStarted.IsRunning && Rows().Count >= 2, 60000), string.Join("\n", Host.Log));
 
             List<DataRow> rows = Rows();
@@ -93,17 +95,28 @@ namespace BelraVex.Tests
             Assert.All(rows, r => Assert.True((bool)r[TableIndexes.Trial]));
         }
 
+        /// <summary>Selects the list's first row, clicks the item of its context menu; the FA button's text.</summary>
+        string ClickOnFirstRow(string menuItem)
+        {
+            return Host.Invoke(() =>
+            {
+                Control list = DynamicErrorList.Instance;
+                SourceGrid.DataGrid grid = (SourceGrid.DataGrid)list.Controls.Find("EVBENORErrorList", true)[0];
+                grid.Selection.SelectRow(1, true);
+                grid.ContextMenuStrip.Items[menuItem].PerformClick();
+                return ((ToolStrip)list.Controls.Find("EVBENORToolStrip", true)[0]).Items["toolStripButton_FA"].Text;
+            });
+        }
+
         [Fact]
-        public void MarkingAFalseAlarmWritesTheMarkIntoTheSource()
+        public void MarkingAFalseAlarmInTheListWritesTheMarkIntoTheSourceAndCountsIt()
         {
             string main = Sample.File("app/main.cpp");
-            ErrorInfo message = Utility.GetErrorInfo(Line(5, main, "V559", "    int x = argc;", "    if (x = 2)", "        return 1;"), main, "app");
+            OpenReport(Line(5, main, "V559", "    int x = argc;", "    if (x = 2)", "        return 1;"));
 
-            bool marked = Host.Invoke(() => ObmeRix.ObmeRix.AppInstance.ProcessMarkErrorInfo(message, ProcessLineCommand.Insert));
-
-            Assert.True(marked);
+            Assert.EndsWith(": 1", ClickOnFirstRow("menuItem_MarkFalseAlarm"));
             Assert.Equal("    if (x = 2) //-V559", File.ReadAllLines(main)[SampleSolution.AssignmentLine - 1]);
-            Host.Invoke(() => ObmeRix.ObmeRix.AppInstance.ProcessMarkErrorInfo(message, ProcessLineCommand.Remove));
+            Assert.EndsWith(": 0", ClickOnFirstRow("menuItem_RemoveFalseAlarm"));
             Assert.Equal("    if (x = 2)", File.ReadAllLines(main)[SampleSolution.AssignmentLine - 1]);
         }
 

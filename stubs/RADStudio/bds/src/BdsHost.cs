@@ -235,12 +235,21 @@ namespace RadStudioStandIn
 
         private void RunLoop()
         {
+            // A plug-in's exception from a menu click or another event of the loop is reported, and
+            // the IDE stays open.
+            ThreadExceptionEventHandler report = delegate (object sender, ThreadExceptionEventArgs e)
+            {
+                Console.Error.WriteLine("bds: " + e.Exception);
+                Message(e.Exception.GetType().FullName + ": " + e.Exception.Message);
+            };
+            Application.ThreadException += report;
             try
             {
                 Application.Run(Window);
             }
             finally
             {
+                Application.ThreadException -= report;
                 exited.Set();
             }
         }
