@@ -17,9 +17,7 @@ namespace BelraVex.ObmeRix
             /// <summary>The changes are accepted.</summary>
             Apply,
             /// <summary>The changes are refused and the dialog stays open on this page.</summary>
-            Cancel,
-            /// <summary>The changes are refused and the dialog stays open where it is.</summary>
-            CancelNoNavigate
+            Cancel
         }
 
         /// <summary>Passed to OnApply; a page sets ApplyBehavior to refuse the changes.</summary>
@@ -31,13 +29,6 @@ namespace BelraVex.ObmeRix
             }
 
             public ApplyKind ApplyBehavior { get; set; }
-        }
-
-        /// <summary>The page name, as the dialog lists it.</summary>
-        [Browsable(false)]
-        public string PageName
-        {
-            get { return GetPageName(); }
         }
 
         public virtual void SaveSettingsToStorage()

@@ -79,18 +79,6 @@ namespace BelraVex.ObmeRix
             pageList.SelectedIndex = 0;
         }
 
-        /// <summary>The pages, in the order the dialog lists them.</summary>
-        public EVBENOROptionsPage[] Pages
-        {
-            get { return pages; }
-        }
-
-        /// <summary>The page shown now.</summary>
-        public EVBENOROptionsPage CurrentPage
-        {
-            get { return currentPage; }
-        }
-
         /// <summary>Selects the registration page, for the Registration menu item.</summary>
         public void ShowRegistrationPage()
         {

@@ -155,18 +155,11 @@ namespace BelraVex.ObmeRix
 		}
 
 		/// <summary>
-		/// Text of the package's entry in the Visual Studio About box: the product details and the
-		/// registration state. Visual Studio asks IVsInstalledProduct.ProductDetails for it each
-		/// time the About box opens.
+		/// Nothing to keep in Visual Studio: it asks IVsInstalledProduct.ProductDetails for the
+		/// About box's text each time the About box opens.
 		/// </summary>
-		public static string AboutBoxProductDetails { get; private set; }
-
 		public static void RefreshIDEAboutBoxRegistrationInfo()
 		{
-			string RegistrationState = "Unregistered";
-			if (SettingsManager.Instance.LicenseInfo.RegistrationState == LicenseInfo.RegistrationStateEnum.Valid)
-				RegistrationState = "Registered";
-			AboutBoxProductDetails = ObmeRix.Package.GetResourceString("@112") + Environment.NewLine + RegistrationState;
 		}
 
 		public static void PlaceFACommentInCode(string CommentToPalce, ErrorInfo ei)

@@ -42,9 +42,6 @@ namespace BelraVex.ObmeRix
 
         private const string LogDataSetName = "EVBENOR-Studio_Log";
 
-        /// <summary>Analyzer output is read in portions of this many lines.</summary>
-        private const int RawOutputPortion = 30000;
-
         /// <summary>Trial clicks a new installation starts with.</summary>
         private const int TrialClicksInitial = 50;
 
@@ -61,8 +58,6 @@ namespace BelraVex.ObmeRix
         private bool m_UpdatingButtons;
         private bool m_UpdatingOptions;
         private bool m_CreatingColumns;
-        private bool m_CountersDirty;
-        private System.Windows.Forms.Timer m_CountersTimer;
 
         /// <summary>Files already tested against the "don't check" masks, and those that matched.</summary>
         private readonly HashSet<string> m_CheckedFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -88,10 +83,6 @@ namespace BelraVex.ObmeRix
         {
             Instance = this;
             InitializeComponent();
-
-            m_CountersTimer = new System.Windows.Forms.Timer(components);
-            m_CountersTimer.Interval = 500;
-            m_CountersTimer.Tick += new EventHandler(CountersTimer_Tick);
 
             CreateLogTables();
             SetImagesAndTexts();
@@ -475,7 +466,7 @@ namespace BelraVex.ObmeRix
             if (excludedFileAdded)
                 ApplyFilters();
             else
-                ScheduleCountersUpdate();
+                UpdateCounters(BuildSuppressionFilter());
         }
 
         /// <summary>Removes every message (the solution entry of the report stays).</summary>
@@ -605,9 +596,8 @@ namespace BelraVex.ObmeRix
         }
 
         /// <summary>
-        /// Loads a report into the list; runs as a ParameterizedThreadStart. The parameter is the
-        /// file name, or an object[] whose first item is the file name. A .plog is DataSet XML; any
-        /// other file is raw analyzer output, read line by line.
+        /// Loads a report (.plog, DataSet XML) into the list; runs as a ParameterizedThreadStart.
+        /// The parameter is the file name, or an object[] whose first item is the file name.
         /// </summary>
         public void LoadXMLLog(object fileName)
         {
@@ -629,10 +619,7 @@ namespace BelraVex.ObmeRix
 
             try
             {
-                if (Path.GetExtension(file).Equals(".plog", StringComparison.InvariantCultureIgnoreCase))
-                    LoadPlog(file);
-                else
-                    LoadRawOutput(file);
+                LoadPlog(file);
             }
             catch (Exception e)
             {
@@ -701,31 +688,6 @@ namespace BelraVex.ObmeRix
                 if (row.IsNull(i))
                     row[i] = i == TableIndexes.Order ? (object)m_NextOrder++ : defaults[i];
             }
-        }
-
-        private void LoadRawOutput(string file)
-        {
-            string[] lines = File.ReadAllLines(file, Encoding.Default);
-
-            ClearErrorList();
-            List<ErrorInfo> portion = new List<ErrorInfo>();
-            foreach (string line in lines)
-            {
-                if (line.Trim().Length == 0)
-                    continue;
-                portion.Add(Utility.GetErrorInfo(line, string.Empty, string.Empty));
-                if (portion.Count == RawOutputPortion)
-                {
-                    UpdateEVBENORErrorList(portion);
-                    portion = new List<ErrorInfo>();
-                }
-            }
-            UpdateEVBENORErrorList(portion);
-
-            // Raw output is no report: saving asks for a file name.
-            CurrentLogFile = string.Empty;
-            CurrentLogDirectory = Path.GetDirectoryName(Path.GetFullPath(file));
-            LogModified = false;
         }
 
         #endregion
@@ -1040,7 +1002,7 @@ namespace BelraVex.ObmeRix
                     if (mask.Length == 0)
                         continue;
                     string target = mask.IndexOf('\\') >= 0 ? file : name;
-                    if (Utility.IsMask(mask) ? WildcardMatch(target, mask) :
+                    if (Utility.IsMask(mask) ? Win32.PathMatchSpec(target, mask) != 0 :
                         target.StartsWith(mask, StringComparison.OrdinalIgnoreCase))
                         return true;
                 }
@@ -1053,38 +1015,12 @@ namespace BelraVex.ObmeRix
                     string mask = (pathMask ?? string.Empty).Trim().Replace('/', '\\');
                     if (mask.Length == 0)
                         continue;
-                    if (Utility.IsMask(mask) ? WildcardMatch(file, "*" + mask + "*") :
+                    if (Utility.IsMask(mask) ? Win32.PathMatchSpec(file, "*" + mask + "*") != 0 :
                         file.IndexOf(mask, StringComparison.OrdinalIgnoreCase) >= 0)
                         return true;
                 }
             }
             return false;
-        }
-
-        private static bool WildcardMatch(string text, string mask)
-        {
-            string pattern = "^" + Regex.Escape(mask).Replace(@"\*", ".*").Replace(@"\?", ".") + "$";
-            return Regex.IsMatch(text, pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
-        }
-
-        private void ScheduleCountersUpdate()
-        {
-            if (!IsHandleCreated)
-            {
-                // No message loop serves the timer yet.
-                UpdateCounters(BuildSuppressionFilter());
-                return;
-            }
-            m_CountersDirty = true;
-            if (!m_CountersTimer.Enabled)
-                m_CountersTimer.Start();
-        }
-
-        private void CountersTimer_Tick(object sender, EventArgs e)
-        {
-            m_CountersTimer.Stop();
-            if (m_CountersDirty)
-                UpdateCounters(BuildSuppressionFilter());
         }
 
         /// <summary>
@@ -1093,7 +1029,6 @@ namespace BelraVex.ObmeRix
         /// </summary>
         private void UpdateCounters(string suppression)
         {
-            m_CountersDirty = false;
             int fails = 0, l1 = 0, l2 = 0, l3 = 0, falseAlarms = 0;
 
             using (DataView counted = new DataView(m_Errors_Table, suppression, string.Empty, DataViewRowState.CurrentRows))
@@ -1430,7 +1365,7 @@ namespace BelraVex.ObmeRix
                         return;
                     }
                 }
-                Utility.InformationMessage(FormatResource(Resources.IDNotFound, window.IDToSearchFor));
+                Utility.InformationMessage(string.Format(Resources.IDNotFound, window.IDToSearchFor));
             }
         }
 
@@ -1568,7 +1503,7 @@ namespace BelraVex.ObmeRix
             menuItem_ExternalTool.Enabled = one;
             menuItem_HideCode.Enabled = analyzerCode;
             menuItem_HideCode.Text = analyzerCode ?
-                FormatResource(Resources.HideAllTypeErrors, code) : "Hide all messages with this code";
+                string.Format(Resources.HideAllTypeErrors, code) : "Hide all messages with this code";
             menuItem_DontCheckFile.Enabled = one && !string.IsNullOrEmpty(rows[0][TableIndexes.File] as string) &&
                 !IsTrialPlaceHidden(rows[0]);
             menuItem_NavigateToID.Enabled = View_Main.Count != 0;
@@ -1577,35 +1512,6 @@ namespace BelraVex.ObmeRix
         #endregion
 
         #region Message actions
-
-        /// <summary>
-        /// Text of a resource with the arguments put in; a text without placeholders gets them
-        /// appended in parentheses.
-        /// </summary>
-        private static string FormatResource(string format, params object[] args)
-        {
-            StringBuilder joined = new StringBuilder();
-            foreach (object arg in args)
-            {
-                if (joined.Length != 0)
-                    joined.Append(", ");
-                joined.Append(arg);
-            }
-
-            if (string.IsNullOrEmpty(format))
-                return joined.ToString();
-            if (format.Contains("{0"))
-            {
-                try
-                {
-                    return string.Format(format, args);
-                }
-                catch (FormatException)
-                {
-                }
-            }
-            return format + " (" + joined + ")";
-        }
 
         private void CopySelectedMessages()
         {
@@ -1650,7 +1556,7 @@ namespace BelraVex.ObmeRix
             if (string.IsNullOrEmpty(ei.ErrorCode) || !Common.IsAnalyzerErrorCode(ei.ErrorCode))
                 return Resources.CantMarkNotObmeRixMessage;
             if (string.IsNullOrEmpty(ei.FileName) || !File.Exists(ei.FileName))
-                return FormatResource(Resources.CantMarkFileNotFound, ei.FileName);
+                return string.Format(Resources.CantMarkFileNotFound, ei.FileName);
             return null;
         }
 
@@ -1827,7 +1733,7 @@ namespace BelraVex.ObmeRix
             }
             if (!File.Exists(path))
             {
-                Utility.WarningMessage(FormatResource(Resources.ExternalToolNotFound, path));
+                Utility.WarningMessage(string.Format(Resources.ExternalToolNotFound, path));
                 return;
             }
 
@@ -1889,7 +1795,7 @@ namespace BelraVex.ObmeRix
             string code = (row[TableIndexes.ErrorCode] as string ?? string.Empty).ToUpper();
             if (!Common.IsAnalyzerErrorCode(code))
                 return;
-            if (Utility.QuestionMessage(FormatResource(Resources.HideAllConfirm, code)) != DialogResult.Yes)
+            if (Utility.QuestionMessage(string.Format(Resources.HideAllConfirm, code)) != DialogResult.Yes)
                 return;
 
             ApplicationSettings settings = SettingsManager.Instance.Settings;
@@ -1911,7 +1817,7 @@ namespace BelraVex.ObmeRix
             string name = ShortFileName(row[TableIndexes.File] as string);
             if (name.Length == 0)
                 return;
-            if (Utility.QuestionMessage(FormatResource(Resources.DontCheckConfirm, name)) != DialogResult.Yes)
+            if (Utility.QuestionMessage(string.Format(Resources.DontCheckConfirm, name)) != DialogResult.Yes)
                 return;
 
             ApplicationSettings settings = SettingsManager.Instance.Settings;

@@ -1,5 +1,3 @@
-using System;
-using System.Diagnostics;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.VCProjectEngine;
@@ -17,14 +15,7 @@ namespace BelraVex.ObmeRix
         {
             if (propid == (int)__VSSPROPID.VSSPROPID_Zombie && var is bool && !(bool)var)
             {
-                try
-                {
-                    HookIDEEvents();
-                }
-                catch (Exception ex)
-                {
-                    Utility.ProcessInternalError(ex);
-                }
+                HookIDEEvents();
 
                 IVsShell shellService = GetService(typeof(SVsShell)) as IVsShell;
                 if (shellService != null && cookie != 0)
@@ -38,16 +29,10 @@ namespace BelraVex.ObmeRix
 
         /// <summary>
         /// The event objects are kept in fields: the handlers stay attached only as long as those
-        /// objects live. The VC engine events exist only where the VC project engine is
-        /// installed; without them the rest is still hooked.
+        /// objects live.
         /// </summary>
         private void HookIDEEvents()
         {
-            if (DTE == null)
-            {
-                TraceGuard.TraceMessage("IDE events not hooked: no DTE", TraceEventType.Warning);
-                return;
-            }
             EnvDTE.Events events = DTE.Events;
 
             m_DTEEvents = events.DTEEvents;
@@ -61,18 +46,8 @@ namespace BelraVex.ObmeRix
             m_BuildEvents.OnBuildBegin += BuildEvents_OnBuildBegin;
             m_BuildEvents.OnBuildDone += BuildEvents_OnBuildDone;
 
-            try
-            {
-                m_ProjectItemsEvents = events.GetObject("VCProjectEngineEventsObject") as VCProjectEngineEvents;
-            }
-            catch (Exception ex)
-            {
-                TraceGuard.TraceMessage("VC project engine events not available: " + ex.Message, TraceEventType.Warning);
-            }
-            if (m_ProjectItemsEvents != null)
-                m_ProjectItemsEvents.ItemRemoved += m_ProjectItemsEvents_ItemRemoved;
-
-            TraceGuard.TraceMessage("IDE events hooked", TraceEventType.Information);
+            m_ProjectItemsEvents = (VCProjectEngineEvents)events.GetObject("VCProjectEngineEventsObject");
+            m_ProjectItemsEvents.ItemRemoved += m_ProjectItemsEvents_ItemRemoved;
         }
     }
 }

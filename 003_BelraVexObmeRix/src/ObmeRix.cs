@@ -448,9 +448,7 @@ namespace BelraVex.ObmeRix
 
         public int ProductDetails(out string pbstrProductDetails)
         {
-            if (APIWrapper.AboutBoxProductDetails == null)
-                APIWrapper.RefreshIDEAboutBoxRegistrationInfo();
-            pbstrProductDetails = APIWrapper.AboutBoxProductDetails;
+            pbstrProductDetails = GetResourceString("@112");
             return 0;
         }
 

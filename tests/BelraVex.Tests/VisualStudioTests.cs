@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using BelraVex.ObmeRix;
 using VisualStudioStandIn;
 using Xunit;
@@ -60,10 +61,15 @@ namespace BelraVex.Tests
             Assert.Equal(0, Host.Exec(id));
         }
 
+        /// <summary>Opens a report (.plog) of the analyzer's output lines by the command's argument.</summary>
         List<DataRow> OpenReport(params string[] lines)
         {
-            string report = Path.Combine(TestEnvironment.NewFolder(), "raw.txt");
-            File.WriteAllLines(report, lines);
+            string report = Path.Combine(TestEnvironment.NewFolder(), "report.plog");
+            new XElement("EVBENOR-Studio_Log", lines.Select(line => Utility.GetErrorInfo(line, "", "")).Select(ei =>
+                new XElement("EVBENOR-Studio_Analysis_Log", new XElement("ErrorCode", ei.ErrorCode), new XElement("Message", ei.Message),
+                    new XElement("Level", ei.Level), new XElement("Line", ei.LineNumber), new XElement("File", ei.FileName),
+                    new XElement("ShortFile", Path.GetFileName(ei.FileName)), new XElement("CodePrev", ei.CodePrev),
+                    new XElement("CodeCurrent", ei.CodeCurrent), new XElement("CodeNext", ei.CodeNext)))).Save(report);
             Assert.True(Host.WaitFor(() => Host.FindCommand(Host.CommandId("ObmeRix.OpenAnalysisReport")).Enabled, 60000));
             Host.ExecuteCommand("ObmeRix.OpenAnalysisReport", report);
             Assert.True(Host.WaitFor(() => Rows().Count == lines.Length, 20000), "report rows: " + Rows().Count);

@@ -16,9 +16,7 @@
 // $MONO_REGISTRY_PATH/LocalMachine), HKCU under ~/.mono/registry/CurrentUser; key names are kept in
 // lower case there and looked up without regard to case.
 //
-//   mono bin/setup.exe              install
-//   mono bin/setup.exe /uninstall   remove what install wrote
-//   mono bin/setup.exe /show        print the values as the programs read them
+//   mono bin/setup.exe
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,33 +43,9 @@ namespace SetupStandIn
 
         public static int Main(string[] args)
         {
-            string mode = args.Length > 0 ? args[0].Trim().TrimStart('/', '-').ToLowerInvariant() : "install";
             string bin = InstallFolder();
-            List<Value> values = Values(bin);
-            try
-            {
-                switch (mode)
-                {
-                    case "install":
-                        Install(bin, values);
-                        Show(values);
-                        return 0;
-                    case "uninstall":
-                        Uninstall();
-                        return 0;
-                    case "show":
-                        return Show(values) ? 0 : 1;
-                    default:
-                        Console.Error.WriteLine("usage: setup.exe [/install | /uninstall | /show]");
-                        return 1;
-                }
-            }
-            catch (Exception e) when (e is UnauthorizedAccessException || e is IOException || e is System.Security.SecurityException)
-            {
-                Console.Error.WriteLine("setup: cannot write the registry: " + e.Message);
-                Console.Error.WriteLine("setup: run it as the user who starts the programs, with write access to " + RegistryStores());
-                return 1;
-            }
+            Install(bin, Values(bin));
+            return 0;
         }
 
         /// <summary>The folder setup.exe lies in, without a trailing separator.</summary>
@@ -113,57 +87,10 @@ namespace SetupStandIn
             Directory.CreateDirectory(bin + sep + "VC" + sep + "lib");
             Directory.CreateDirectory(bin + sep + "BDS" + sep + "include");
             foreach (Value v in values)
+            {
                 Registry.SetValue(v.Key, v.Name, v.Data, RegistryValueKind.String);
-        }
-
-        private static void Uninstall()
-        {
-            // The product's key goes; of the IDEs' keys, the version keys this setup made.
-            DeleteTree(Registry.LocalMachine, @"SOFTWARE\BelraVex\EVBENOR-Studio");
-            DeleteTree(Registry.LocalMachine, @"Software\Microsoft\VisualStudio\" + VisualStudioVersion);
-            DeleteTree(Registry.CurrentUser, RadStudioBaseRegistryKey);
-            Console.Out.WriteLine("setup: removed the registry values of EVBENOR-Studio, Visual Studio "
-                                  + VisualStudioVersion + " and RAD Studio (" + RadStudioBaseRegistryKey + ").");
-        }
-
-        private static void DeleteTree(RegistryKey root, string subKey)
-        {
-            using (RegistryKey k = root.OpenSubKey(subKey))
-            {
-                if (k == null)
-                    return;
+                Console.Out.WriteLine(v.Key + "\\" + v.Name + " = " + v.Data);
             }
-            root.DeleteSubKeyTree(subKey);
-        }
-
-        /// <summary>Reads every value back as the programs do (Registry.GetValue) and prints it.</summary>
-        private static bool Show(List<Value> values)
-        {
-            bool all = true;
-            foreach (Value v in values)
-            {
-                string read = Registry.GetValue(v.Key, v.Name, null) as string;
-                Console.Out.WriteLine(v.Key + "\\" + v.Name + " = " + (read ?? "(missing)"));
-                if (read != v.Data)
-                    all = false;
-            }
-            Console.Out.WriteLine("registry store: " + RegistryStores());
-            return all;
-        }
-
-        private static string RegistryStores()
-        {
-            if (Type.GetType("Mono.Runtime") == null)
-                return "the Windows registry";
-            string machine = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
-            if (string.IsNullOrEmpty(machine))
-            {
-                // Mono keeps it next to the machine.config folder: /etc/mono/4.5/../registry.
-                string config = Path.GetDirectoryName(System.Runtime.InteropServices.RuntimeEnvironment.SystemConfigurationFile);
-                machine = Path.GetFullPath(Path.Combine(Path.Combine(config, ".."), "registry"));
-            }
-            string user = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono"), "registry");
-            return "HKLM in " + Path.Combine(machine, "LocalMachine") + ", HKCU in " + Path.Combine(user, "CurrentUser");
         }
     }
 }

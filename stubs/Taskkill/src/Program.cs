@@ -2,7 +2,7 @@
 // it as "Taskkill.exe /PID <n> /T /F" to stop an analyzer process and the processes it started
 // when the user aborts a run. This replacement does that work on Linux: /PID selects the process,
 // /T adds its descendants (found through the parent ids in /proc/<pid>/stat), /F kills at once
-// (SIGKILL); without /F the processes are asked to end (SIGTERM). Descendants go first.
+// (SIGKILL), as the engine always asks. Descendants go first.
 // Messages and exit codes follow taskkill's: 0 all done, 128 a process was not found, 1 otherwise.
 using System;
 using System.Collections.Generic;
@@ -14,7 +14,6 @@ namespace TaskkillStandIn
 {
     public static class Program
     {
-        private const int SIGTERM = 15;
         private const int SIGKILL = 9;
 
         [DllImport("libc", SetLastError = true)]
@@ -24,7 +23,6 @@ namespace TaskkillStandIn
         {
             List<int> pids = new List<int>();
             bool tree = false;
-            bool force = false;
             for (int i = 0; i < args.Length; i++)
             {
                 string a = args[i].Trim();
@@ -43,11 +41,7 @@ namespace TaskkillStandIn
                 {
                     tree = true;
                 }
-                else if (opt == "F")
-                {
-                    force = true;
-                }
-                else
+                else if (opt != "F")
                 {
                     Console.Error.WriteLine("ERROR: Invalid argument/option - '" + args[i] + "'.");
                     Console.Error.WriteLine("Type \"TASKKILL /?\" for usage.");
@@ -78,7 +72,7 @@ namespace TaskkillStandIn
                 {
                     int parent;
                     parents.TryGetValue(victim, out parent);
-                    if (Terminate(victim, force))
+                    if (Terminate(victim))
                     {
                         Console.Out.WriteLine("SUCCESS: The process with PID " + victim + " (child process of PID " + parent
                                               + ") has been terminated.");
@@ -150,11 +144,11 @@ namespace TaskkillStandIn
 
         private const int ESRCH = 3;
 
-        private static bool Terminate(int pid, bool force)
+        private static bool Terminate(int pid)
         {
             if (Path.DirectorySeparatorChar == '/')
             {
-                if (kill(pid, force ? SIGKILL : SIGTERM) == 0)
+                if (kill(pid, SIGKILL) == 0)
                     return true;
                 // A parent that ended on its own once its children were killed is terminated too.
                 return Marshal.GetLastWin32Error() == ESRCH;

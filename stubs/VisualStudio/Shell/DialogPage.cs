@@ -21,9 +21,7 @@ namespace Microsoft.VisualStudio.Shell
             /// <summary>The changes are accepted.</summary>
             Apply,
             /// <summary>The changes are refused and the dialog stays open on this page.</summary>
-            Cancel,
-            /// <summary>The changes are refused and the dialog stays open where it is.</summary>
-            CancelNoNavigate
+            Cancel
         }
 
         /// <summary>Passed to OnApply; a page sets ApplyBehavior to refuse the changes.</summary>
