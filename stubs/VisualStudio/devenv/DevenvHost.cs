@@ -32,6 +32,7 @@ namespace VisualStudioStandIn
         private readonly List<string> dialogsSeen = new List<string>();
         private readonly Dictionary<DocumentModel, WindowFrame> documentFrames = new Dictionary<DocumentModel, WindowFrame>();
         private System.Threading.Thread uiThread;
+        private ApplicationContext uiContext;
         private System.Windows.Forms.Timer dialogTimer;
 
         /// <param name="directory">Folder of BelraVex.ObmeRix.dll and Menus.vsct (bin/).</param>
@@ -120,7 +121,7 @@ namespace VisualStudioStandIn
 
                 if (failure == null)
                 {
-                    System.Windows.Forms.Application.Run(new ApplicationContext());
+                    System.Windows.Forms.Application.Run(uiContext = new ApplicationContext());
                 }
             });
             uiThread.SetApartmentState(ApartmentState.STA);
@@ -211,9 +212,11 @@ namespace VisualStudioStandIn
                     LogException("package Close", e);
                 }
 
+                // Closing the context's main form ends the window loop of Start. (Mono posts the quit
+                // message of a context without a main form to the thread that used WinForms first.)
+                if (uiContext != null)
+                    uiContext.MainForm = Window;
                 Window.CloseForExit();
-                if (uiThread != null)
-                    System.Windows.Forms.Application.ExitThread();
             });
         }
 
