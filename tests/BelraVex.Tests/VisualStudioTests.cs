@@ -106,10 +106,9 @@ namespace BelraVex.Tests
         {
             return Host.Invoke(() =>
             {
-                Control list = DynamicErrorList.Instance;
-                SourceGrid.DataGrid grid = (SourceGrid.DataGrid)list.Controls.Find("EVBENORErrorList", true)[0];
-                grid.Selection.SelectRow(1, true);
-                grid.ContextMenuStrip.Items[menuItem].PerformClick();
+                DynamicErrorList list = DynamicErrorList.Instance;
+                list.EVBENORErrorList.Selection.SelectRow(1, true);
+                list.EVBENORErrorList.ContextMenuStrip.Items[menuItem].PerformClick();
                 return ((ToolStrip)list.Controls.Find("EVBENORToolStrip", true)[0]).Items["toolStripButton_FA"].Text;
             });
         }
