@@ -54,11 +54,11 @@ namespace BelraVex.Tests
         }
 
         /// <summary>Runs a package command once it is enabled (the package disables them during a run).</summary>
-        void Run(string command)
+        void Run(string command, string argument = null)
         {
             int id = Host.CommandId(command);
             Assert.True(Host.WaitFor(() => Host.FindCommand(id).Enabled, 60000), command + " stays disabled");
-            Assert.Equal(0, Host.Exec(id));
+            Assert.Equal(0, Host.Exec(id, argument));
         }
 
         /// <summary>Opens a report (.plog) of the analyzer's output lines by the command's argument.</summary>
@@ -70,8 +70,7 @@ namespace BelraVex.Tests
                     new XElement("Level", ei.Level), new XElement("Line", ei.LineNumber), new XElement("File", ei.FileName),
                     new XElement("ShortFile", Path.GetFileName(ei.FileName)), new XElement("CodePrev", ei.CodePrev),
                     new XElement("CodeCurrent", ei.CodeCurrent), new XElement("CodeNext", ei.CodeNext)))).Save(report);
-            Assert.True(Host.WaitFor(() => Host.FindCommand(Host.CommandId("ObmeRix.OpenAnalysisReport")).Enabled, 60000));
-            Host.ExecuteCommand("ObmeRix.OpenAnalysisReport", report);
+            Run("ObmeRix.OpenAnalysisReport", report);
             Assert.True(Host.WaitFor(() => Rows().Count == lines.Length, 20000), "report rows: " + Rows().Count);
             return Rows();
         }
