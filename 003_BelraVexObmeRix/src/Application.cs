@@ -450,9 +450,9 @@ namespace BelraVex.ObmeRix
                     {
                         string platform = ProcessingEngine.Instance.GetPlatformFromParam(param);
 
-                        // "0" is the value GetPlatformFromParam gives when the parameters are
-                        // incomplete.
-                        if (platform == "0")
+                        // An empty string is the value GetPlatformFromParam gives when the
+                        // parameters are incomplete.
+                        if (platform == String.Empty)
                         {
                             Utility.InformationMessage(Resources.IncorrectParametersForCheckSolution);
                             SilentExit();

@@ -213,7 +213,9 @@ namespace BelraVex.Tests
             SampleSolution sample = new SampleSolution();
             RunDevenv(sample, "ObmeRix.CheckSolution Win32");
 
-            Assert.Contains("Wrong arguments", File.ReadAllText(sample.File(".exception_messages.txt")));
+            string messages = File.ReadAllText(sample.File(".exception_messages.txt"));
+            Assert.Contains("Wrong arguments", messages);
+            Assert.DoesNotContain("configuration \"", messages);
             Assert.Empty(Directory.GetFiles(sample.Folder, "*.plog"));
         }
     }

@@ -114,6 +114,9 @@ namespace RadStudioStandIn
         {
             idleTimer.Stop();
             host.OnShutdown();
+            // WinForms on Windows disposes the forms a closing window owns (the plug-in's windows); Mono does not.
+            foreach (Form owned in OwnedForms)
+                owned.Dispose();
             base.OnFormClosing(e);
         }
 
