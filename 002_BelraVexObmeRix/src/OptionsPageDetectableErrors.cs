@@ -26,8 +26,8 @@ namespace BelraVex.ObmeRix
     /// disabling appends it. The list always ends with exactly one trailing space, because the
     /// lookup matches a code only when a space follows it. Example: "V101 V501 " with V122 disabled
     /// becomes "V101 V501  V122", then "V101 V501  V122 ", then "V101 V501 V122 ". Enabling V501 on
-    /// that gives "V101  V122 " after the replace, and the same three steps turn it into "V101 V122
-    /// ". A null errors or code string throws before anything changes.
+    /// that gives "V101 V122 " after the replace, and the same three steps keep it so. A null
+    /// errors or code string throws before anything changes.
     /// </summary>
     public static void ChangeInErrors(ref string errors, string code, bool enable)
     {
@@ -43,9 +43,9 @@ namespace BelraVex.ObmeRix
         // duplicate entry.
         if (enable)
         {
-          // The replace takes out every place where the code text occurs, not just one whole
-          // entry. The gap it leaves is closed by the clean-up steps below.
-          errors = errors.Replace(code, String.Empty);
+          // The trailing space is part of the match, so only the whole entry is taken out and a
+          // longer code holding the same text, such as V1201 for V120, stays listed.
+          errors = errors.Replace(code + " ", String.Empty);
         }
       }
       else
@@ -58,14 +58,14 @@ namespace BelraVex.ObmeRix
           errors = errors+ " "+ code;
         }
       }
-      // The trim removes the leading space left when the list was empty or its first code was
-      // removed, and it removes any trailing run of spaces.
+      // The trim removes the leading space left when a code was appended to an empty list, and it
+      // removes any trailing run of spaces.
       errors = errors.Trim();
       // This restores the single trailing space that the lookup depends on. An empty list becomes
       // one space.
       errors = errors + " ";
       // This is one non-overlapping pass, so each pair of spaces becomes one. That is enough for
-      // the single gap left by one append or one removal.
+      // the single gap left by one append.
       errors = errors.Replace("  ", " ");
     }
 

@@ -449,12 +449,12 @@ namespace BelraVex.ObmeRix
 
           actionService.OpenFile(path);
           module = BorlandIDE.ModuleServices.OpenModule(path);
-          module.Show();
           if(module == null)
           {
             TraceGuard.TraceMessage("Module was not found after openning file with path: " + path, TraceEventType.Verbose);
             return;
           }
+          module.Show();
           
           IOTASourceEditor sourceEditor = null;
           int viewIndex = 0;
@@ -931,7 +931,11 @@ namespace BelraVex.ObmeRix
       else if (WantIncrementalAnalysis && AllowIncrementalAnalysis)
       {
         WantIncrementalAnalysis = false;
-        Thread thrIncrementalAnalyzer = new Thread(ProcessIncrementalFiles);
+        // The worker takes the recorded table and the next build records into a new one, so a
+        // build that starts during the run neither meets the worker's loop nor loses its entries.
+        Hashtable OBJFiles = IncrementalOBJFiles_BCC;
+        IncrementalOBJFiles_BCC = new Hashtable();
+        Thread thrIncrementalAnalyzer = new Thread(() => ProcessIncrementalFiles(OBJFiles));
         thrIncrementalAnalyzer.SetApartmentState(ApartmentState.STA);
         thrIncrementalAnalyzer.Start();
       }
@@ -1458,7 +1462,7 @@ namespace BelraVex.ObmeRix
       }
     }
     
-    private void ProcessIncrementalFiles()
+    private void ProcessIncrementalFiles(Hashtable OBJFiles)
     {
       try
       {
@@ -1466,7 +1470,7 @@ namespace BelraVex.ObmeRix
         // block resets the marker on every path.
         NeedToStopAnalysis_OnShutdownOnly = false;
         ProcessingEngine.Instance.StartedAsIncremental = true;
-        if (IncrementalOBJFiles_BCC.Count <= 0)
+        if (OBJFiles.Count <= 0)
           return;
 
         using (new ProcessingStarted())
@@ -1477,11 +1481,11 @@ namespace BelraVex.ObmeRix
             return;
 
           List<object> CppModulesToAnalyze = new List<object>();
-          foreach (string OBJFile in IncrementalOBJFiles_BCC.Keys)
+          foreach (string OBJFile in OBJFiles.Keys)
           {
             // ArrayContent[0] - recorded modification time
             // ArrayContent[1] - CPPModules with this OBJ-file
-            object[] ArrayContent = (object[])IncrementalOBJFiles_BCC[OBJFile];
+            object[] ArrayContent = (object[])OBJFiles[OBJFile];
 
             // A null recorded time means the object file did not exist before the build. Its
             // appearance now counts as a change; if it is still absent, the module is skipped.
@@ -1507,7 +1511,7 @@ namespace BelraVex.ObmeRix
           // When every recorded object file changed and there is more than one, the build is
           // treated as a full rebuild and no incremental run starts. For example, 5 of 5 changed
           // returns here, 3 of 5 goes on to analyze 3 modules, and 1 of 1 changed still goes on.
-          if ((CppModulesToAnalyze.Count == IncrementalOBJFiles_BCC.Count) && IncrementalOBJFiles_BCC.Count != 1)
+          if ((CppModulesToAnalyze.Count == OBJFiles.Count) && OBJFiles.Count != 1)
             return;
 
           BorlandIDE.ModuleServices.SaveAll();
@@ -1523,9 +1527,9 @@ namespace BelraVex.ObmeRix
       }
       finally
       {
-        // The table is cleared on every exit path, including early returns and exceptions. The
-        // next build therefore records timestamps afresh and no entry carries over to a later run.
-        IncrementalOBJFiles_BCC.Clear();
+        // The worker's table is cleared on every exit path, including early returns and
+        // exceptions; the next build records its timestamps afresh in the plug-in's new table.
+        OBJFiles.Clear();
         ProcessingEngine.Instance.StartedAsIncremental = false;
       }
     }
@@ -1730,7 +1734,7 @@ namespace BelraVex.ObmeRix
       {
         // For clang, adding the project directory to the include path is expressed as -iquote.
         if (GetEvaluatedBCCProperty(BCCCompilerOptionNames.BCC_AddProjectDirToIncludePath, ActiveConfiguration, ProjectPlatform).ToLower().Equals("true"))
-          Line += "-iquote ";
+          Line += ParseIncludes(GetBDSProjectDirectory(module), "-iquote");
 
         // We need -isystem for SystemIncludePath and DefaultIncludePath
         Line += ParseIncludes(GetEvaluatedBCCProperty(BCCCompilerOptionNames.BCC_SystemIncludePath, ActiveConfiguration, ProjectPlatform), "-isystem") + " ";

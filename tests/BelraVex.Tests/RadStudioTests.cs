@@ -37,6 +37,7 @@ namespace BelraVex.Tests
             Write(name + "/" + name + ".cbproj", "<Project xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">" +
                   "<PropertyGroup><Config Condition=\"'$(Config)'==''\">Debug</Config><Platform Condition=\"'$(Platform)'==''\">Win32</Platform></PropertyGroup>" +
                   "<PropertyGroup Condition=\"'$(Config)'=='Debug' or '$(Cfg_1)'!=''\"><Cfg_1>true</Cfg_1></PropertyGroup>" +
+                  "<PropertyGroup Condition=\"'$(Cfg_1)'!=''\"><BCC_AddProjectDirToIncludePath>true</BCC_AddProjectDirToIncludePath></PropertyGroup>" +
                   "<ItemGroup>" + items + "</ItemGroup>" +
                   "<ProjectExtensions><BorlandProject><Platforms><Platform value=\"Win32\">True</Platform></Platforms></BorlandProject></ProjectExtensions></Project>");
         }
@@ -85,6 +86,40 @@ namespace BelraVex.Tests
 
             Assert.Equal(new[] { "calc.cpp:3:V501", "main.cpp:5:V559" }, Rows().Select(r =>
                 Path.GetFileName((string)r[Plugin.TableIndexes.File]) + ":" + r[Plugin.TableIndexes.Line] + ":" + r[Plugin.TableIndexes.ErrorCode]).OrderBy(s => s));
+        }
+
+        [Fact]
+        public void CheckProjectGroupOnWin64QuotesTheProjectDirectory()
+        {
+            Host.OnIdeThread(() =>
+            {
+                Plugin.SettingsManager.Instance.Settings.RemoveIntermediateFiles = false;
+                Host.Group.Projects.Single(p => p.Name == "lib").CurrentPlatform = "Win64";
+            });
+            try
+            {
+                Host.RunMenuItem("EvbenorCheckProjectGroupItem");
+                Assert.True(Host.WaitForAnalysis(60000));
+            }
+            finally
+            {
+                Host.OnIdeThread(() =>
+                {
+                    Plugin.SettingsManager.Instance.Settings.RemoveIntermediateFiles = true;
+                    Host.Group.Projects.Single(p => p.Name == "lib").CurrentPlatform = "Win32";
+                });
+            }
+
+            string clParams = File.ReadAllLines(fixture.Sample.File("lib/calc.cpp.EVBENOR-Studio.cfg")).Single(l => l.StartsWith("cl-params="));
+            Assert.Contains("-iquote\"" + fixture.Sample.File("lib") + "\" ", clParams);
+        }
+
+        [Fact]
+        public void EnablingADetectableErrorKeepsLongerCodesDisabled()
+        {
+            string errors = "V001 V120 V1201 ";
+            Plugin.OptionsPageDetectableErrors.ChangeInErrors(ref errors, "V120", true);
+            Assert.Equal("V001 V1201 ", errors);
         }
 
         [Fact]
