@@ -38,6 +38,7 @@ namespace BelraVex.ObmeRix
             if (regKey == null)
                 return null;
             string value = regKey.GetValue("CurrentTheme", null) as string;
+            regKey.Close();
             return value;
 		}
 		
@@ -71,10 +72,10 @@ namespace BelraVex.ObmeRix
         public string GetProcessOwner(int processId)
         {
             string query = "Select * From Win32_Process Where ProcessID = " + processId;
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
-            ManagementObjectCollection processList = searcher.Get();
-
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(query))
+            using (ManagementObjectCollection processList = searcher.Get())
             foreach (ManagementObject obj in processList)
+            using (obj)
             {
                 string[] argList = new string[] { string.Empty, string.Empty };
                 int returnVal = Convert.ToInt32(obj.InvokeMethod("GetOwner", argList));
@@ -2506,9 +2507,15 @@ namespace BelraVex.ObmeRix
             }
 
             // Moving one character left from the line start puts the edit point at the end of the
-            // previous line, so the inserted newline places the comment just above.
-            editPoint.CharLeft(1);
-            editPoint.Insert(Environment.NewLine + CommentLine.TrimEnd());
+            // previous line, so the inserted newline places the comment just above. The first line
+            // has no line above: there the comment and a newline go in before the code.
+            if (lineNum > 1)
+            {
+                editPoint.CharLeft(1);
+                editPoint.Insert(Environment.NewLine + CommentLine.TrimEnd());
+            }
+            else
+                editPoint.Insert(CommentLine.TrimEnd() + Environment.NewLine);
 
             if (SettingsManager.Instance.Settings.SaveAfterEachMarkAsFalseAlarm)
                 this.SaveSelectedFiles();

@@ -196,9 +196,8 @@ namespace BelraVex.ObmeRix
             }
             // FileMode.Create truncates an existing file.
             FileStream fs = new FileStream(FullFileName_Save, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
-            TextWriter writer = new StreamWriter(fs,Encoding.Unicode);
-            serializer.Serialize(writer, Settings);
-            writer.Close();
+            using (TextWriter writer = new StreamWriter(fs,Encoding.Unicode))
+                serializer.Serialize(writer, Settings);
 
             // The licence file sits beside the settings file, e.g. ...\Settings.xml becomes
             // ...\EVBENOR-Studio.lic.
@@ -237,10 +236,10 @@ namespace BelraVex.ObmeRix
             {
                 if (string.IsNullOrEmpty(FullFileName_Load))
                     FullFileName_Load = FullFileName;
-                FileStream fs = new FileStream(FullFileName_Load, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
                 // Exceptions from the upgrade, such as an unparsable Version string, also land in
                 // the catch below.
-                Settings = (ApplicationSettings)serializer.Deserialize(fs);
+                using (FileStream fs = new FileStream(FullFileName_Load, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    Settings = (ApplicationSettings)serializer.Deserialize(fs);
 
                 //EVBENOR-Studio upgrade block
                 //update settings to current EVBENOR-Studio version

@@ -145,22 +145,24 @@ namespace BelraVex.ObmeRix {
 
 				//Produce the filter string
 				String OldFilter = view.RowFilter;
-				// The search filter is added to the view's existing filter, so only rows the grid
-				// already shows can match.
-				view.RowFilter = view.RowFilter + " AND (" + FilterString + ")";
-
-				//Search with the needed filter
 				List<DataRowView> List = new List<DataRowView>();
-				// Matches must be copied out before the filter is restored, because enumerating
-				// the view afterwards yields every row again.
-				foreach (DataRowView search in view) {
-					List.Add(search);
-				}
+				try {
+					// The search filter is added to the view's existing filter, so only rows the grid
+					// already shows can match.
+					view.RowFilter = view.RowFilter + " AND (" + FilterString + ")";
 
-				//Restore filter and case-sensetivity
-				view.RowFilter = OldFilter;
-				if (checkBox_MatchCase.Checked) {
-					view.Table.CaseSensitive = OldCaseSuccessState;
+					//Search with the needed filter
+					// Matches must be copied out before the filter is restored, because enumerating
+					// the view afterwards yields every row again.
+					foreach (DataRowView search in view) {
+						List.Add(search);
+					}
+				} finally {
+					//Restore filter and case-sensetivity, also when the search failed
+					view.RowFilter = OldFilter;
+					if (checkBox_MatchCase.Checked) {
+						view.Table.CaseSensitive = OldCaseSuccessState;
+					}
 				}
 
 				//Restore selection

@@ -49,7 +49,7 @@ namespace BelraVex.ObmeRix
           TimeSpan StartRemaining = TimeSpan.FromTicks(EstTime);
           TimeSpan StartElapsed = TimeSpan.FromTicks(ElapsTime);
           label_elps_c.Text = (StartElapsed.Hours + StartElapsed.Days * 24).ToString("00") + ":" + StartElapsed.Minutes.ToString("00") + ":" + StartElapsed.Seconds.ToString("00");
-          Elapsed = new TimeSpan(0);
+          Elapsed = StartElapsed;
           this.timer_elapsed.Enabled = true;
           label_rem_c.Text = (StartRemaining.Hours + StartRemaining.Days * 24).ToString("00") + ":" + StartRemaining.Minutes.ToString("00") + ":" + StartRemaining.Seconds.ToString("00");
         }

@@ -248,6 +248,7 @@ namespace BelraVex.ObmeRix
                 System.Drawing.Drawing2D.LinearGradientBrush(bounds, Color.White, Color.LightBlue,
                                                     System.Drawing.Drawing2D.LinearGradientMode.Vertical);
                 e.Graphics.FillRectangle(brush, bounds);
+                brush.Dispose();
                 e.Graphics.DrawRectangle(Pens.SkyBlue, bounds);
             }
             else base.OnRenderButtonBackground(e);
@@ -267,6 +268,7 @@ namespace BelraVex.ObmeRix
                 System.Drawing.Drawing2D.LinearGradientBrush(bounds, Color.White, Color.LightBlue,
                                                     System.Drawing.Drawing2D.LinearGradientMode.Vertical);
                 e.Graphics.FillRectangle(brush, bounds);
+                brush.Dispose();
                 e.Graphics.DrawRectangle(Pens.SkyBlue, bounds);
             }
             else base.OnRenderDropDownButtonBackground(e);
@@ -289,10 +291,11 @@ namespace BelraVex.ObmeRix
                     Color.White, Color.LightGray,
                     System.Drawing.Drawing2D.LinearGradientMode.Vertical);
                     e.Graphics.FillRectangle(brush, bounds);
+                    brush.Dispose();
                     return;
                 }
             }
-            else base.OnRenderToolStripBackground(e);
+            base.OnRenderToolStripBackground(e);
         }
     }
 

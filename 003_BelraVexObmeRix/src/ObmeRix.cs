@@ -925,12 +925,12 @@ namespace BelraVex.ObmeRix
 				if (EVBENORErrorList_pane == null)
 				{
 					AppInstance.ExecuteDTECommand("ObmeRix.ShowObmeRixOutputWindow");
-					// This blocks the calling thread until the error list pane is created. The
-					// command above must lead to InitializeDynamicErrorList, or this loop never
-					// ends.
-					while (EVBENORErrorList_pane == null)
+					// The command above creates the error list pane in InitializeDynamicErrorList
+					// on this thread. When that failed (the failure is only reported), no waiting
+					// brings the pane, and the build goes on without incremental preparation.
+					if (EVBENORErrorList_pane == null)
 					{
-						System.Threading.Thread.Sleep(1000);
+						return;
 					}
                     // Brings the build output back into view after the tool window command has
                     // moved focus away from it.

@@ -795,7 +795,7 @@ namespace BelraVex.ObmeRix
       do
       {
 
-      } while (!T.IsAlive);
+      } while ((T.ThreadState & System.Threading.ThreadState.Unstarted) != 0);
 
       return tt;
     }
@@ -828,13 +828,14 @@ namespace BelraVex.ObmeRix
                                        FileAccess.ReadWrite,
                                        FileShare.ReadWrite);
 
-          TextWriter cmd_file = new StreamWriter(fileStr, enc);
-
+          using (TextWriter cmd_file = new StreamWriter(fileStr, enc))
+          {
           string ObmeRixExePath = Utility.GetObmeRixExePath();
 
           cmd_file.WriteLine("call \"" + ObmeRixExePath + "\"" +
                               td.m_analyzerCommandLine);
           cmd_file.Close();
+          }//End using(cmd_file)
         }
 
         if (RemoveIntFiles)
@@ -965,8 +966,8 @@ namespace BelraVex.ObmeRix
                                       FileAccess.ReadWrite,
                                       FileShare.ReadWrite);
 
-      TextWriter cfg_file = new StreamWriter(CfgStream, Encoding.Default);
-
+      using (TextWriter cfg_file = new StreamWriter(CfgStream, Encoding.Default))
+      {
       cfg_file.WriteLine("source-file = " + SourceFileName);
 
       if (!SettingsManager.Instance.LicenseInfo.RegistrationState.Equals(
@@ -1134,6 +1135,7 @@ namespace BelraVex.ObmeRix
       }
 
       cfg_file.Close();
+      }//End using(cfg_file)
 
       return CommandLine;
     }
@@ -1544,6 +1546,11 @@ namespace BelraVex.ObmeRix
           }
         }
 
+        // The bytes after the last '\n' are the last line of a file that does not end with one.
+        char[] Rest = new char[UnparsedBytes.Length - Prev];
+        Array.Copy(UnparsedBytes, Prev, Rest, 0, Rest.Length);
+        SB.Append(Rest);
+
         ProcessAnalyzerOutput(String.Empty, String.Empty, String.Empty, SB.ToString(), true);
         //------
         DynamicErrorList.Instance.LogModified = false;
@@ -1571,7 +1578,7 @@ namespace BelraVex.ObmeRix
         ThreadTask td = new ThreadTask();
 
         string cmdLinePosemon =
-          "--analyzer-db-file " + "\"" + CurValue + " \"" + 
+          "--analyzer-db-file " + "\"" + CurValue + "\"" + 
           " --stage finish";
 
         RunObmeRixExe(cmdLinePosemon, td);
@@ -1588,8 +1595,10 @@ namespace BelraVex.ObmeRix
         string projectDir = string.Empty;
         string projectName = CurKey;
 
-        ProcessAnalyzerOutput(projectDir, projectName, td.strStandardOutput, td.strStandardError, false);
+        ProcessAnalyzerOutput(projectDir, projectName, td.strStandardError, td.strStandardOutput, false);
       }
+      // The databases are deleted: the next run starts new ones and finishes only its own.
+      AnalyzerDBFiles.Clear();
     }
 
     private void SetAppTerminalStatus(bool RunFromCommandLine, int NumberOfProcessedFiles)
@@ -1828,9 +1837,9 @@ namespace BelraVex.ObmeRix
 
       try
       {
-        WebClient myNet = new WebClient();
-        Stream stream = myNet.OpenRead(SettingsManager.Instance.Settings.UpdateSiteAddress);
-        ret = (ApplicationUpdate)serializer.Deserialize(stream);
+        using (WebClient myNet = new WebClient())
+        using (Stream stream = myNet.OpenRead(SettingsManager.Instance.Settings.UpdateSiteAddress))
+          ret = (ApplicationUpdate)serializer.Deserialize(stream);
       }
       catch (WebException)
       {

@@ -30,6 +30,10 @@ namespace BelraVex.ObmeRix
                     throw new ArgumentNullException("value");
                 }
 
+                // The earlier state's handler is removed, so it neither keeps this control alive
+                // nor repaints it twice when the same state is set again.
+                if (this.currentState != null)
+                    this.currentState.StatusChange -= new EventHandler<EventArgs>(RefreshValues);
                 this.currentState = value;
                 // Subscribes before the first refresh, so later status changes also repaint.
                 this.currentState.StatusChange += new EventHandler<EventArgs>(RefreshValues);

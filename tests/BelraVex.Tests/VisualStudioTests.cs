@@ -125,6 +125,37 @@ namespace BelraVex.Tests
         }
 
         [Fact]
+        public void AFalseAlarmCommentOnTheFirstLineGoesAboveTheCode()
+        {
+            string first = Sample.File("app/first.cpp");
+            const string code = "int f(int a) { if (a = 1) return 1; return 0; }";
+            File.WriteAllText(first, code + "\n");
+            OpenReport(Line(1, first, "V559", "", code, ""));
+
+            SettingsManager.Instance.Settings.FalseAlarmComment = new[] { "// checked" };
+            try { ClickOnFirstRow("menuItem_MarkFalseAlarm"); }
+            finally { SettingsManager.Instance.Settings.FalseAlarmComment = new[] { "" }; }
+            Assert.Equal(new[] { "// checked", code + " //-V559" }, File.ReadAllLines(first));
+        }
+
+        [Fact]
+        public void ImportingSettingsOnlyReadsTheFile()
+        {
+            string file = Path.Combine(TestEnvironment.NewFolder(), "exported.xml");
+            SettingsManager.Instance.Settings.ThreadCount = 5;
+            SettingsManager.Instance.Save(file);
+            SettingsManager.Instance.Settings.ThreadCount = 1;
+            int seen = Host.DialogsSeen.Count;
+
+            // Another program holds the file open and lets others only read it.
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Host.Invoke(() => { SettingsManager.Instance.Load(file); return file; });
+
+            Assert.Equal(5, SettingsManager.Instance.Settings.ThreadCount);
+            Assert.Equal(seen, Host.DialogsSeen.Count);
+        }
+
+        [Fact]
         public void CheckCurrentFileRefusesAHeader()
         {
             Host.Invoke(() => Host.OpenDocument(Sample.File("app/util.h")));

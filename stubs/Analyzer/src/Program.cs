@@ -7,7 +7,7 @@
 //       in the 13-field "<#~>" format that Utility.GetErrorInfo parses. With "trial-code" in the
 //       cfg the lines are marked as trial messages (the code itself is not checked). Without it
 //       the run would need a licence, which nothing here can verify: it prints the licence error.
-//   EVBENOR-Studio.exe --analyzer-db-file "<db> " --stage finish
+//   EVBENOR-Studio.exe --analyzer-db-file "<db>" --stage finish
 //       ends the project's run. Nothing is left to do, so it prints nothing: every printed line
 //       would become a row of the error list.
 //
