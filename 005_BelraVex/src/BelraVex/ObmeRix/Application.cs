@@ -305,22 +305,22 @@ namespace BelraVex.ObmeRix
 			// such result wins; otherwise "NO OWNER" is returned.
 			string query = "Select * From Win32_Process Where ProcessID = " + processId;
 
-			ManagementObjectSearcher searcher = new ManagementObjectSearcher (query);
-
-			ManagementObjectCollection processList = searcher.Get ();
-
-			string[] argList;
-
-			int returnVal;
 			string owner = null;
 
-			foreach (ManagementObject obj in processList) {
-				argList = new string[] { string.Empty, string.Empty };
+			using (ManagementObjectSearcher searcher = new ManagementObjectSearcher (query))
+			using (ManagementObjectCollection processList = searcher.Get ()) {
+				string[] argList;
 
-				returnVal = Convert.ToInt32 (obj.InvokeMethod ("GetOwner", argList));
-				if (returnVal == 0) {
-					owner = argList [0];
-					break;
+				int returnVal;
+
+				foreach (ManagementObject obj in processList) {
+					argList = new string[] { string.Empty, string.Empty };
+
+					returnVal = Convert.ToInt32 (obj.InvokeMethod ("GetOwner", argList));
+					if (returnVal == 0) {
+						owner = argList [0];
+						break;
+					}
 				}
 			}
 
@@ -2182,7 +2182,7 @@ namespace BelraVex.ObmeRix
 			foreach (string ProjectName in AnalyzerDBFiles.Keys) {
 				string DBFileName = (string) AnalyzerDBFiles [ProjectName];
 				ThreadTask task = new ThreadTask ();
-				string CmdLine = "--analyzer-db-file \"" + DBFileName + " \" --stage finish";
+				string CmdLine = "--analyzer-db-file \"" + DBFileName + "\" --stage finish";
 				RunObmeRixExe (CmdLine, task);
 
 				try {
@@ -2191,8 +2191,10 @@ namespace BelraVex.ObmeRix
 				}
 
 				string fnm = string.Empty;
-				ProcessAnalyzerOutput (fnm, ProjectName, task.strStandardOutput, task.strStandardError, false);
+				ProcessAnalyzerOutput (fnm, ProjectName, task.strStandardError, task.strStandardOutput, false);
 			}
+			// The databases are deleted: the next run starts new ones and finishes only its own.
+			AnalyzerDBFiles.Clear ();
 		}
 
 		//Updates window caption and tray icon after analysis
@@ -2267,10 +2269,11 @@ namespace BelraVex.ObmeRix
 			task.m_Thread = t;
 			t.Start (task);
 
-			// Busy-waits until the worker is running before the task is listed. Join on a thread
-			// that was never started throws, so ProcessFiles must never see one.
+			// Busy-waits until the worker has started (it may already have ended) before the task
+			// is listed. Join on a thread that was never started throws, so ProcessFiles must
+			// never see one.
 			do {
-			} while (!t.IsAlive);
+			} while ((t.ThreadState & System.Threading.ThreadState.Unstarted) != 0);
 
 			EVBENORThreads.Add (task);
 			return true;
@@ -2630,8 +2633,7 @@ namespace BelraVex.ObmeRix
 
 			// FileMode.Create truncates a cfg file left by an earlier run of the same source.
 			FileStream fs = new FileStream (cfgFilename, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
-			TextWriter target = new StreamWriter (fs, Encoding.Default);
-
+			using (TextWriter target = new StreamWriter (fs, Encoding.Default)) {
 			target.WriteLine ("i-file = " + iFilename);
 			target.WriteLine ("source-file = " + Filename);
 
@@ -2773,6 +2775,7 @@ namespace BelraVex.ObmeRix
 			}
 
 			target.Close ();
+			}
 			return analyzerCommandLine;
 		}
 
@@ -3104,12 +3107,13 @@ namespace BelraVex.ObmeRix
 					int oemCodePage = Win32.GetOEMCP ();
 					Encoding oemCoding = Encoding.GetEncoding (oemCodePage);
 					FileStream fs = new FileStream (task.m_cmdFilename, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
-					TextWriter target = new StreamWriter (fs, oemCoding);
-					string cmdObmeRix = GetObmeRixExePath ();
+					using (TextWriter target = new StreamWriter (fs, oemCoding)) {
+						string cmdObmeRix = GetObmeRixExePath ();
 #pragma warning disable 618
-					target.WriteLine ("call \"" + cmdObmeRix + "\"" + task.m_analyzerCommandLine);
+						target.WriteLine ("call \"" + cmdObmeRix + "\"" + task.m_analyzerCommandLine);
 #pragma warning restore 618
-					target.Close ();
+						target.Close ();
+					}
 				}
 
 				if (RemoveIntermediateFiles) {
@@ -3259,6 +3263,11 @@ namespace BelraVex.ObmeRix
 					}
 				}
 
+				// The bytes after the last '\n' are the last line of a file that does not end with one.
+				char[] LastLine = new char[StdOutputAsBytes.Length - LineStartIndex];
+				Array.Copy (StdOutputAsBytes, LineStartIndex, LastLine, 0, LastLine.Length);
+				builder.Append (LastLine);
+
 				ProcessAnalyzerOutput (string.Empty, string.Empty, string.Empty, builder.ToString (), true);
 				// Output loaded from a raw file counts as unmodified, so no save prompt follows
 				// it.
@@ -3406,7 +3415,7 @@ namespace BelraVex.ObmeRix
 				BuildNames.Add ("itBuild", "Genera");
 				BuildNames.Add ("jaBuild", "ビルド");
 				BuildNames.Add ("koBuild", "빌드");
-				BuildNames.Add ("zh-CHSBuild", "生成");
+				BuildNames.Add ("zhBuild", "生成");
 				BuildNames.Add ("ruBuild", "Построение");
 
 				CultureInfo ci = new CultureInfo (ObmeRix.DTE.LocaleID);
@@ -4149,16 +4158,15 @@ namespace BelraVex.ObmeRix
 			// in the generic catch, which shows a message box and returns null. Network errors
 			// return null without a message.
 			try {
-				System.Net.WebClient webClient = new System.Net.WebClient ();
+				using (System.Net.WebClient webClient = new System.Net.WebClient ())
+				using (Stream siteStream = webClient.OpenRead ("http://www.analyzer-vendor.example/version.xml")) {
+					XmlReaderSettings readerSettings = new XmlReaderSettings ();
+					readerSettings.DtdProcessing = DtdProcessing.Prohibit;
+					readerSettings.XmlResolver = null;
 
-				Stream siteStream = webClient.OpenRead ("http://www.analyzer-vendor.example/version.xml");
-
-				XmlReaderSettings readerSettings = new XmlReaderSettings ();
-				readerSettings.DtdProcessing = DtdProcessing.Prohibit;
-				readerSettings.XmlResolver = null;
-
-				locUpdateInfo =
-					(ApplicationUpdate) xmlDeserializer.Deserialize (XmlReader.Create (siteStream, readerSettings));
+					using (XmlReader reader = XmlReader.Create (siteStream, readerSettings))
+						locUpdateInfo = (ApplicationUpdate) xmlDeserializer.Deserialize (reader);
+				}
 			} catch (System.Net.WebException) {
 				locUpdateInfo = null;
 			} catch (Exception ex) {

@@ -197,6 +197,8 @@ namespace BelraVex.ObmeRix
 
                 e.Graphics.FillRectangle(backBrush, rec);
                 e.Graphics.DrawRectangle(pen, rec);
+                backBrush.Dispose();
+                pen.Dispose();
             }
             else
                 base.OnRenderButtonBackground(e);
@@ -217,6 +219,8 @@ namespace BelraVex.ObmeRix
 
                 e.Graphics.FillRectangle(backBrush, rec);
                 e.Graphics.DrawRectangle(pen, rec);
+                backBrush.Dispose();
+                pen.Dispose();
             }
             else
                 base.OnRenderDropDownButtonBackground(e);
@@ -235,11 +239,12 @@ namespace BelraVex.ObmeRix
                     SolidBrush backBrush = new SolidBrush(Color.FromArgb(188, 199, 216));
 
                     e.Graphics.FillRectangle(backBrush, rec);
+                    backBrush.Dispose();
+                    return;
                 }
 
             }
-            else
-                base.OnRenderToolStripBackground(e);
+            base.OnRenderToolStripBackground(e);
         }
 
     }

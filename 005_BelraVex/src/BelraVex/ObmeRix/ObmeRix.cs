@@ -531,7 +531,10 @@ namespace BelraVex.ObmeRix
 			OptionsPageCommon common = (OptionsPageCommon)GetDialogPage(typeof(OptionsPageCommon));
 			OptionsPageCustomersSpecific spec = (OptionsPageCustomersSpecific)GetDialogPage(typeof(OptionsPageCustomersSpecific));
 
-			// The add order must stay in step with OptionPagesIndexes.
+			// The add order must stay in step with OptionPagesIndexes. Each show of the error list
+			// collects the pages anew.
+			OptionPagesCollection.Clear();
+			OptionPagesNames.Clear();
 			OptionPagesCollection.Add(defps);
 			OptionPagesNames.Add(GetResourceString("@119"));
 			OptionPagesCollection.Add(dntchps);
@@ -782,6 +785,8 @@ namespace BelraVex.ObmeRix
 						}
 					}
 					ObmeRix.Application.PatternsForActiveConfigurations.Clear();
+					// With neither a usable selection nor an active document there is no project.
+					if (projects != null)
 					foreach (Project proj in projects)
 					{
 						VCProject vcproj = proj.Object as VCProject;
@@ -871,11 +876,12 @@ namespace BelraVex.ObmeRix
 				if(EVBENORErrorList_pane == null)
 				{
 					Application.ExecuteDTECommand("ObmeRix.ShowObmeRixOutputWindow");
-					// Blocks the build-begin handler, checking once a second, until the error-list
-					// pane has been created. Afterwards the Output window is brought back to the
-					// front.
-					while(EVBENORErrorList_pane == null)
-						System.Threading.Thread.Sleep(1000);
+					// The command creates the error-list pane on this thread. When that failed (the
+					// failure is only reported), no waiting brings the pane, and the build goes on
+					// without incremental preparation. Afterwards the Output window is brought back
+					// to the front.
+					if(EVBENORErrorList_pane == null)
+						return;
 					Application.ExecuteDTECommand("View.Output");
 				}
 				// Reset first so that a build that skips preparation can never reuse the action of

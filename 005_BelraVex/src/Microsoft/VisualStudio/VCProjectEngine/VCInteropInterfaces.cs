@@ -96,10 +96,10 @@ namespace Microsoft.VisualStudio.VCProjectEngine
     [DispId(122)]
     cppExceptionHandling ExceptionHandling { get; [param: In] set; }
 
-    [DispId(124)]
+    [DispId(123)]
     basicRuntimeCheckOption BasicRuntimeChecks { get; [param: In] set; }
 
-    [DispId(123)]
+    [DispId(124)]
     bool SmallerTypeCheck { get; [param: In] set; }
 
     [DispId(125)]
