@@ -68,7 +68,7 @@ namespace BelraVex.TFSRipper
                                     // dereference a null FirstChild on an empty PropertyGroup.
                                     if (node.Name.Equals("PropertyGroup", StringComparison.InvariantCultureIgnoreCase) && node.HasChildNodes)
                                     {
-                                        string ss;
+                                        string name;
                                         XmlNode group_node;
                                         // The next sibling is saved before a possible RemoveChild,
                                         // because removing the current node detaches it and its
@@ -78,11 +78,11 @@ namespace BelraVex.TFSRipper
                                         {
                                             group_node = next_node;
                                             next_node = group_node.NextSibling;
-                                            ss = group_node.Name;
-                                            if(ss.Equals("SccProjectName", StringComparison.InvariantCultureIgnoreCase) ||
-                                                ss.Equals("SccAuxPath", StringComparison.InvariantCultureIgnoreCase) ||
-                                                ss.Equals("SccLocalPath", StringComparison.InvariantCultureIgnoreCase) ||
-                                                ss.Equals("SccProvider", StringComparison.InvariantCultureIgnoreCase))
+                                            name = group_node.Name;
+                                            if(name.Equals("SccProjectName", StringComparison.InvariantCultureIgnoreCase) ||
+                                                name.Equals("SccAuxPath", StringComparison.InvariantCultureIgnoreCase) ||
+                                                name.Equals("SccLocalPath", StringComparison.InvariantCultureIgnoreCase) ||
+                                                name.Equals("SccProvider", StringComparison.InvariantCultureIgnoreCase))
                                             {
                                                 node.RemoveChild(group_node);
                                                 toSave = true;
@@ -108,11 +108,11 @@ namespace BelraVex.TFSRipper
                                 // happens after the loop.
                                 foreach (XmlAttribute att in doc.DocumentElement.Attributes)
                                 {
-                                    string ss = att.Name;
-                                    if (ss.Equals("SccProjectName", StringComparison.InvariantCultureIgnoreCase) ||
-                                        ss.Equals("SccAuxPath", StringComparison.InvariantCultureIgnoreCase) ||
-                                        ss.Equals("SccLocalPath", StringComparison.InvariantCultureIgnoreCase) ||
-                                        ss.Equals("SccProvider", StringComparison.InvariantCultureIgnoreCase))
+                                    string name = att.Name;
+                                    if (name.Equals("SccProjectName", StringComparison.InvariantCultureIgnoreCase) ||
+                                        name.Equals("SccAuxPath", StringComparison.InvariantCultureIgnoreCase) ||
+                                        name.Equals("SccLocalPath", StringComparison.InvariantCultureIgnoreCase) ||
+                                        name.Equals("SccProvider", StringComparison.InvariantCultureIgnoreCase))
                                     {
                                         toSave = true;
                                         break;
@@ -188,8 +188,8 @@ namespace BelraVex.TFSRipper
         /// </summary>
         public static void GetProjectsAndSolutionsList(DirectoryInfo source, ref List<FileInfo> PrjSlnList)
         {
-            FileInfo[] filess = source.GetFiles();
-            foreach (FileInfo fi in filess)
+            FileInfo[] files = source.GetFiles();
+            foreach (FileInfo fi in files)
             {
                 if(fi.Extension.Equals(".sln", StringComparison.InvariantCultureIgnoreCase) ||
                     fi.Extension.Equals(".vcxproj", StringComparison.InvariantCultureIgnoreCase) ||
