@@ -70,8 +70,9 @@ namespace BelraVex.Tests
                     new XElement("Level", ei.Level), new XElement("Line", ei.LineNumber), new XElement("File", ei.FileName),
                     new XElement("ShortFile", Path.GetFileName(ei.FileName)), new XElement("CodePrev", ei.CodePrev),
                     new XElement("CodeCurrent", ei.CodeCurrent), new XElement("CodeNext", ei.CodeNext)))).Save(report);
+            List<DataRow> shown = Rows();
             Run("ObmeRix.OpenAnalysisReport", report);
-            Assert.True(Host.WaitFor(() => Rows().Count == lines.Length, 20000), "report rows: " + Rows().Count);
+            Assert.True(Host.WaitFor(() => Rows().Count == lines.Length && !Rows().Intersect(shown).Any(), 20000), "report rows: " + Rows().Count);
             return Rows();
         }
 
