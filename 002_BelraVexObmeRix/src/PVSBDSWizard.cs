@@ -1571,7 +1571,7 @@ namespace BelraVex.ObmeRix
 
       for (int i = 0; i < project.ModuleCount; i++)
       {
-        IOTAModuleInfo moduleInfo = (IOTAModuleInfo)project.GetModuleInfo(i);
+        IOTAModuleInfo moduleInfo = project.GetModuleInfo(i);
         if (moduleInfo.ModuleType.Equals(ModuleTypes.CPPModule))
         {
           if (Utility.NormalizePath(moduleInfo.FileName).Equals(SourceFile, StringComparison.InvariantCultureIgnoreCase))
@@ -1602,7 +1602,7 @@ namespace BelraVex.ObmeRix
 
         for (int i = 0; i < project.ModuleCount; i++)
         {
-          IOTAModuleInfo moduleInfo = (IOTAModuleInfo)project.GetModuleInfo(i);
+          IOTAModuleInfo moduleInfo = project.GetModuleInfo(i);
           if(moduleInfo == null)
             continue;
           if (!String.IsNullOrEmpty(moduleInfo.ModuleType) && moduleInfo.ModuleType.Equals(ModuleTypes.CPPModule))
