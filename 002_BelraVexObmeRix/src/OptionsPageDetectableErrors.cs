@@ -88,8 +88,7 @@ namespace BelraVex.ObmeRix
     {
       // The code is upper-cased here as well, so a caller that skips ChangeInErrors still matches
       // the stored upper-case form.
-      bool b = errors.Contains(code.ToUpper() + " ");
-      return b;
+      return errors.Contains(code.ToUpper() + " ");
     }
 
     /// <summary>

@@ -1915,8 +1915,7 @@ namespace BelraVex.ObmeRix
         Path += Platofrm_Specific_Path;
       }
 
-      Path = EvaluateEnvVars(Path, Platform, ConfigName);
-      return Path;
+      return EvaluateEnvVars(Path, Platform, ConfigName);
     }
 
     /// <summary>

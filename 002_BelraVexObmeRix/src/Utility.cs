@@ -183,8 +183,7 @@ namespace BelraVex.ObmeRix
 		/// </summary>
 		public static AnalyzerType GetAnalyzerType(string code)
 		{
-			string checkCode = code;
-			string stringWithoutV = checkCode.TrimStart(new char[] { 'V' });
+			string stringWithoutV = code.TrimStart(new char[] { 'V' });
 			int num = int.Parse(stringWithoutV);
 			if (num >= 100 && num <= 499)
 			{
@@ -260,8 +259,7 @@ namespace BelraVex.ObmeRix
 
 		public static bool IsMask(string fileMask)
 		{
-			var isMask = fileMask.Contains("*") || fileMask.Contains("?");
-			return isMask;
+			return fileMask.Contains("*") || fileMask.Contains("?");
 		}
 
 		/// <summary>
@@ -392,8 +390,7 @@ namespace BelraVex.ObmeRix
 
 		public static string TrimFileName(string fileName)
 		{
-			string fname = fileName.Trim(new char[] { '\"', ' ' } );
-			return fname;
+			return fileName.Trim(new char[] { '\"', ' ' } );
 		}
 		
 		public static string GetObmeRixExePath()
@@ -405,8 +402,7 @@ namespace BelraVex.ObmeRix
 				dir = "x86";
 			else if (processorArch == "amd64")
 				dir = "x64";
-			string coreExe = Utility.GetModuleDirectory() + Path.DirectorySeparatorChar + dir + Path.DirectorySeparatorChar + "EVBENOR-Studio.exe";
-			return coreExe;
+			return Utility.GetModuleDirectory() + Path.DirectorySeparatorChar + dir + Path.DirectorySeparatorChar + "EVBENOR-Studio.exe";
 		}
 		
 		public static void ShowDocumentationPdf() {
@@ -495,8 +491,7 @@ namespace BelraVex.ObmeRix
 
 		public static string GetAppName()
 		{
-			string appName = "EVBENOR-Studio";
-			return appName;
+			return "EVBENOR-Studio";
 		}
 
 		public static void WarningMessage(string msg)
