@@ -138,7 +138,7 @@ namespace BelraVex.ObmeRix
         // non-C++ product names.
         if (Oid.Contains("c++") || !(Oid.Contains("delphi") || Oid.Contains("prism") || Oid.Contains("html") || Oid.Contains("jbuilder")))
         {
-          BorlandIDE.SplashScreenService.AddPluginBitmap(Utility.GetAppName(), ResourcesBDS.evbenor_icon.GetHbitmap(), false, RegistrationState, "5.02");
+          BorlandIDE.SplashScreenService.AddPluginBitmap(Utility.GetAppName(), ResourcesBDS.evbenor_icon.GetHbitmap(), false, RegistrationState, VersionInfo.ShortCurrent);
           IOTAWizardService WizardService = BorlandIDE.GetService(typeof(IOTAWizardService)) as IOTAWizardService;
           Wizard = new PVSBDSWizard();
           if(WizardService != null)
@@ -148,7 +148,7 @@ namespace BelraVex.ObmeRix
 
           IOTAAboutBoxService aboutBoxService = BorlandIDE.GetService(typeof(IOTAAboutBoxService)) as IOTAAboutBoxService;
           if(aboutBoxService != null)
-            PlugInRegistrationIndex = aboutBoxService.AddPluginInfo(Utility.GetAppName(), ResourcesBDS.AboutInfo, ResourcesBDS.evbenor_icon.GetHbitmap(), false, RegistrationState, "5.02.8450.1");
+            PlugInRegistrationIndex = aboutBoxService.AddPluginInfo(Utility.GetAppName(), ResourcesBDS.AboutInfo, ResourcesBDS.evbenor_icon.GetHbitmap(), false, RegistrationState, VersionInfo.Current);
         }
       }
       catch(Exception ex)
@@ -798,7 +798,7 @@ namespace BelraVex.ObmeRix
         // The about-box entry is removed and added again, and the new index replaces the stored
         // one so that Destroyed removes the current entry.
         aboutBoxService.RemoveProductInfo(PlugInRegistrationIndex);
-        PlugInRegistrationIndex = aboutBoxService.AddPluginInfo(Utility.GetAppName(), ResourcesBDS.AboutInfo, ResourcesBDS.evbenor_icon.GetHbitmap(), false, RegistrationState, "5.02.8450.1");
+        PlugInRegistrationIndex = aboutBoxService.AddPluginInfo(Utility.GetAppName(), ResourcesBDS.AboutInfo, ResourcesBDS.evbenor_icon.GetHbitmap(), false, RegistrationState, VersionInfo.Current);
       }
     }
 

@@ -471,7 +471,7 @@ namespace BelraVex.ObmeRix
 
 		public static Version GetShortCurrentVersion()
 		{
-			return new Version("5.02");
+			return new Version(VersionInfo.ShortCurrent);
 		}
 		
 		/// <summary>
@@ -544,7 +544,7 @@ namespace BelraVex.ObmeRix
 		{
 			string endStr = string.Empty + System.Environment.NewLine + System.Environment.NewLine;
 			string result = string.Empty;
-			result += "EVBENOR-Studio Version: 5.02.8450.1" + endStr;
+			result += "EVBENOR-Studio Version: " + VersionInfo.Current + endStr;
 			OperatingSystem os = System.Environment.OSVersion;
 			result += "Windows Version: " + os.VersionString + endStr;
 			return result;
