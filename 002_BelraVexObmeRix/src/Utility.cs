@@ -595,7 +595,7 @@ namespace BelraVex.ObmeRix
 				return System.Windows.Forms.MessageBox.Show(msg, GetAppName(), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 		}
 
-		public static DialogResult QuestionMessage2(string msg)
+		public static DialogResult QuestionMessageWithCancel(string msg)
 		{
 			if (ProcessingEngine.Instance.RunFromCommandLine)
 			{

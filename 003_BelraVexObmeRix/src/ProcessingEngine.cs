@@ -1777,7 +1777,7 @@ namespace BelraVex.ObmeRix
         {
           if (mode == LogModificationCheckType.YesNoGeneral)
           {
-            DialogResult answer = Utility.QuestionMessage2(Resources.SaveModifiedLog);
+            DialogResult answer = Utility.QuestionMessageWithCancel(Resources.SaveModifiedLog);
             //------------
             if (answer == DialogResult.Cancel)
             {

@@ -397,7 +397,7 @@ namespace BelraVex.ObmeRix
 			if (string.IsNullOrEmpty (param)) {
 				if (ObmeRix.EVBENORErrorList_pane != null && ObmeRix.EVBENORErrorList_pane.control.LogModified) {
 					if (!IncrementalBuild && !ObmeRix.StartedAsIncremental) {
-						DialogResult result = Utility.QuestionMessage2 (Resources.SaveLogOnShutdown);
+						DialogResult result = Utility.QuestionMessageWithCancel (Resources.SaveLogOnShutdown);
 
 						if (result == DialogResult.Cancel) {
 							return;
@@ -831,7 +831,7 @@ namespace BelraVex.ObmeRix
 		{
 			if (ObmeRix.EVBENORErrorList_pane != null && ObmeRix.EVBENORErrorList_pane.control.LogModified) {
 				if (!ObmeRix.StartedAsIncremental) {
-					DialogResult result = Utility.QuestionMessage2 (Resources.SaveLogOnShutdown);
+					DialogResult result = Utility.QuestionMessageWithCancel (Resources.SaveLogOnShutdown);
 
 					if (result == DialogResult.Cancel) {
 						return;
@@ -854,7 +854,7 @@ namespace BelraVex.ObmeRix
 		{
 			if (ObmeRix.EVBENORErrorList_pane != null && ObmeRix.EVBENORErrorList_pane.control.LogModified) {
 				if (!ObmeRix.StartedAsIncremental) {
-					DialogResult result = Utility.QuestionMessage2 (Resources.SaveLogOnShutdown);
+					DialogResult result = Utility.QuestionMessageWithCancel (Resources.SaveLogOnShutdown);
 
 					if (result == DialogResult.Cancel) {
 						return;
@@ -1233,7 +1233,7 @@ namespace BelraVex.ObmeRix
 		{
 			if (ObmeRix.EVBENORErrorList_pane != null && ObmeRix.EVBENORErrorList_pane.control.LogModified) {
 				if (!ObmeRix.StartedAsIncremental) {
-					DialogResult result = Utility.QuestionMessage2 (Resources.SaveLogOnShutdown);
+					DialogResult result = Utility.QuestionMessageWithCancel (Resources.SaveLogOnShutdown);
 
 					if (result == DialogResult.Cancel) {
 						return;
@@ -3775,7 +3775,7 @@ namespace BelraVex.ObmeRix
 				// given param is always treated as a .plog file.
 				if (string.IsNullOrEmpty (param)) {
 					if (ObmeRix.EVBENORErrorList_pane.control.LogModified) {
-						DialogResult SaveLog = Utility.QuestionMessage2 (Resources.LogOverwriteText);
+						DialogResult SaveLog = Utility.QuestionMessageWithCancel (Resources.LogOverwriteText);
 						if (SaveLog == DialogResult.Cancel) {
 							return;
 						}

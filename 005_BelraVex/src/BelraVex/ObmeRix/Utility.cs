@@ -134,7 +134,7 @@ namespace BelraVex.ObmeRix
       return MessageBox.Show(msg, Utility.GetAppName(), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
     }
 
-    public static DialogResult QuestionMessage2(String msg)
+    public static DialogResult QuestionMessageWithCancel(String msg)
     {
       if (RunFromCommandLine)
       {
