@@ -164,7 +164,7 @@ namespace BelraVex.ObmeRix
     {
       try
       {
-        CreateMainManagedThread();
+        CreateFormsOnIDEThread();
         BorlandIDE.OTAService.BeforeCompile += new BeforeCompileHandler(OTAService_BeforeCompile);
         BorlandIDE.OTAService.AfterCompile += new AfterCompileHandler(OTAService_AfterCompile);
         
@@ -265,7 +265,7 @@ namespace BelraVex.ObmeRix
     /// handles on this thread. Later InvokeRequired and Invoke calls from worker threads depend on
     /// those handles.
     /// </summary>
-    private void CreateMainManagedThread()
+    private void CreateFormsOnIDEThread()
     {
       //  /!\ Важные строки, без них не работает: /!\
       new OptionsDialog();
