@@ -141,8 +141,8 @@ namespace BelraVex.ObmeRix
 		
 		public static void EnableCommands(bool Enable)
 		{
-			// Enabling commands hides the run-state menu items, and disabling shows them.
-			PVSBDSWizard.Wizard.SetMenuVisibilityForRun(Enable == false);
+			// Enabling commands enables the menu items that a run disables, and disabling disables them.
+			PVSBDSWizard.Wizard.SetMenuItemsEnabledForRun(Enable == false);
 		}
 
 		public static void UpdateEVBENORWindowPaneTitleAndIconForNewMessages()

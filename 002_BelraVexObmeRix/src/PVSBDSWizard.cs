@@ -542,10 +542,10 @@ namespace BelraVex.ObmeRix
     }
 
     /// <summary>
-    /// Sets up visibility of the selected main menu items depending on whether project, project group or current file analysis is being processed at the time.
+    /// Enables or disables the selected main menu items depending on whether project, project group or current file analysis is being processed at the time.
     /// </summary>
     /// <param name="IsRunning">True if project, project group or current file is being analyzed.</param>
-    public void SetMenuVisibilityForRun(bool IsRunning)
+    public void SetMenuItemsEnabledForRun(bool IsRunning)
     {
       MenuItemEnabler(ResourcesBDS.MenuItemEVBENORCheckProjectInternalName, !IsRunning);
       MenuItemEnabler(ResourcesBDS.MenuItemEVBENORCheckProjectGroupInternalName, !IsRunning);
@@ -993,7 +993,7 @@ namespace BelraVex.ObmeRix
         // Once the stop flag is set, the analysis menu items are enabled again, even while the
         // running analysis winds down.
         if (NeedToStopAnalysis_OnShutdownOnly)
-          SetMenuVisibilityForRun(false);
+          SetMenuItemsEnabledForRun(false);
       }
       catch(Exception ex)
       {
