@@ -201,10 +201,10 @@ namespace BelraVex.ObmeRix
         }
         else if(arg.StartsWith("ObmeRix.CheckSolution:"))
         {
-          string configName = arg.Substring("ObmeRix.CheckSolution:".Length);
+          string param = arg.Substring("ObmeRix.CheckSolution:".Length);
           Thread thrProjectChecker = new Thread(ProjectCheckerDelayed);
           thrProjectChecker.SetApartmentState(ApartmentState.STA);
-          thrProjectChecker.Start(configName);
+          thrProjectChecker.Start(param);
         }
         else if(arg.StartsWith("--ObmeRix.TestGUI"))
         {
@@ -1277,7 +1277,7 @@ namespace BelraVex.ObmeRix
     /// line, it carries the parameter from which the log file, the external file list and the
     /// configuration name are derived.
     /// </summary>
-    private void CheckProjectGroup(object arr)
+    private void CheckProjectGroup(object param)
     {
       string LogFile = string.Empty;
       try
@@ -1285,18 +1285,18 @@ namespace BelraVex.ObmeRix
         using (new ProcessingStarted())
         {
           DynamicErrorList.Instance.ClearErrorList();
-          string locLogName = arr as string;
+          string locParam = param as string;
           string locConfigName = string.Empty;
           string locExtList = string.Empty;
 
           // Command-line values are read only when the run came from the command line. Otherwise
           // the configuration name stays empty and the active configurations are left untouched.
-          if (ProcessingEngine.Instance.RunFromCommandLine && !String.IsNullOrEmpty(locLogName))
+          if (ProcessingEngine.Instance.RunFromCommandLine && !String.IsNullOrEmpty(locParam))
           {
-            LogFile = ProcessingEngine.Instance.GetLogFileFromParam(locLogName);
-            Utility.ExceptionsLogName = ProcessingEngine.Instance.GetLogFileFromParam(locLogName) + ".exception_messages.txt";
-            locExtList = ProcessingEngine.Instance.GetExternalFileListPath(locLogName);
-            locConfigName = ProcessingEngine.Instance.GetConfigurationFromParam(locLogName);
+            LogFile = ProcessingEngine.Instance.GetLogFileFromParam(locParam);
+            Utility.ExceptionsLogName = ProcessingEngine.Instance.GetLogFileFromParam(locParam) + ".exception_messages.txt";
+            locExtList = ProcessingEngine.Instance.GetExternalFileListPath(locParam);
+            locConfigName = ProcessingEngine.Instance.GetConfigurationFromParam(locParam);
           }
 
           NeedToStopAnalysis_OnShutdownOnly = false;
