@@ -133,10 +133,10 @@ namespace BelraVex.ObmeRix
         if (SettingsManager.Instance.LicenseInfo.RegistrationState == LicenseInfo.RegistrationStateEnum.Valid)
           RegistrationState = "Registered";
 
-        string Oid = BorlandIDE.OTAService.ProductIdentifier.ToLower();
+        string ProductIdentifier = BorlandIDE.OTAService.ProductIdentifier.ToLower();
         // The plug-in registers only in IDEs that report C++, or that report none of the listed
         // non-C++ product names.
-        if (Oid.Contains("c++") || !(Oid.Contains("delphi") || Oid.Contains("prism") || Oid.Contains("html") || Oid.Contains("jbuilder")))
+        if (ProductIdentifier.Contains("c++") || !(ProductIdentifier.Contains("delphi") || ProductIdentifier.Contains("prism") || ProductIdentifier.Contains("html") || ProductIdentifier.Contains("jbuilder")))
         {
           BorlandIDE.SplashScreenService.AddPluginBitmap(Utility.GetAppName(), ResourcesBDS.evbenor_icon.GetHbitmap(), false, RegistrationState, VersionInfo.ShortCurrent);
           IOTAWizardService WizardService = BorlandIDE.GetService(typeof(IOTAWizardService)) as IOTAWizardService;
