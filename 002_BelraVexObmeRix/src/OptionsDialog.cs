@@ -134,7 +134,7 @@ namespace BelraVex.ObmeRix
                     return;
                 }
             }
-            // The pages of 002 keep no storage of their own: their values are saved here.
+            // The RAD Studio pages keep no storage of their own: their values are saved here.
             SettingsManager.Instance.Save(string.Empty);
             if (DynamicErrorList.Instance != null)
             {

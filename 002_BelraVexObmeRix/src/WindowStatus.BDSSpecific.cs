@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace BelraVex.ObmeRix
 {
     /// <summary>
-    /// RAD Studio counterpart of the Visual Studio WindowStatus (003), which is a view helper of a
+    /// RAD Studio counterpart of the Visual Studio package's WindowStatus, which is a view helper of a
     /// tool window frame: here the plug-in's windows are plain forms, and the form reports being
     /// shown, hidden, moved, resized and closed. Each report raises StatusChange, on which the
     /// window's control repaints. The error list's instance also keeps
