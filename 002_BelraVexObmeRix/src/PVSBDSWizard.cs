@@ -610,9 +610,9 @@ namespace BelraVex.ObmeRix
         view.Position.MoveEOL();
         view.Block.EndBlock();
 
-        string TODODoc = " http://docs.example/en/{0} ";
-        string TODODoc2 = String.Format(TODODoc, ei.ErrorCode);
-        string Line = view.Block.Text + " //TODO: " + ei.ErrorCode + TODODoc2 + ei.Message;
+        string TODODocFormat = " http://docs.example/en/{0} ";
+        string TODODoc = String.Format(TODODocFormat, ei.ErrorCode);
+        string Line = view.Block.Text + " //TODO: " + ei.ErrorCode + TODODoc + ei.Message;
         view.Position.InsertText(Line);
         view.Paint();
         module.Save(false, true);
