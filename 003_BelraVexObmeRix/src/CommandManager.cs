@@ -9,20 +9,20 @@ namespace BelraVex.ObmeRix
         /// is handled on its own. An ID not registered with the menu service is skipped.
         /// </summary>
         private static int[] Commands = new int[] {
-            257,
-            258,
-            259,
-            310,
-            260,
-            265,
-            307,
-            297,
-            308,
-            309,
-            261,
-            262,
-            263,
-            264
+            PkgCmdIDList.cmdidCheckCurrentFile,
+            PkgCmdIDList.cmdidCheckCurrentProject,
+            PkgCmdIDList.cmdidCheckSolution,
+            PkgCmdIDList.cmdidCheckSelectedItems,
+            PkgCmdIDList.cmdidOptions,
+            PkgCmdIDList.cmdidRegister,
+            PkgCmdIDList.cmdidDefaults,
+            PkgCmdIDList.cmdidErrorsDefaults,
+            PkgCmdIDList.cmdidSaveConfig,
+            PkgCmdIDList.cmdidLoadConfig,
+            PkgCmdIDList.cmdidLoadLog,
+            PkgCmdIDList.cmdidSaveLog,
+            PkgCmdIDList.cmdidSaveCurrentLog,
+            PkgCmdIDList.cmdidIncrementalToggle
         };
 
         /// <summary>

@@ -93,37 +93,37 @@ namespace BelraVex.ObmeRix
 			base.Initialize();
 
 			
-			AddCommand(257, new EventHandler(ProcessCurrentFile));
-			AddCommand(258, new EventHandler(ProcessCurrentProject));
-			AddCommand(259, new EventHandler(ProcessSolution));
-			AddCommand(310, new EventHandler(ProcessSelectedItems));
-            AddCommand(260, new EventHandler(ShowOptions));
-			AddCommand(265, new EventHandler(ShowEgistration));
-			AddCommand(307, new EventHandler(ResetSettingstoDefaults));
-            AddCommand(297, new EventHandler(ResetErrorstoDefaults));
-			AddCommand(308, new EventHandler(ExportConfig));
-            AddCommand(309, new EventHandler(ImportConfig));
+			AddCommand(PkgCmdIDList.cmdidCheckCurrentFile, new EventHandler(ProcessCurrentFile));
+			AddCommand(PkgCmdIDList.cmdidCheckCurrentProject, new EventHandler(ProcessCurrentProject));
+			AddCommand(PkgCmdIDList.cmdidCheckSolution, new EventHandler(ProcessSolution));
+			AddCommand(PkgCmdIDList.cmdidCheckSelectedItems, new EventHandler(ProcessSelectedItems));
+            AddCommand(PkgCmdIDList.cmdidOptions, new EventHandler(ShowOptions));
+			AddCommand(PkgCmdIDList.cmdidRegister, new EventHandler(ShowEgistration));
+			AddCommand(PkgCmdIDList.cmdidDefaults, new EventHandler(ResetSettingstoDefaults));
+            AddCommand(PkgCmdIDList.cmdidErrorsDefaults, new EventHandler(ResetErrorstoDefaults));
+			AddCommand(PkgCmdIDList.cmdidSaveConfig, new EventHandler(ExportConfig));
+            AddCommand(PkgCmdIDList.cmdidLoadConfig, new EventHandler(ImportConfig));
 			
-			AddCommand(261, new EventHandler(LoadLog));
-			AddCommand(262, new EventHandler(SaveLog));
-			AddCommand(263, new EventHandler(SaveCurrentLog));
-			AddCommand(264, new EventHandler(EnableIncrementalAnalysis));
-			AddCommand(272, new EventHandler(CycleIncrementalTempSwitch));
+			AddCommand(PkgCmdIDList.cmdidLoadLog, new EventHandler(LoadLog));
+			AddCommand(PkgCmdIDList.cmdidSaveLog, new EventHandler(SaveLog));
+			AddCommand(PkgCmdIDList.cmdidSaveCurrentLog, new EventHandler(SaveCurrentLog));
+			AddCommand(PkgCmdIDList.cmdidIncrementalToggle, new EventHandler(EnableIncrementalAnalysis));
+			AddCommand(PkgCmdIDList.cmdidIncrementalTempSwitch, new EventHandler(CycleIncrementalTempSwitch));
 			          
-			AddCommand(291, new EventHandler(ShowDocumentationPdf));
-            AddCommand(292, new EventHandler(ShowDocumentationHtml));
-            AddCommand(293, new EventHandler(ShowOmniSample));
-			AddCommand(294, new EventHandler(AskSupport));
+			AddCommand(PkgCmdIDList.cmdidShowDocumentationPdf, new EventHandler(ShowDocumentationPdf));
+            AddCommand(PkgCmdIDList.cmdidShowDocumentationHtml, new EventHandler(ShowDocumentationHtml));
+            AddCommand(PkgCmdIDList.cmdidOmniSample, new EventHandler(ShowOmniSample));
+			AddCommand(PkgCmdIDList.cmdidAskSupport, new EventHandler(AskSupport));
 
-			AddCommand(305, new EventHandler(TestGUI));
-			AddCommand(306, new EventHandler(CheckForUpdate));
+			AddCommand(PkgCmdIDList.cmdidTestGUI, new EventHandler(TestGUI));
+			AddCommand(PkgCmdIDList.cmdidCheckForUpdates, new EventHandler(CheckForUpdate));
 
-			AddCommand( 304, new EventHandler( ShowDynamicErrorList ) );
+			AddCommand( PkgCmdIDList.cmdidEVBENOROutputWindow, new EventHandler( ShowDynamicErrorList ) );
 
-			AddCommand( 312, new EventHandler( ShowDynamicSearchWIndow ) );
+			AddCommand( PkgCmdIDList.cmdidEVBENORSearchWindow, new EventHandler( ShowDynamicSearchWIndow ) );
 
-            AddCommand(295, new EventHandler(NavigateToNext)); 
-            AddCommand(296, new EventHandler(NavigateToPrev)); 
+            AddCommand(PkgCmdIDList.cmdidGoToNextMsg, new EventHandler(NavigateToNext)); 
+            AddCommand(PkgCmdIDList.cmdidGoToPrevMsg, new EventHandler(NavigateToPrev)); 
 
 			CommandManager.EnableCommands( true );
 			
@@ -137,7 +137,7 @@ namespace BelraVex.ObmeRix
 			MenuCommand SetIncrementalCMD;
 
 			toolbarCommand_inc = new CommandID(GuidList.guidObmeRixCmdSet,
-			264);
+			PkgCmdIDList.cmdidIncrementalToggle);
 			// Uses MCS as left by the AddCommand calls above, so this must run after them. If the
 			// service was never available, this line throws.
 			SetIncrementalCMD = MCS.FindCommand(toolbarCommand_inc);
@@ -309,7 +309,7 @@ namespace BelraVex.ObmeRix
 			MenuCommand IncrementalAnalysisEnableCMD;
 
 			toolbarCommand_inc = new CommandID(GuidList.guidObmeRixCmdSet,
-			264);
+			PkgCmdIDList.cmdidIncrementalToggle);
 			IncrementalAnalysisEnableCMD = MCS.FindCommand(toolbarCommand_inc);
 
 			if (IncrementalAnalysisEnableCMD != null)
@@ -325,7 +325,7 @@ namespace BelraVex.ObmeRix
 
         public static void SetIncrementalTempSwitch(IncrementalTempSwitch Switch)
         {
-            CommandID toolbarCommand_Switch = new CommandID(GuidList.guidObmeRixCmdSet, 272);
+            CommandID toolbarCommand_Switch = new CommandID(GuidList.guidObmeRixCmdSet, PkgCmdIDList.cmdidIncrementalTempSwitch);
             MenuCommand IncAnalysisSwitchCMD = MCS.FindCommand(toolbarCommand_Switch);
 
             if (IncAnalysisSwitchCMD == null)
