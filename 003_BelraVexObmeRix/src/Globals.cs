@@ -68,15 +68,11 @@ namespace BelraVex.ObmeRix
         public const int cmdidOmniSample = 0x125;
         public const int cmdidAskSupport = 0x126;
         public const int cmdidTestGUI = 0x131;
-        /// <summary>
-        /// 306, 308 and 309 are decimal, that is 0x132, 0x134 and 0x135, which sit among the hex
-        /// IDs without clashing.
-        /// </summary>
-        public const int cmdidCheckForUpdates = 306;
+        public const int cmdidCheckForUpdates = 0x132;
         public const int cmdidDefaults = 0x133;
         public const int cmdidErrorsDefaults = 0x129;
-        public const int cmdidSaveConfig = 308;
-        public const int cmdidLoadConfig = 309;
+        public const int cmdidSaveConfig = 0x134;
+        public const int cmdidLoadConfig = 0x135;
         public const int cmdidGoToNextMsg = 0x127;
         public const int cmdidGoToPrevMsg = 0x128;
         public const int cmdidEVBENOROutputWindow = 0x130;
