@@ -426,7 +426,7 @@ namespace BelraVex.ObmeRix
 
                     // solution is not null-checked, so a DTE without a Solution2 ends in the
                     // generic exception handler.
-                    Solution2 solution = ObmeRix.DTE.Solution as Solution2; ;
+                    Solution2 solution = ObmeRix.DTE.Solution as Solution2;
 
                     if (!solution.IsOpen)
                     {

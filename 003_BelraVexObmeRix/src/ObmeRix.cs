@@ -14,7 +14,6 @@ using Microsoft.VisualStudio.TextManager.Interop;
 
 using Microsoft.VisualStudio.VCProjectEngine;
 
-using System.Diagnostics;
 using Timer = System.Windows.Forms.Timer;
 using System.Collections;
 using System.Threading;
@@ -22,7 +21,6 @@ using System.Windows.Forms;
 using System.Resources;
 using EnvDTE;
 using EnvDTE80;
-using System.Globalization;
 
 
 
