@@ -1095,7 +1095,7 @@ namespace BelraVex.ObmeRix
                         // as that project.
                         if (ObmeRix.DTE.Solution.Projects.Count == 2)
                         {
-                            p = (Project)(ObmeRix.DTE.Solution.Projects.Item(1));
+                            p = ObmeRix.DTE.Solution.Projects.Item(1);
                         }
                         else
                         {
@@ -1489,7 +1489,7 @@ namespace BelraVex.ObmeRix
         public bool IntelCPPProjectsPresentInSolution()
         {
             // On CPP projects detection, see http://msdn.microsoft.com/en-us/library/microsoft.visualstudio.vsconstants.vsconstants.guidvcprojectfactory.aspx        
-            IVsSolution vsSln = ObmeRix._IVsSolution as IVsSolution;
+            IVsSolution vsSln = ObmeRix._IVsSolution;
 
             if (vsSln != null)
             {
@@ -1525,7 +1525,7 @@ namespace BelraVex.ObmeRix
         /// </summary>
         public bool GetFilesForAnalysisForSolution(List<ProjectItem> files, bool ShowProgressDialog)
         {
-            IVsSolution vsSln = ObmeRix._IVsSolution as IVsSolution;
+            IVsSolution vsSln = ObmeRix._IVsSolution;
 
             if (vsSln != null)
             {

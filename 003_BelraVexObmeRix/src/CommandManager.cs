@@ -35,7 +35,7 @@ namespace BelraVex.ObmeRix
             {
                 CommandID commandId = new CommandID(GuidList.guidObmeRixCmdSet, command);
                 MenuCommand cmd;
-                var mcs = (MenuCommandService)ObmeRix.MCS;
+                var mcs = ObmeRix.MCS;
                 cmd = mcs.FindCommand(commandId);
                 // Commands not registered with the menu service are skipped rather than treated as
                 // errors.

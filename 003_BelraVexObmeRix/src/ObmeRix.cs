@@ -968,7 +968,7 @@ namespace BelraVex.ObmeRix
                     if (DTE.ToolWindows.OutputWindow == null)
                         return;
 
-                    OutputWindowPane BuildOutputWindow = DTE.ToolWindows.OutputWindow.OutputWindowPanes.Item((object)AppInstance.GetLocalBuildName());
+                    OutputWindowPane BuildOutputWindow = DTE.ToolWindows.OutputWindow.OutputWindowPanes.Item(AppInstance.GetLocalBuildName());
                     if (BuildOutputWindow != null)
                     {
                         try
