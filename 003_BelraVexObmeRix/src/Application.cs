@@ -1280,8 +1280,6 @@ namespace BelraVex.ObmeRix
         /// </summary>
         public ProjectItem GetCurrentFile()
         {
-            ProjectItem activeItem = null;
-
             Document activeDoc = ObmeRix.DTE.ActiveDocument;
 
             if (activeDoc != null)
@@ -1304,9 +1302,7 @@ namespace BelraVex.ObmeRix
                     return null;
                 }
 
-                activeItem = selectedItem.ProjectItem;
-
-                return activeItem;
+                return selectedItem.ProjectItem;
             }
         }
 
@@ -2054,9 +2050,8 @@ namespace BelraVex.ObmeRix
             {
                 ConfigurationManager confManager = projectItem.ContainingProject.ConfigurationManager;
                 Configuration confActive = confManager.ActiveConfiguration;
-                string configName = confActive.ConfigurationName;
 
-                return configName;
+                return confActive.ConfigurationName;
             }
             catch (ArgumentException)
             {
@@ -2083,14 +2078,10 @@ namespace BelraVex.ObmeRix
 
         private string GetProject(ProjectItem projectItem)
         {
-            string result = string.Empty;
-
             if (projectItem == null) { return string.Empty; }
             if (projectItem.ContainingProject == null) { return string.Empty; }
 
-            result = projectItem.ContainingProject.Name;
-
-            return result;
+            return projectItem.ContainingProject.Name;
         }
 
         public string GetSolution()
@@ -2390,9 +2381,7 @@ namespace BelraVex.ObmeRix
 
                 lines[ei.LineNumber - 1] = DynamicErrorList.Instance.ProcessLineForFalseAlarmMark(lines[ei.LineNumber - 1], ei, cmd);
 
-                string filename = FileName;
-
-                using (StreamWriter sw = new StreamWriter(filename, false, Encoding.Default))
+                using (StreamWriter sw = new StreamWriter(FileName, false, Encoding.Default))
                 {
                     foreach (string line in lines)
                     {

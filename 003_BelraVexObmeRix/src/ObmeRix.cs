@@ -181,8 +181,7 @@ namespace BelraVex.ObmeRix
 			get
 			{
 				// This is not cached, and it throws if the package has not been initialized.
-				IVsSolution solution = (IVsSolution)Package.GetService(typeof(SVsSolution));
-				return solution;
+				return (IVsSolution)Package.GetService(typeof(SVsSolution));
 			}
 		}
 

@@ -19,20 +19,13 @@ namespace BelraVex.ObmeRix
       }
 
       VCFile File = Item.Object as VCFile;
-      VCFileConfiguration FileConfiguration = 
-        ObmeRix.AppInstance.GetVCFileConfiguration(Item, File);
-      if (FileConfiguration == null)
-      {
-        return null;
-      }
-      return FileConfiguration;
+      return ObmeRix.AppInstance.GetVCFileConfiguration(Item, File);
     }
 
     private string GetCompilerInstallDir(object ItemConfiguration)
     {
       VCFileConfiguration FileConfiguration = (VCFileConfiguration)ItemConfiguration;
-      string VCInstallDir = FileConfiguration.Evaluate("$(VCInstallDir)");
-      return VCInstallDir;
+      return FileConfiguration.Evaluate("$(VCInstallDir)");
     }
 
     private List<string> GetCompilerIncludeDirs(object projectItem, object ItemConfiguration, string VCInstallDir)
