@@ -985,7 +985,7 @@ namespace BelraVex.ObmeRix
                                 EnumHierarchyItemsFlat
                                     (VSConstants.VSITEMID_ROOT, hierarchy, 0, false, files, ShowWindow, eFileType.eFileTypeCppCode);
                                 
-                                TraceGuard.TraceMessage("#D118DD8#-1 EnumHierarchyItemsFlat: Total files " + files.Count.ToString(), System.Diagnostics.TraceEventType.Information);
+                                TraceGuard.TraceMessage(TestMarkers.EnumHierarchyItemsFlat + "EnumHierarchyItemsFlat: Total files " + files.Count.ToString(), System.Diagnostics.TraceEventType.Information);
 
                                 if (ShowWindow)
                                 {
@@ -1000,7 +1000,7 @@ namespace BelraVex.ObmeRix
                                     WalkSolutionFolders(selectedItem.Project, ref files);
                                 }
                                 
-                                TraceGuard.TraceMessage("#D118DD8#-2 WalkSolutionFolders: Total files " + files.Count.ToString(), System.Diagnostics.TraceEventType.Information);
+                                TraceGuard.TraceMessage(TestMarkers.WalkSolutionFolders + "WalkSolutionFolders: Total files " + files.Count.ToString(), System.Diagnostics.TraceEventType.Information);
                             }
                         }
                         else if (selectedItem.ProjectItem != null)
@@ -1130,7 +1130,7 @@ namespace BelraVex.ObmeRix
                         VSConstants.VSITEMID_ROOT, ToHierarchy(p), 0,
                         false, filelist, ShowWindow, eFileType.eFileTypeCppCode);
                     
-                    TraceGuard.TraceMessage("#D118DD8#-1 EnumHierarchyItemsFlat: Total files " + filelist.Count.ToString(), System.Diagnostics.TraceEventType.Information);
+                    TraceGuard.TraceMessage(TestMarkers.EnumHierarchyItemsFlat + "EnumHierarchyItemsFlat: Total files " + filelist.Count.ToString(), System.Diagnostics.TraceEventType.Information);
 
                     if (ShowWindow)
                     {
@@ -1541,7 +1541,7 @@ namespace BelraVex.ObmeRix
                         try
                         {
                             EnumHierarchyItemsFlat(VSConstants.VSITEMID_ROOT, rgelt[0], 0, false, files, ShowProgressDialog, eFileType.eFileTypeCppCode);
-                            TraceGuard.TraceMessage("#D118DD8#-1 EnumHierarchyItemsFlat: Total files " + files.Count.ToString(), System.Diagnostics.TraceEventType.Information);
+                            TraceGuard.TraceMessage(TestMarkers.EnumHierarchyItemsFlat + "EnumHierarchyItemsFlat: Total files " + files.Count.ToString(), System.Diagnostics.TraceEventType.Information);
                         }
                         catch (Exception e)
                         {
@@ -2299,8 +2299,8 @@ namespace BelraVex.ObmeRix
 
             string FinalLine = DynamicErrorList.Instance.ProcessLineForFalseAlarmMark(OriginalLine, ei, cmd);
 
-            // Flag 1 is vsEPReplaceTextKeepMarkers, which keeps markers on the replaced text.
-            editPoint.ReplaceText(p2, FinalLine, 1);
+            // vsEPReplaceTextKeepMarkers keeps markers on the replaced text.
+            editPoint.ReplaceText(p2, FinalLine, (int)vsEPReplaceTextOptions.vsEPReplaceTextKeepMarkers);
 
             return true;
         }
@@ -2577,8 +2577,7 @@ namespace BelraVex.ObmeRix
 
             if (ce != null)
             {
-                // -2147418111 is 0x80010001, RPC_E_CALL_REJECTED.
-                if (ce.ErrorCode == -2147418111) // RPC_E_CALL_REJECTED
+                if (ce.ErrorCode == VSConstants.RPC_E_CALL_REJECTED)
                 {
                     Utility.InformationMessage(Resources.VSCOMIsBusy);
                     return;
