@@ -844,11 +844,10 @@ namespace BelraVex.ObmeRix
 								if (vcProject == null || !project.Kind.Equals("{8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942}"))
 									continue;
 
-								int hierarchy_type = 0;
 								IVsHierarchy Hierarchy = Application.ToHierarchy(project);
 
 								AppInstance.EnumHierarchyItemsFlat(VSConstants.VSITEMID_SELECTION,
-									Hierarchy, hierarchy_type, false, files, false,
+									Hierarchy, 0, false, files, false,
 								eFileType.eFileTypeCppCode);
 
 							} // for each project in GetSelected
