@@ -862,7 +862,7 @@ namespace BelraVex.ObmeRix
 							{
 								AppInstance.PatternsForActiveConfigurations.Clear();
 
-								bool ArgumentException = false;
+								bool outOfMemory = false;
 
 								try
 								{
@@ -877,10 +877,10 @@ namespace BelraVex.ObmeRix
 								}
 								catch (System.OutOfMemoryException) // can happen on too big projects
 								{
-									ArgumentException = true;
+									outOfMemory = true;
 								}
 								//Use SLOW BUT SUITABLE part of incremental analyzer.
-								if (ArgumentException)
+								if (outOfMemory)
 								{
 									files.Clear();
 									AppInstance.GetFilesForAnalysisForSolution(files, false);
@@ -980,8 +980,8 @@ namespace BelraVex.ObmeRix
                             // Matches linker errors such as "error LNK2019:" in any of the three
                             // casings. If one is found, no object files are analyzed, because a
                             // failed link leaves the build output incomplete.
-                            string patternLightB = @"(error(\s)){1}(LNK|lnk|Lnk){1}((\d){4}:)";
-                            Regex regexpcheck = new Regex(patternLightB);
+                            string linkerErrorPattern = @"(error(\s)){1}(LNK|lnk|Lnk){1}((\d){4}:)";
+                            Regex regexpcheck = new Regex(linkerErrorPattern);
                             if (regexpcheck.IsMatch(documentText))
                             {
                                 //there are linking errors, do not analyze obj files.
