@@ -327,40 +327,40 @@ namespace BelraVex.ObmeRix
 				string VCTPath = cfg.Evaluate ("$(VCTargetsPath)");
 
 				if (!ps.PropertySheetFile.StartsWith (VCTPath)) {
-					VCCLCompilerTool fileLevelCLCompilerTool = (VCCLCompilerTool) ((IVCCollection) ps.Tools).Item ("VCCLCompilerTool");
+					VCCLCompilerTool propertySheetCLCompilerTool = (VCCLCompilerTool) ((IVCCollection) ps.Tools).Item ("VCCLCompilerTool");
 
-					if (fileLevelCLCompilerTool != null) {
+					if (propertySheetCLCompilerTool != null) {
 						// Clang gets no counterparts for /AI and /FU.
 						if (preprocessor == PreprocessorEnum.VisualCPP) {
-							Result = Result + " " + cfg.Evaluate (fileLevelCLCompilerTool.AdditionalOptions);
+							Result = Result + " " + cfg.Evaluate (propertySheetCLCompilerTool.AdditionalOptions);
 
 							Result += SplitDirectoriesOrFiles (cfg,
-								cfg.Evaluate (fileLevelCLCompilerTool.AdditionalIncludeDirectories), "/I", true, preprocessor);
+								cfg.Evaluate (propertySheetCLCompilerTool.AdditionalIncludeDirectories), "/I", true, preprocessor);
 
 							Result += SplitDirectoriesOrFiles (cfg,
-								cfg.Evaluate (fileLevelCLCompilerTool.AdditionalUsingDirectories), "/AI", true, preprocessor);
+								cfg.Evaluate (propertySheetCLCompilerTool.AdditionalUsingDirectories), "/AI", true, preprocessor);
 
-							Result += SplitDefines (cfg.Evaluate (fileLevelCLCompilerTool.PreprocessorDefinitions), "/D");
-
-							Result += SplitDirectoriesOrFiles (cfg,
-								cfg.Evaluate (fileLevelCLCompilerTool.ForcedIncludeFiles), "/FI", false, preprocessor);
+							Result += SplitDefines (cfg.Evaluate (propertySheetCLCompilerTool.PreprocessorDefinitions), "/D");
 
 							Result += SplitDirectoriesOrFiles (cfg,
-								cfg.Evaluate (fileLevelCLCompilerTool.ForcedUsingFiles), "/FU", false, preprocessor);
+								cfg.Evaluate (propertySheetCLCompilerTool.ForcedIncludeFiles), "/FI", false, preprocessor);
 
-							Result += SplitDefines (cfg.Evaluate (fileLevelCLCompilerTool.UndefinePreprocessorDefinitions), "/U");
+							Result += SplitDirectoriesOrFiles (cfg,
+								cfg.Evaluate (propertySheetCLCompilerTool.ForcedUsingFiles), "/FU", false, preprocessor);
+
+							Result += SplitDefines (cfg.Evaluate (propertySheetCLCompilerTool.UndefinePreprocessorDefinitions), "/U");
 						} else {
-							Result = Result + " " + cfg.Evaluate (fileLevelCLCompilerTool.AdditionalOptions);
+							Result = Result + " " + cfg.Evaluate (propertySheetCLCompilerTool.AdditionalOptions);
 
 							Result += SplitDirectoriesOrFiles (cfg,
-								cfg.Evaluate (fileLevelCLCompilerTool.AdditionalIncludeDirectories), "-I ", true, preprocessor);
+								cfg.Evaluate (propertySheetCLCompilerTool.AdditionalIncludeDirectories), "-I ", true, preprocessor);
 
-							Result += SplitDefines (cfg.Evaluate (fileLevelCLCompilerTool.PreprocessorDefinitions), "-D ");
+							Result += SplitDefines (cfg.Evaluate (propertySheetCLCompilerTool.PreprocessorDefinitions), "-D ");
 
 							Result += SplitDirectoriesOrFiles (cfg,
-								cfg.Evaluate (fileLevelCLCompilerTool.ForcedIncludeFiles), "-include ", false, preprocessor);
+								cfg.Evaluate (propertySheetCLCompilerTool.ForcedIncludeFiles), "-include ", false, preprocessor);
 
-							Result += SplitDefines (cfg.Evaluate (fileLevelCLCompilerTool.UndefinePreprocessorDefinitions), "-U ");
+							Result += SplitDefines (cfg.Evaluate (propertySheetCLCompilerTool.UndefinePreprocessorDefinitions), "-U ");
 						}
 
 						IVCCollection SubPropertySheets = ps.PropertySheets as IVCCollection;
@@ -375,7 +375,7 @@ namespace BelraVex.ObmeRix
 		}
 
 		//Converts Visual C++ compiler switches to Clang ones
-		private string TransformCommandLine_VCPPtoCLang (string OrigLine, VCCLCompilerTool ctf, bool IsInsideResponseFile)
+		private string TransformCommandLine_VCPPtoCLang (string OrigLine, VCCLCompilerTool fileLevelCLCompilerTool, bool IsInsideResponseFile)
 		{
 			// The line is split before any whitespace followed by '-', '/' or '@'. The leading
 			// space lets the first switch split as well. Tokens that match no branch below are
@@ -385,9 +385,9 @@ namespace BelraVex.ObmeRix
 			OrigLine = " " + OrigLine;
 			string Result = string.Empty;
 
-			string[] airLines = System.Text.RegularExpressions.Regex.Split (OrigLine, @"(?=\s-|\s/|\s@)");
-			foreach (string MakeFileLine in airLines) {
-				string key = MakeFileLine.Trim ();
+			string[] tokens = System.Text.RegularExpressions.Regex.Split (OrigLine, @"(?=\s-|\s/|\s@)");
+			foreach (string token in tokens) {
+				string key = token.Trim ();
 
 				if (string.IsNullOrEmpty (key)) {
 					continue;
@@ -418,7 +418,7 @@ namespace BelraVex.ObmeRix
 						string tempText = File.ReadAllText (tempFile);
 						tempText = tempText.Replace ("\r", string.Empty);
 						tempText = tempText.Replace ("\n", " ");
-						Result = Result + " " + TransformCommandLine_VCPPtoCLang (tempText, ctf, true);
+						Result = Result + " " + TransformCommandLine_VCPPtoCLang (tempText, fileLevelCLCompilerTool, true);
 						continue;
 					} else if (key [0] == '/' || key [0] == '-') {
 						key = key.Substring (1);
@@ -521,7 +521,7 @@ namespace BelraVex.ObmeRix
 
 							// -pedantic is always added, and __STDC__=1 only when the file is
 							// forced to compile as C.
-							if (ctf.CompileAs == CompileAsOptions.compileAsC) {
+							if (fileLevelCLCompilerTool.CompileAs == CompileAsOptions.compileAsC) {
 								Result = Result + " -D \"__STDC__=1\"";
 							}
 
@@ -548,13 +548,13 @@ namespace BelraVex.ObmeRix
 			string IfileName, PreprocessorEnum preprocessor)
 		{
 			// Builds the preprocessing command line for one file. In each group project-level
-			// (ctf) settings come before file-level ones. If either tool is missing, the whole
+			// settings come before file-level ones. If either tool is missing, the whole
 			// option block is skipped, leaving only the fixed defines, property sheets and include
 			// paths.
 			VCConfiguration cfg = (VCConfiguration) fCfg.ProjectConfiguration;
 
-			VCCLCompilerTool ctf = null;
-			ctf = ((IVCCollection) cfg.Tools).Item ("VCCLCompilerTool") as VCCLCompilerTool;
+			VCCLCompilerTool projectLevelCLCompilerTool = null;
+			projectLevelCLCompilerTool = ((IVCCollection) cfg.Tools).Item ("VCCLCompilerTool") as VCCLCompilerTool;
 
 			VCCLCompilerTool fileLevelCLCompilerTool = null;
 			fileLevelCLCompilerTool = fCfg.Tool as VCCLCompilerTool;
@@ -644,15 +644,15 @@ namespace BelraVex.ObmeRix
 			}
 
 			//Check for CLR enabled
-			compileAsManagedOptions tmp = cfg.ManagedExtensions;
+			compileAsManagedOptions managedExtensions = cfg.ManagedExtensions;
 
 			// Managed code is logged as V007. Clang gets no switch for it.
-			if (tmp != compileAsManagedOptions.managedNotSet) //Found CLR enabled
+			if (managedExtensions != compileAsManagedOptions.managedNotSet) //Found CLR enabled
             {
 				Utility.LogMessageFromExtension ("V007", Resources.CLRMessage, GetProjectName (projectItem));
 
 				if (preprocessor == PreprocessorEnum.VisualCPP) {
-					switch (tmp) {
+					switch (managedExtensions) {
 						case compileAsManagedOptions.managedAssembly:
 							GeneratedLine += " /clr";
 							break;
@@ -675,12 +675,12 @@ namespace BelraVex.ObmeRix
 				}
 			}
 
-			if ((ctf != null) && (fileLevelCLCompilerTool != null)) {
+			if ((projectLevelCLCompilerTool != null) && (fileLevelCLCompilerTool != null)) {
 				//OptionString and AdditionalOptions - add to GeneratedLine
 
 				//Don't bloat command line with excluded settings (they might be useful in certain cases, but not possible for project-level settings)
 				if (preprocessor == PreprocessorEnum.VisualCPP) {
-					string tmpStrP = fCfg.Evaluate (ctf.AdditionalOptions);
+					string tmpStrP = fCfg.Evaluate (projectLevelCLCompilerTool.AdditionalOptions);
 					string tmpStrF = fCfg.Evaluate (fileLevelCLCompilerTool.AdditionalOptions);
 
 					// File-level extra options are always added. Project-level ones are added only
@@ -706,7 +706,7 @@ namespace BelraVex.ObmeRix
 						}
 					}
 				} else {
-					string tmpStrP = fCfg.Evaluate (ctf.AdditionalOptions);
+					string tmpStrP = fCfg.Evaluate (projectLevelCLCompilerTool.AdditionalOptions);
 					string tmpStrF = fCfg.Evaluate (fileLevelCLCompilerTool.AdditionalOptions);
 
 					if (!string.IsNullOrEmpty (tmpStrF)) {
@@ -733,9 +733,9 @@ namespace BelraVex.ObmeRix
 
 				//Include directories
 				if (preprocessor == PreprocessorEnum.VisualCPP) {
-					GeneratedLine += SplitDirectoriesOrFiles (cfg, fCfg.Evaluate (ctf.AdditionalIncludeDirectories), "/I", true, preprocessor);
+					GeneratedLine += SplitDirectoriesOrFiles (cfg, fCfg.Evaluate (projectLevelCLCompilerTool.AdditionalIncludeDirectories), "/I", true, preprocessor);
 					GeneratedLine += SplitDirectoriesOrFiles (cfg, fCfg.Evaluate (fileLevelCLCompilerTool.AdditionalIncludeDirectories), "/I", true, preprocessor);
-					GeneratedLine += SplitDirectoriesOrFiles (cfg, cfg.Evaluate (ctf.AdditionalUsingDirectories), "/AI", true, preprocessor);
+					GeneratedLine += SplitDirectoriesOrFiles (cfg, cfg.Evaluate (projectLevelCLCompilerTool.AdditionalUsingDirectories), "/AI", true, preprocessor);
 					GeneratedLine += SplitDirectoriesOrFiles (cfg, cfg.Evaluate (fileLevelCLCompilerTool.AdditionalUsingDirectories), "/AI", true, preprocessor);
 				} else {
 					//Add file's own directory
@@ -747,7 +747,7 @@ namespace BelraVex.ObmeRix
 					}
 
 					GeneratedLine += tmpDir;
-					GeneratedLine += SplitDirectoriesOrFiles (cfg, fCfg.Evaluate (ctf.AdditionalIncludeDirectories), "-I ", true, preprocessor);
+					GeneratedLine += SplitDirectoriesOrFiles (cfg, fCfg.Evaluate (projectLevelCLCompilerTool.AdditionalIncludeDirectories), "-I ", true, preprocessor);
 					GeneratedLine += SplitDirectoriesOrFiles (cfg, fCfg.Evaluate (fileLevelCLCompilerTool.AdditionalIncludeDirectories), "-I ", true, preprocessor);
 				}
 				//Enable warnings are errors
@@ -757,10 +757,10 @@ namespace BelraVex.ObmeRix
 
 				//Preprocessor definitions
 				if (preprocessor == PreprocessorEnum.VisualCPP) {
-					GeneratedLine += SplitDefines (cfg.Evaluate (ctf.PreprocessorDefinitions), "/D");
+					GeneratedLine += SplitDefines (cfg.Evaluate (projectLevelCLCompilerTool.PreprocessorDefinitions), "/D");
 					GeneratedLine += SplitDefines (cfg.Evaluate (fileLevelCLCompilerTool.PreprocessorDefinitions), "/D");
 				} else {
-					GeneratedLine += SplitDefines (cfg.Evaluate (ctf.PreprocessorDefinitions), "-D ");
+					GeneratedLine += SplitDefines (cfg.Evaluate (projectLevelCLCompilerTool.PreprocessorDefinitions), "-D ");
 					GeneratedLine += SplitDefines (cfg.Evaluate (fileLevelCLCompilerTool.PreprocessorDefinitions), "-D ");
 				}
 
@@ -793,7 +793,7 @@ namespace BelraVex.ObmeRix
 					// undefines below follow the same rule.
 					if ((fileLevelCLCompilerTool.ForcedIncludeFiles == null) || !fileLevelCLCompilerTool.ForcedIncludeFiles.ToUpperInvariant ().Contains (Resources.VSMacro_NOINHERIT)) {
 						GeneratedLine += SplitDirectoriesOrFiles (cfg,
-							cfg.Evaluate (ctf.ForcedIncludeFiles), "/FI", false, preprocessor);
+							cfg.Evaluate (projectLevelCLCompilerTool.ForcedIncludeFiles), "/FI", false, preprocessor);
 					}
 
 					GeneratedLine += SplitDirectoriesOrFiles (cfg,
@@ -801,7 +801,7 @@ namespace BelraVex.ObmeRix
 
 					if ((fileLevelCLCompilerTool.ForcedUsingFiles == null) || !fileLevelCLCompilerTool.ForcedUsingFiles.ToUpperInvariant ().Contains (Resources.VSMacro_NOINHERIT)) {
 						GeneratedLine += SplitDirectoriesOrFiles (cfg,
-							cfg.Evaluate (ctf.ForcedUsingFiles), "/FU", false, preprocessor);
+							cfg.Evaluate (projectLevelCLCompilerTool.ForcedUsingFiles), "/FU", false, preprocessor);
 					}
 
 					GeneratedLine += SplitDirectoriesOrFiles (cfg,
@@ -809,7 +809,7 @@ namespace BelraVex.ObmeRix
 				} else {
 					if ((fileLevelCLCompilerTool.ForcedIncludeFiles == null) || !fileLevelCLCompilerTool.ForcedIncludeFiles.ToUpperInvariant ().Contains (Resources.VSMacro_NOINHERIT)) {
 						GeneratedLine += SplitDirectoriesOrFiles (cfg,
-							cfg.Evaluate (ctf.ForcedIncludeFiles), "-include ", false, preprocessor);
+							cfg.Evaluate (projectLevelCLCompilerTool.ForcedIncludeFiles), "-include ", false, preprocessor);
 					}
 
 					GeneratedLine += SplitDirectoriesOrFiles (cfg,
@@ -818,13 +818,13 @@ namespace BelraVex.ObmeRix
 				//Undefine preprocessor definitions 
 				if (preprocessor == PreprocessorEnum.VisualCPP) {
 					if ((fileLevelCLCompilerTool.UndefinePreprocessorDefinitions == null) || !fileLevelCLCompilerTool.UndefinePreprocessorDefinitions.ToUpperInvariant ().Contains (Resources.VSMacro_NOINHERIT)) {
-						GeneratedLine += SplitDefines (cfg.Evaluate (ctf.UndefinePreprocessorDefinitions), "/U");
+						GeneratedLine += SplitDefines (cfg.Evaluate (projectLevelCLCompilerTool.UndefinePreprocessorDefinitions), "/U");
 					}
 
 					GeneratedLine += SplitDefines (cfg.Evaluate (fileLevelCLCompilerTool.UndefinePreprocessorDefinitions), "/U");
 				} else {
 					if ((fileLevelCLCompilerTool.UndefinePreprocessorDefinitions == null) || !fileLevelCLCompilerTool.UndefinePreprocessorDefinitions.ToUpperInvariant ().Contains (Resources.VSMacro_NOINHERIT)) {
-						GeneratedLine += SplitDefines (cfg.Evaluate (ctf.UndefinePreprocessorDefinitions), "-U ");
+						GeneratedLine += SplitDefines (cfg.Evaluate (projectLevelCLCompilerTool.UndefinePreprocessorDefinitions), "-U ");
 					}
 
 					GeneratedLine += SplitDefines (cfg.Evaluate (fileLevelCLCompilerTool.UndefinePreprocessorDefinitions), "-U ");
@@ -1163,13 +1163,13 @@ namespace BelraVex.ObmeRix
 				if (fileLevelCLCompilerTool.Detect64BitPortabilityProblems && (preprocessor == PreprocessorEnum.VisualCPP)) {
 					GeneratedLine += " /Wp64";
 				}
-			} //end ctf, fileLevelCLCompilerTool != null
+			} //end projectLevelCLCompilerTool, fileLevelCLCompilerTool != null
 
 			//Property sheets
-			IVCCollection mfcPropSheets = (IVCCollection) cfg.PropertySheets;
+			IVCCollection propertySheets = (IVCCollection) cfg.PropertySheets;
 
 			// Property sheet options come after all project and file options.
-			GeneratedLine += ProcessAllPropertySheets (cfg, mfcPropSheets, preprocessor);
+			GeneratedLine += ProcessAllPropertySheets (cfg, propertySheets, preprocessor);
 
 			List<string> incDirs = new List<string> ();
 			incDirs.AddRange (GetVCIncludeDirs (cfg, projectItem));
