@@ -34,10 +34,10 @@ namespace BelraVex.ObmeRix
 	[Microsoft.VisualStudio.Shell.ProvideOptionPageAttribute(typeof(OptionsPageCustomersSpecific), "EVBENOR-Studio", "CustomersSpecificSettings", 113, 122, false)]
 	[ProvideAutoLoad(VSConstants.UICONTEXT.NoSolution_string)]
 	[ProvideToolWindow(typeof(DynamicWindowPane), Orientation=ToolWindowOrientation.Right, Style=Microsoft.VisualStudio.Shell.VsDockStyle.Tabbed, Window=ToolWindowGuids80.Outputwindow, Transient=true, Width = 500, Height = 250, PositionX = 300, PositionY = 300)]
-    [ProvideToolWindow(typeof(DynamicSearchWindowPane), Orientation = ToolWindowOrientation.none, Style = Microsoft.VisualStudio.Shell.VsDockStyle.Float, Window = "{CF2DDC32-8CAD-11D2-9302-005345000000}", Transient = true, Width = 300, Height = 500, PositionX = 600, PositionY = 300)]
-	[ProvideToolWindow(typeof(DynamicReportWindowPane), Orientation = ToolWindowOrientation.none, Style = Microsoft.VisualStudio.Shell.VsDockStyle.Float, Window = "{CF2DDC32-8CAD-11D2-9302-005345000000}", Transient = true, Width = 500, Height = 300, PositionX = 600, PositionY = 300)]
+    [ProvideToolWindow(typeof(DynamicSearchWindowPane), Orientation = ToolWindowOrientation.none, Style = Microsoft.VisualStudio.Shell.VsDockStyle.Float, Window = GuidList.guidSearchWindowFrame, Transient = true, Width = 300, Height = 500, PositionX = 600, PositionY = 300)]
+	[ProvideToolWindow(typeof(DynamicReportWindowPane), Orientation = ToolWindowOrientation.none, Style = Microsoft.VisualStudio.Shell.VsDockStyle.Float, Window = GuidList.guidReportWindowFrame, Transient = true, Width = 500, Height = 300, PositionX = 600, PositionY = 300)]
     #endregion
-	[Guid("0fae5799-cec7-406e-bf47-b505e6fd695d")]
+	[Guid(GuidList.guidObmeRixPkgString)]
 	[ProvideOptionPage(typeof(OptionsPageCommon), "EVBENOR-Studio", "CommonAnalyzerSettings", 113, 118, false)]
 	[PackageRegistration(UseManagedResourcesOnly = true)]
 	[DefaultRegistryRoot("Software\\Microsoft\\VisualStudio\\8.0")]
