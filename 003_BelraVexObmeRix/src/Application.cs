@@ -1526,7 +1526,7 @@ namespace BelraVex.ObmeRix
             if (vsSln != null)
             {
                 IEnumHierarchies hierarchies;
-                Guid projectGuid = new Guid("8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942");
+                Guid projectGuid = new Guid(VSProjectTypes.VCpp);
                 int hr = vsSln.GetProjectEnum((uint)(int)__VSENUMPROJFLAGS.EPF_LOADEDINSOLUTION | (uint)(int)__VSENUMPROJFLAGS.EPF_MATCHTYPE, ref projectGuid, out hierarchies);
                 ErrorHandler.ThrowOnFailure(hr);
 
