@@ -603,9 +603,9 @@ namespace BelraVex.ObmeRix
         {
             SolutionConfigurations slnConfigs =
                 ObmeRix.DTE.Solution.SolutionBuild.SolutionConfigurations;
-            // Despite its name, this flag stays true only when no solution configuration matches
-            // the requested name.
-            bool ConfigurationValuesIsCorrect = true;
+            // This flag stays true only when no solution configuration matches the requested
+            // name.
+            bool configurationNotFound = true;
 
             // DTE collections are indexed from 1.
             for (int i = 1; i <= slnConfigs.Count; i++)
@@ -614,12 +614,12 @@ namespace BelraVex.ObmeRix
                     slnConfigs.Item(i);
                 if (slnConfig.Name == configuration)
                 {
-                    ConfigurationValuesIsCorrect = false;
+                    configurationNotFound = false;
                     break;
                 }
             }
 
-            if (ConfigurationValuesIsCorrect)
+            if (configurationNotFound)
             {
                 Utility.InformationMessage(string.Format(Resources.ConfigurationNotFound, configuration));
                 return false;
