@@ -438,15 +438,15 @@ namespace BelraVex.ObmeRix
                 if (showProgressDialog)
                 {
                   TimeSpan TimeInSpan = DateTime.Now - startTime;
-                  long TimeInMsec = TimeInSpan.Ticks;
+                  long TimeInTicks = TimeInSpan.Ticks;
 
-                  long EstTimeInMsec = (FinalFileList.Count - 
+                  long EstTimeInTicks = (FinalFileList.Count - 
                                         FinalFileListIndex) *
-                    (TimeInMsec / FinalFileListIndex);
+                    (TimeInTicks / FinalFileListIndex);
 
-                  TimeSpan EstTimeInSpan = new TimeSpan(EstTimeInMsec);
+                  TimeSpan EstTimeInSpan = new TimeSpan(EstTimeInTicks);
 
-                  UpdateTimeEstimates(TimeInMsec, EstTimeInSpan.Ticks);
+                  UpdateTimeEstimates(TimeInTicks, EstTimeInSpan.Ticks);
                 }
               }
               else
@@ -819,9 +819,9 @@ namespace BelraVex.ObmeRix
 
         if (!RemoveIntFiles)
         {
-          int AnsiCP = (int)Win32.GetOEMCP();
+          int OemCP = (int)Win32.GetOEMCP();
 
-          Encoding enc = Encoding.GetEncoding(AnsiCP);
+          Encoding enc = Encoding.GetEncoding(OemCP);
 
           FileStream fileStr = new FileStream(td.m_cmdFilename,
                                        FileMode.Create,
@@ -1577,11 +1577,11 @@ namespace BelraVex.ObmeRix
 
         ThreadTask td = new ThreadTask();
 
-        string cmdLinePosemon =
+        string cmdLineFinish =
           "--analyzer-db-file " + "\"" + CurValue + "\"" + 
           " --stage finish";
 
-        RunObmeRixExe(cmdLinePosemon, td);
+        RunObmeRixExe(cmdLineFinish, td);
 
         try
         {
@@ -1592,10 +1592,10 @@ namespace BelraVex.ObmeRix
 
         }
 
-        string projectDir = string.Empty;
+        string fileName = string.Empty;
         string projectName = CurKey;
 
-        ProcessAnalyzerOutput(projectDir, projectName, td.strStandardError, td.strStandardOutput, false);
+        ProcessAnalyzerOutput(fileName, projectName, td.strStandardError, td.strStandardOutput, false);
       }
       // The databases are deleted: the next run starts new ones and finishes only its own.
       AnalyzerDBFiles.Clear();
@@ -1933,23 +1933,23 @@ namespace BelraVex.ObmeRix
 
       if (Current < Site)
       {
-        string qwe = "You have EVBENOR-Studio " + VersionToString(Current) +
+        string question = "You have EVBENOR-Studio " + VersionToString(Current) +
           " installed. Do you want to download and install EVBENOR-Studio " +
           VersionToString(Site) + "?";
 
-        if (Utility.InformationMessageYesNo(qwe) == DialogResult.Yes)
+        if (Utility.InformationMessageYesNo(question) == DialogResult.Yes)
         {
-          string upd = @"EVBENOR-Studio-Updater.exe";
+          string updaterName = @"EVBENOR-Studio-Updater.exe";
 
-          string file2 =Utility.GetModuleDirectory() + Path.DirectorySeparatorChar
-                          + upd;
-          string file1 = Path.GetTempPath() +
-            Path.DirectorySeparatorChar + upd;
-          File.Copy(file2, file1, true);
+          string updaterPath =Utility.GetModuleDirectory() + Path.DirectorySeparatorChar
+                          + updaterName;
+          string tempUpdaterPath = Path.GetTempPath() +
+            Path.DirectorySeparatorChar + updaterName;
+          File.Copy(updaterPath, tempUpdaterPath, true);
 
-          Process firefoxProcess = new Process();
-          firefoxProcess.StartInfo.FileName = file1;
-          firefoxProcess.Start();
+          Process updaterProcess = new Process();
+          updaterProcess.StartInfo.FileName = tempUpdaterPath;
+          updaterProcess.Start();
 
           return true;
         }
@@ -1982,10 +1982,10 @@ namespace BelraVex.ObmeRix
           if ((i + 1) > SplitStr.Length)
           { return String.Empty; }
 
-          string Platform = SplitStr[i];
-          Platform = Platform.Trim();
+          string Field = SplitStr[i];
+          Field = Field.Trim();
 
-          return Platform;
+          return Field;
         }
       }
 
