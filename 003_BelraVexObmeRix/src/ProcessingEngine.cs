@@ -1032,7 +1032,7 @@ namespace BelraVex.ObmeRix
       cfg_file.WriteLine("independent=no");
       //-------------
       int Timeout = (int)SettingsManager.Instance.Settings.AnalysisTimeout;
-      if (Timeout == 999999)
+      if (Timeout == (int)AnalysisTimeout.No_timeout)
       {
         Timeout = 0;
       }
