@@ -79,51 +79,51 @@ namespace BelraVex.ObmeRix
             {
                 switch (cellContext.Position.Column)
                 {
-                    // A non-empty string in item 15 means the row can be expanded, the same test
+                    // A non-empty line extension means the row can be expanded, the same test
                     // the line column uses for its " (...)" mark. With nothing to expand, null is
                     // returned instead of an empty string.
-                    case 7:
+                    case TableIndexes.Line:
                         {
                             DataRowView Row = (DataRowView)grid.Rows.IndexToDataSourceRow(cellContext.Position.Row);
 
-                            string CurrLine_ext = Row[15] as string;
+                            string CurrLine_ext = Row[TableIndexes.LineExtension] as string;
                             if (!string.IsNullOrEmpty(CurrLine_ext)) return Resources.ClickToExpand;
                             return null;
                         }
-                    case 0:
+                    case TableIndexes.FavIcon:
                         {
                             DataRowView Row = (DataRowView)grid.Rows.IndexToDataSourceRow(cellContext.Position.Row);
                             // A favourite flag that was never set is treated like false, so the
                             // tooltip offers to add the row.
-                            if (Row.Row.ItemArray[0] == System.DBNull.Value) return Resources.ToolTip_FavICon;
-                            bool IsFavorite = (bool)Row.Row.ItemArray[0];
+                            if (Row.Row.ItemArray[TableIndexes.FavIcon] == System.DBNull.Value) return Resources.ToolTip_FavICon;
+                            bool IsFavorite = (bool)Row.Row.ItemArray[TableIndexes.FavIcon];
                             if (IsFavorite) return Resources.ToolTip_FavICon_Rem;
                             return Resources.ToolTip_FavICon;
 
                         }
-                    case 6: // Trial
+                    case TableIndexes.ShortFile: // Trial
                         {
                             DataRowView Row = (DataRowView)grid.Rows.IndexToDataSourceRow(cellContext.Position.Row);
-                            // Item 9 is shown unchanged unless it equals the text of the int in
-                            // item 2. For example, item 9 "5" with item 2 equal to 5 shows the
+                            // The full file is shown unchanged unless it equals the text of the
+                            // order number. For example, file "5" with order 5 shows the
                             // TrialPointsSpent text instead.
-                            string trialLevel = (string)Row.Row.ItemArray[9];
+                            string trialLevel = (string)Row.Row.ItemArray[TableIndexes.File];
 
-                            if (trialLevel == ((int)Row.Row.ItemArray[2]).ToString())
+                            if (trialLevel == ((int)Row.Row.ItemArray[TableIndexes.Order]).ToString())
                             {
                                 trialLevel = Resources.TrialPointsSpent;
                             }
 
                             return trialLevel;
                         }
-                    case 3: // Код ошибки V....
+                    case TableIndexes.ErrorCode: // Код ошибки V....
                         {
                             return Resources.ToolTip_ErrorCode;
                         }
-                    case 8: 
+                    case TableIndexes.FalseAlarm: 
                         {
                             DataRowView Row = (DataRowView)grid.Rows.IndexToDataSourceRow(cellContext.Position.Row);
-                            bool IsFalseAlarm = (bool)Row.Row.ItemArray[8];
+                            bool IsFalseAlarm = (bool)Row.Row.ItemArray[TableIndexes.FalseAlarm];
                             if (IsFalseAlarm) return Resources.ToolTip_FalseAlarm;
                             // Rows that are not false alarms fall through to the empty tooltip.
                             break;
@@ -174,7 +174,7 @@ namespace BelraVex.ObmeRix
                 {
                     if (ColumnName == DataColumnNames.ErrorListFavIcon)
                     {
-                        object itemArray = CurRow.Row.ItemArray[0];
+                        object itemArray = CurRow.Row.ItemArray[TableIndexes.FavIcon];
                         if (itemArray != System.DBNull.Value)
                         {
                             bool IsFavoritte = (bool)itemArray;
@@ -185,9 +185,9 @@ namespace BelraVex.ObmeRix
                     }
                     if (ColumnName == DataColumnNames.ErrorListLevel)
                     {
-                        // Unboxing needs item 1 to be a uint. Levels 1 to 3 get warning icons, and
+                        // Unboxing needs the level to be a uint. Levels 1 to 3 get warning icons, and
                         // every other value, 0 included, gets the error icon.
-                        uint ErrorLevel = (uint)CurRow.Row.ItemArray[1];
+                        uint ErrorLevel = (uint)CurRow.Row.ItemArray[TableIndexes.Level];
                         switch (ErrorLevel)
                         {
                             case 1: Img = Resources.Icon_Warning_small_1; break;
@@ -198,9 +198,9 @@ namespace BelraVex.ObmeRix
                     }
                     if (ColumnName == DataColumnNames.ErrorListFalseAlarm)
                     {
-                        // Item 8 must be a bool. Otherwise the cast throws and the catch returns
-                        // no image. When the flag is false, no icon is drawn.
-                        bool IsFalseAlarm = (bool)CurRow.Row.ItemArray[8];
+                        // The false-alarm flag must be a bool. Otherwise the cast throws and the catch
+                        // returns no image. When the flag is false, no icon is drawn.
+                        bool IsFalseAlarm = (bool)CurRow.Row.ItemArray[TableIndexes.FalseAlarm];
                         if (IsFalseAlarm) Img = Resources.Icon_FACheck;
                     }
                 }
