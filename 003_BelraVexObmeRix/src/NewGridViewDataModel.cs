@@ -107,14 +107,14 @@ namespace BelraVex.ObmeRix
                             // The full file is shown unchanged unless it equals the text of the
                             // order number. For example, file "5" with order 5 shows the
                             // TrialPointsSpent text instead.
-                            string trialLevel = (string)Row.Row.ItemArray[TableIndexes.File];
+                            string file = (string)Row.Row.ItemArray[TableIndexes.File];
 
-                            if (trialLevel == ((int)Row.Row.ItemArray[TableIndexes.Order]).ToString())
+                            if (file == ((int)Row.Row.ItemArray[TableIndexes.Order]).ToString())
                             {
-                                trialLevel = Resources.TrialPointsSpent;
+                                file = Resources.TrialPointsSpent;
                             }
 
-                            return trialLevel;
+                            return file;
                         }
                     case TableIndexes.ErrorCode: // Код ошибки V....
                         {
@@ -174,10 +174,10 @@ namespace BelraVex.ObmeRix
                 {
                     if (ColumnName == DataColumnNames.ErrorListFavIcon)
                     {
-                        object itemArray = CurRow.Row.ItemArray[TableIndexes.FavIcon];
-                        if (itemArray != System.DBNull.Value)
+                        object favIcon = CurRow.Row.ItemArray[TableIndexes.FavIcon];
+                        if (favIcon != System.DBNull.Value)
                         {
-                            bool IsFavoritte = (bool)itemArray;
+                            bool IsFavoritte = (bool)favIcon;
                             if (IsFavoritte) Img = Resources.favicon_header;
                             else Img = Resources.favicon_empty;
                         }
