@@ -98,7 +98,7 @@ namespace BelraVex.ObmeRix {
 				SourceGrid.DataGrid grid = DynamicErrorList.Instance.EVBENORErrorList;
 
 				//Store old search state
-				bool OldCaseSuccessState = view.Table.CaseSensitive;
+				bool OldCaseSensitive = view.Table.CaseSensitive;
 				// Case sensitivity is only forced on, never off, so with Match case unchecked the
 				// table's own setting still applies.
 				if (checkBox_MatchCase.Checked) {
@@ -106,26 +106,26 @@ namespace BelraVex.ObmeRix {
 				}
 
 				//Get the index of selected elements
-				object[] CurrentSelectedIndexes = grid.SelectedDataRows;
+				object[] CurrentSelectedRows = grid.SelectedDataRows;
 				List<int> IndexesToSelect = new List<int>();
-				DataRowView FirstSelectedElement = null;
-				foreach (DataRowView dataRowView in CurrentSelectedIndexes) {
+				DataRowView StartingRow = null;
+				foreach (DataRowView dataRowView in CurrentSelectedRows) {
 					IndexesToSelect.Add(grid.Rows.DataSourceRowToIndex(dataRowView) + 1);
 				}
 
 				//Store the starting point
-				if (CurrentSelectedIndexes != null && CurrentSelectedIndexes.Length > 0) {
+				if (CurrentSelectedRows != null && CurrentSelectedRows.Length > 0) {
 					// The search starts from the last entry of the current selection.
-					FirstSelectedElement = CurrentSelectedIndexes[CurrentSelectedIndexes.Length - 1] as DataRowView;
+					StartingRow = CurrentSelectedRows[CurrentSelectedRows.Length - 1] as DataRowView;
 				}
-				if (FirstSelectedElement == null) {
+				if (StartingRow == null) {
 					// With nothing selected, the search starts from the data row at grid index 1.
-					FirstSelectedElement = (DataRowView)grid.Rows.IndexToDataSourceRow(1);
+					StartingRow = (DataRowView)grid.Rows.IndexToDataSourceRow(1);
 				}
 
 				//Select the search direction
-				bool CheckboxValue = checkBox_Up.Checked;
-				int CurrentIndex = grid.Rows.DataSourceRowToIndex(FirstSelectedElement);
+				bool SearchUp = checkBox_Up.Checked;
+				int CurrentIndex = grid.Rows.DataSourceRowToIndex(StartingRow);
 
 				//Get the string for the RowFilter
 				textToFind = EscapeLikeValue(textToFind);
@@ -145,7 +145,7 @@ namespace BelraVex.ObmeRix {
 
 				//Produce the filter string
 				String OldFilter = view.RowFilter;
-				List<DataRowView> List = new List<DataRowView>();
+				List<DataRowView> Matches = new List<DataRowView>();
 				try {
 					// The search filter is added to the view's existing filter, so only rows the grid
 					// already shows can match.
@@ -155,13 +155,13 @@ namespace BelraVex.ObmeRix {
 					// Matches must be copied out before the filter is restored, because enumerating
 					// the view afterwards yields every row again.
 					foreach (DataRowView search in view) {
-						List.Add(search);
+						Matches.Add(search);
 					}
 				} finally {
 					//Restore filter and case-sensetivity, also when the search failed
 					view.RowFilter = OldFilter;
 					if (checkBox_MatchCase.Checked) {
-						view.Table.CaseSensitive = OldCaseSuccessState;
+						view.Table.CaseSensitive = OldCaseSensitive;
 					}
 				}
 
@@ -170,13 +170,13 @@ namespace BelraVex.ObmeRix {
 					grid.Selection.SelectRow(Index, true);
 				}
 
-				if (List.Count == 0)
+				if (Matches.Count == 0)
 					return false;
 
 				//Finding next side
-				if (!CheckboxValue) {
+				if (!SearchUp) {
 					//Search down
-					foreach (DataRowView SeekerDataRowView in List) {
+					foreach (DataRowView SeekerDataRowView in Matches) {
 						int Index = grid.Rows.DataSourceRowToIndex(SeekerDataRowView);
 						// Strictly greater, so the current row itself is never found again and
 						// repeated Find Next moves forward.
@@ -189,8 +189,8 @@ namespace BelraVex.ObmeRix {
 					}//foreach
 				} else {
 					//Search up
-					List.Reverse();
-					foreach (DataRowView SeekerDataRowView in List) {
+					Matches.Reverse();
+					foreach (DataRowView SeekerDataRowView in Matches) {
 						int Index = grid.Rows.DataSourceRowToIndex(SeekerDataRowView);
 						if (CurrentIndex > Index) {
 							grid.Selection.ResetSelection(true);
@@ -199,7 +199,7 @@ namespace BelraVex.ObmeRix {
 							return true;
 						}//if (CurrentRow < index)
 					}//foreach
-				}//if (!CheckboxValue)
+				}//if (!SearchUp)
 				// On no match in the chosen direction, focus goes back to the starting row.
 				grid.Selection.FocusRow(CurrentIndex + 1);
 				return false;
