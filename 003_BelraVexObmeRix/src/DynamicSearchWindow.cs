@@ -246,8 +246,7 @@ namespace BelraVex.ObmeRix {
 				comboBoxFind.Focus();
 			}//if
 			if (e.KeyCode == Keys.Escape)
-				if (e.KeyCode == Keys.Escape)
-					APIWrapper.HideEVBENORSearchWindow();
+				APIWrapper.HideEVBENORSearchWindow();
 		}//comboBoxFind_KeyDown
 
 		//------------------------------------------------------------------------
@@ -259,8 +258,7 @@ namespace BelraVex.ObmeRix {
 		//------------------------------------------------------------------------
 		private void comboBoxFind_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e) {
 			if (e.KeyCode == Keys.Escape)
-				if (e.KeyCode == Keys.Escape)
-					APIWrapper.HideEVBENORSearchWindow();
+				APIWrapper.HideEVBENORSearchWindow();
 		}//comboBoxFind_PreviewKeyDown
 
 		//------------------------------------------------------------------------
