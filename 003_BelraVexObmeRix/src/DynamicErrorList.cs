@@ -686,7 +686,7 @@ namespace BelraVex.ObmeRix
             for (int i = 0; i < defaults.Length && i < m_Errors_Table.Columns.Count; i++)
             {
                 if (row.IsNull(i))
-                    row[i] = i == TableIndexes.Order ? (object)m_NextOrder++ : defaults[i];
+                    row[i] = i == TableIndexes.Order ? m_NextOrder++ : defaults[i];
             }
         }
 

@@ -89,7 +89,7 @@ namespace BelraVex.ObmeRix
         {
             get
             {
-                return (IWin32Window)this.control;
+                return this.control;
             }
         }
         public override void OnToolWindowCreated()

@@ -32,7 +32,7 @@ namespace BelraVex.ObmeRix {
 		//------------------------------------------------------------------------
 		override public IWin32Window Window {
 			get {
-				return (IWin32Window)control;
+				return control;
 			}//get
 		}//Window
 

@@ -82,7 +82,7 @@ namespace BelraVex.ObmeRix
                     string pane = Utility.GetAppName();
                     // The pane is named after the application. Using the same fixed guid for
                     // creation and lookup makes GetPane return the pane just created.
-                    ErrorHandler.ThrowOnFailure(outputWindow.CreatePane(ref guid, pane, (int)0, (int)0));
+                    ErrorHandler.ThrowOnFailure(outputWindow.CreatePane(ref guid, pane, 0, 0));
                     ErrorHandler.ThrowOnFailure(outputWindow.GetPane(ref guid, out outputWindowPane));
                 }
                 return outputWindowPane;
