@@ -74,7 +74,7 @@ namespace BelraVex.ObmeRix
                     IVsUIShell shell = this.GetService(typeof(SVsUIShell)) as IVsUIShell;
                     Guid OutputWindowGuid = new Guid(Microsoft.VisualStudio.Shell.Interop.ToolWindowGuids80.Outputwindow);
                     IVsWindowFrame frame = null;
-                    ErrorHandler.ThrowOnFailure(shell.FindToolWindow(0x00080000, ref OutputWindowGuid, out frame));
+                    ErrorHandler.ThrowOnFailure(shell.FindToolWindow((uint)__VSFINDTOOLWIN.FTW_fForceCreate, ref OutputWindowGuid, out frame));
                     
                     IVsOutputWindow outputWindow = this.GetService(typeof(SVsOutputWindow)) as IVsOutputWindow;
                     Guid guid = new Guid("{4A6F1229-02E5-4a56-97F6-C618FF626190}");
