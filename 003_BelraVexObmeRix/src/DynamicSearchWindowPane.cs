@@ -50,10 +50,10 @@ namespace BelraVex.ObmeRix {
 
 			// The same WindowStatus is set as the frame's view helper and handed to the control,
 			// so its StatusChange events repaint the panel.
-			WindowStatus y = new WindowStatus(this.searchWindowPane);
+			WindowStatus windowStatus = new WindowStatus(this.searchWindowPane);
 			ErrorHandler.ThrowOnFailure(((IVsWindowFrame)this.Frame).SetProperty(
-				(int)__VSFPROPID.VSFPROPID_ViewHelper, y));
-			control.CurrentState = y;
+				(int)__VSFPROPID.VSFPROPID_ViewHelper, windowStatus));
+			control.CurrentState = windowStatus;
 		}//OnToolWindowCreated
 
 		//------------------------------------------------------------------------
