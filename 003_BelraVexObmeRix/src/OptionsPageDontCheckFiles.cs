@@ -34,7 +34,7 @@ namespace BelraVex.ObmeRix
                 {
                     List<string> OnlyValidNameMask = new List<string>();
                     bool PathMaskAreCleared = false;
-                    bool WildcardKeys = false;
+                    bool WildcardMessageWasShown = false;
                     // Each message is shown at most once per assignment.
                     for (int i = 0; i <= value.Length - 1; i++)
                     {
@@ -50,9 +50,9 @@ namespace BelraVex.ObmeRix
                         }
                         if (false == Utility.IsMaskPatternSupported(Name))
                         {
-                            if (false == WildcardKeys)
+                            if (false == WildcardMessageWasShown)
                                 Utility.InformationMessage(Resources.WildcardNotSupported);
-                            WildcardKeys = true;
+                            WildcardMessageWasShown = true;
                             continue;
                         }
                         OnlyValidNameMask.Add(Name);
@@ -87,7 +87,7 @@ namespace BelraVex.ObmeRix
                 try
                 {
                     List<string> ValidPathMask = new List<string>();
-                    bool DirectoryKeySkipped = false;
+                    bool WildcardMessageWasShown = false;
                     for (int i = 0; i<=value.Length-1; i++)
                     {
                         string DirPath = value[i];
@@ -96,9 +96,9 @@ namespace BelraVex.ObmeRix
 
                         if (false == Utility.IsMaskPatternSupported(DirPath))
                         {
-                            if (false == DirectoryKeySkipped)
+                            if (false == WildcardMessageWasShown)
                                 Utility.InformationMessage(Resources.WildcardNotSupported);
-                            DirectoryKeySkipped = true;
+                            WildcardMessageWasShown = true;
                             continue;
                         }
                         ValidPathMask.Add(DirPath);
@@ -122,14 +122,14 @@ namespace BelraVex.ObmeRix
 
         /// <summary>
         /// Applies the setter filters to the stored lists, which also covers masks that arrived by
-        /// import or from defaults, then saves. WildcardKeys is shared, so the wildcard message
-        /// appears once across both lists.
+        /// import or from defaults, then saves. WildcardMessageWasShown is shared, so the wildcard
+        /// message appears once across both lists.
         /// </summary>
         private void CheckFileMaskCorrectness()
         {
             List<string> OnlyValidNameMask = new List<string>();
             bool PathMaskAreCleared = false;
-            bool WildcardKeys = false;
+            bool WildcardMessageWasShown = false;
             foreach (string NamePattern in SettingsManager.Instance.Settings.FileMasks)
             {
                 // Unlike the setter, empty entries are dropped here silently, before GetFileName.
@@ -146,9 +146,9 @@ namespace BelraVex.ObmeRix
                     
                 if (false == Utility.IsMaskPatternSupported(Name))
                 {
-                    if (false == WildcardKeys)
+                    if (false == WildcardMessageWasShown)
                         Utility.InformationMessage(Resources.WildcardNotSupported);
-                    WildcardKeys = true;
+                    WildcardMessageWasShown = true;
                     continue;
                 }
 
@@ -164,9 +164,9 @@ namespace BelraVex.ObmeRix
 
                 if (false == Utility.IsMaskPatternSupported(DirPath))
                 {
-                    if (false == WildcardKeys)
+                    if (false == WildcardMessageWasShown)
                         Utility.InformationMessage(Resources.WildcardNotSupported);
-                    WildcardKeys = true;
+                    WildcardMessageWasShown = true;
                     continue;
                 }
 
