@@ -35,9 +35,9 @@ namespace BelraVex.ObmeRix
         {
             name = name.ToUpper();
 
-            bool f = FindInSafeTypes(types, name);
+            bool found = FindInSafeTypes(types, name);
 
-            if (f == true)
+            if (found == true)
             {
                 if (enable == true)
                 {
