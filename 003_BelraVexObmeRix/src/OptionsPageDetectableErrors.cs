@@ -160,8 +160,7 @@ namespace BelraVex.ObmeRix
 		/// </summary>
 		private static bool FindInExcludeErrors(string errors, string code)
 		{
-			bool bCode = errors.Contains(code.ToUpper() + " ");
-			return bCode;
+			return errors.Contains(code.ToUpper() + " ");
 		}
 
 		/// <summary>

@@ -74,8 +74,7 @@ namespace BelraVex.ObmeRix
         {
             // The trailing space is part of the key, and the name is upper-cased to match what
             // ChangeInTypes stores.
-            bool result = types.Contains(name.ToUpper()+" ");
-            return result;
+            return types.Contains(name.ToUpper()+" ");
         }
 
         private bool FindInTypes(string name)

@@ -1321,10 +1321,9 @@ namespace BelraVex.ObmeRix
     //------------------------
     bool IsDirectoryMask(string fileMask)
     {
-      bool result = fileMask.Contains("\\") ||
-                    fileMask.Contains("/") ||
-                    fileMask.Contains(":");
-      return result;
+      return fileMask.Contains("\\") ||
+             fileMask.Contains("/") ||
+             fileMask.Contains(":");
     }
 
     string GenerateCfgNameForCpp(object projectItem)
@@ -1362,9 +1361,7 @@ namespace BelraVex.ObmeRix
 
       string FullTempFileName = currDir + FileName;
 
-      string fileNameToReturn = FullTempFileName + "." + Utility.GetAppName() + ".cfg";
-
-      return fileNameToReturn;
+      return FullTempFileName + "." + Utility.GetAppName() + ".cfg";
     }
 
     string GenerateCmdFilename(object projectItem)
