@@ -67,7 +67,6 @@ namespace BelraVex.ObmeRix {
 						ref outputWindowGuid, out windowFrame));
 					IVsOutputWindow outputWindow = (IVsOutputWindow)this.GetService(typeof(SVsOutputWindow));
 					Guid searchWindowGuid = new Guid("{F60308FD-BEFB-4af2-A257-E36D7889177C}");
-					ObmeRix package = (ObmeRix)this.Package;
 					string name = "EVBENOR Search Window";
 					// The two zeros create the pane hidden and stop it from being cleared with the
 					// solution.

@@ -78,7 +78,6 @@ namespace BelraVex.ObmeRix
                     
                     IVsOutputWindow outputWindow = this.GetService(typeof(SVsOutputWindow)) as IVsOutputWindow;
                     Guid guid = new Guid("{4A6F1229-02E5-4a56-97F6-C618FF626190}");
-                    ObmeRix package = (ObmeRix)Package;
                     string pane = Utility.GetAppName();
                     // The pane is named after the application. Using the same fixed guid for
                     // creation and lookup makes GetPane return the pane just created.
