@@ -61,10 +61,10 @@ namespace BelraVex.ObmeRix {
 			get {
 				if (SearchWindowPane == null) {
 					IVsUIShell uiShell = (IVsUIShell)this.GetService(typeof(SVsUIShell));
-					Guid outputWindowGuid = new Guid("{CF2DDC32-8CAD-11D2-9302-005345000000}");
+					Guid findReplaceWindowGuid = new Guid("{CF2DDC32-8CAD-11D2-9302-005345000000}");
 					IVsWindowFrame windowFrame = null;
 					ErrorHandler.ThrowOnFailure(uiShell.FindToolWindow((uint)__VSFINDTOOLWIN.FTW_fForceCreate,
-						ref outputWindowGuid, out windowFrame));
+						ref findReplaceWindowGuid, out windowFrame));
 					IVsOutputWindow outputWindow = (IVsOutputWindow)this.GetService(typeof(SVsOutputWindow));
 					Guid searchWindowGuid = new Guid("{F60308FD-BEFB-4af2-A257-E36D7889177C}");
 					string name = "EVBENOR Search Window";
