@@ -7,7 +7,7 @@ using Microsoft.VisualStudio.VCProjectEngine;
 namespace BelraVex.ObmeRix
 {
 	/// <summary>
-	/// The IDE layer the shared engine calls, Visual Studio flavour (002 holds the RAD Studio one,
+	/// The IDE layer the shared engine calls, Visual Studio flavour (the RAD Studio plug-in holds its own,
 	/// with the same members). A "project item object" is an EnvDTE.ProjectItem here; the members
 	/// that take one return null for anything else, as the RAD Studio ones do.
 	/// </summary>

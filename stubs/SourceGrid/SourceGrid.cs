@@ -933,7 +933,7 @@ namespace SourceGrid.Cells.Controllers
     }
 }
 
-// The RAD Studio plug-in (002 PVSBDSWizard.cs) imports this namespace but uses none of its types;
+// The RAD Studio plug-in (BelraVex.ObmeRix.BDS PVSBDSWizard.cs) imports this namespace but uses none of its types;
 // a namespace exists in an assembly only through a type in it.
 namespace SourceGrid.Cells.Editors
 {
