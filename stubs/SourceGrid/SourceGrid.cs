@@ -1,6 +1,6 @@
 // Stand-in for SourceGrid, the third-party grid control library the error list of the Visual
 // Studio package is built on. SourceGrid is not served by NuGet, so this small library supplies
-// only the types and members the package calls (003 NewGridViewDataModel.cs, DynamicSearchWindow.cs,
+// only the types and members the package calls (BelraVex.ObmeRix NewGridViewDataModel.cs, DynamicSearchWindow.cs,
 // ProcessingEngine.cs, DynamicErrorList.cs), written from those callers on top of WinForms'
 // DataGridView:
 //  - SourceGrid.DataGrid shows a System.Data.DataView. Grid row 0 is the header row and data rows
