@@ -69,9 +69,7 @@ namespace BelraVex.ObmeRix
             // Matching "NAME " rather than NAME alone keeps a name from matching only a prefix of
             // a longer entry. A longer entry ending in the name, such as "XQT ", would still
             // match.
-            bool find = types.Contains(name.ToUpper() + " ");
-
-            return find;
+            return types.Contains(name.ToUpper() + " ");
         }
 
         /// <summary>
@@ -79,9 +77,7 @@ namespace BelraVex.ObmeRix
         /// </summary>
         bool FindInTypes(string name)
         {
-            bool find = FindInSafeTypes(SettingsManager.Instance.Settings.SafeTypes, name);
-
-            return !find;
+            return !FindInSafeTypes(SettingsManager.Instance.Settings.SafeTypes, name);
         }
 
 
