@@ -11,20 +11,20 @@ namespace BelraVex.ObmeRix
 		/// </summary>
 		static int[] Commands = new int[]
 		{
-		0x101,
-		0x102,
-		0x103,
-		0x136,
-		0x104,
-		0x109,
-		0x133,
-		0x129,
-		0x134,
-		0x135,
-		0x105,
-		0x106,
-		0x107,
-		0x108,
+		PkgCmdIDList.cmdidCheckCurrentFile,
+		PkgCmdIDList.cmdidCheckCurrentProject,
+		PkgCmdIDList.cmdidCheckSolution,
+		PkgCmdIDList.cmdidCheckSelectedItems,
+		PkgCmdIDList.cmdidOptions,
+		PkgCmdIDList.cmdidRegister,
+		PkgCmdIDList.cmdidDefaults,
+		PkgCmdIDList.cmdidErrorsDefaults,
+		PkgCmdIDList.cmdidSaveConfig,
+		PkgCmdIDList.cmdidLoadConfig,
+		PkgCmdIDList.cmdidLoadLog,
+		PkgCmdIDList.cmdidSaveLog,
+		PkgCmdIDList.cmdidSaveCurrentLog,
+		PkgCmdIDList.cmdidIncrementalToggle,
 		};
 		
 		public static void EnableCommands(bool enabled)

@@ -318,7 +318,7 @@ namespace BelraVex.ObmeRix
 
 		private void EnableIncrementalAnalysis(object sender, EventArgs e)
 		{
-			System.ComponentModel.Design.CommandID commandId = new System.ComponentModel.Design.CommandID(GuidList.guidObmeRixCmdSet, 264);
+			System.ComponentModel.Design.CommandID commandId = new System.ComponentModel.Design.CommandID(GuidList.guidObmeRixCmdSet, PkgCmdIDList.cmdidIncrementalToggle);
 			MenuCommand M = MCS.FindCommand(commandId);
 
 			if (M != null)
@@ -333,7 +333,7 @@ namespace BelraVex.ObmeRix
 
 		private void SetIncrementalTempSwitch(object sender, EventArgs e)
 		{
-			System.ComponentModel.Design.CommandID commandId = new System.ComponentModel.Design.CommandID(GuidList.guidObmeRixCmdSet, 272);
+			System.ComponentModel.Design.CommandID commandId = new System.ComponentModel.Design.CommandID(GuidList.guidObmeRixCmdSet, PkgCmdIDList.cmdidIncrementalTempSwitch);
 			MenuCommand M = MCS.FindCommand(commandId);
 
 			if (M != null)
