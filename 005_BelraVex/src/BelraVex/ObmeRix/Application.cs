@@ -4121,12 +4121,12 @@ namespace BelraVex.ObmeRix
 		//Installed version
 		public static Version GetCurrentVersion ()
 		{
-			return new Version ("4.55.6930.1");
+			return new Version (VersionInfo.Current);
 		}
 
 		public static Version GetShortCurrentVersion ()
 		{
-			return new Version ("4.55");
+			return new Version (VersionInfo.ShortCurrent);
 		}
 
 		//XML Serializer

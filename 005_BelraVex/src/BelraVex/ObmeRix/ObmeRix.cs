@@ -44,7 +44,7 @@ namespace BelraVex.ObmeRix
 	[InstalledProductRegistration(
 		"#110",
 		"#112",
-		"4.55.6930.1",
+		VersionInfo.Current,
 		IconResourceID = 400)]
 	// In order be loaded inside Visual Studio in a machine that has not the VS SDK
 	// installed, package needs to have a valid load key (it can be requested at
@@ -446,7 +446,7 @@ namespace BelraVex.ObmeRix
 		// Keep this equal to the version given in InstalledProductRegistration.
 		public int ProductID(out string pbstrPID)
 		{
-			pbstrPID = "4.55.6930.1";
+			pbstrPID = VersionInfo.Current;
 
 			return 0;//VSConstants.S_OK;
 		}

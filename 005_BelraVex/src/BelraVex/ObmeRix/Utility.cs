@@ -69,7 +69,7 @@ namespace BelraVex.ObmeRix
       String strEndl = String.Empty + System.Environment.NewLine + System.Environment.NewLine;
       String msg = String.Empty;
 
-      msg += "EVBENOR-Studio Version: 4.55.6930.1" + strEndl;
+      msg += "EVBENOR-Studio Version: " + VersionInfo.Current + strEndl;
       msg += "Visual Studio Version: " + ObmeRix.DTE.Version + " " + ObmeRix.DTE.Edition + strEndl;
 
       System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo(ObmeRix.DTE.LocaleID);
