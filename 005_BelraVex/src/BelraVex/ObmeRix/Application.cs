@@ -1615,7 +1615,7 @@ namespace BelraVex.ObmeRix
 				return false;
 			}
 
-			if (vcfile.FileType != 0) {
+			if (vcfile.FileType != eFileType.eFileTypeCppCode) {
 				return false;
 			}
 
@@ -2719,7 +2719,7 @@ namespace BelraVex.ObmeRix
 
 			uint timeout = SettingsManager.Instance.Settings.AnalysisTimeout;
 			// The setting value 999999 is written as timeout=0.
-			if (timeout == 999999) {
+			if (timeout == (uint) AnalysisTimeout.No_timeout) {
 				timeout = 0;
 			}
 

@@ -77,7 +77,7 @@ namespace BelraVex.ObmeRix
                 if (SearchWindowPane == null)
                 {
                     IVsUIShell ShellService = (IVsUIShell)this.GetService(typeof(SVsUIShell));
-                    Guid SearchWindowGuid = new Guid("{CF2DDC32-8CAD-11D2-9302-005345000000}");
+                    Guid SearchWindowGuid = new Guid(GuidList.guidSearchWindowFrame);
                     IVsWindowFrame frame = null;
                     ErrorHandler.ThrowOnFailure(ShellService.FindToolWindow((uint)__VSFINDTOOLWIN.FTW_fFrameOnly, ref SearchWindowGuid, out frame));
 
