@@ -53,7 +53,7 @@ namespace BelraVex.ObmeRix
 		/// Leaves one processor for the rest of the system, and Math.Max keeps at least one thread:
 		/// 1 processor gives 1 thread, 8 give 7.
 		/// </summary>
-		public int ThreadCount = Math.Max(1, (int)Environment.ProcessorCount - 1);
+		public int ThreadCount = Math.Max(1, Environment.ProcessorCount - 1);
 
 		public bool CheckForNewVersions = true;
 		public PreprocessorEnum Preprocessor = PreprocessorEnum.VisualCPPAfterClang;
