@@ -1350,8 +1350,7 @@ namespace BelraVex.ObmeRix
 				return null;
 			}
 
-			ProjectItem projectItem = item.ProjectItem;
-			return projectItem;
+			return item.ProjectItem;
 		}
 
 		private uint GetItemId (object pvar)
@@ -1472,7 +1471,6 @@ namespace BelraVex.ObmeRix
 			IVsSolution vssolution = ObmeRix._IVsSolution;
 
 			if (vssolution != null) {
-				Guid rguidprojectid = Guid.Empty;
 				IEnumHierarchies ienumhierarchies;
 				// True as soon as one loaded project of this type is found. The solution,
 				// selection, project and file commands then refuse to run.
@@ -1505,7 +1503,6 @@ namespace BelraVex.ObmeRix
 			IVsSolution vssolution = ObmeRix._IVsSolution;
 
 			if (vssolution != null) {
-				Guid rguidprojectid = Guid.Empty;
 				IEnumHierarchies ienumhierarchies;
 				// Only loaded projects of the Visual C++ kind are enumerated. The project dialog's
 				// stop request is checked between projects. A stop or an exception returns false,
@@ -1557,9 +1554,7 @@ namespace BelraVex.ObmeRix
 			var solutionContexts = bld.ActiveConfiguration.SolutionContexts;
 
 			try {
-				bool b = solutionContexts.Item (project.UniqueName).ShouldBuild;
-
-				return !b;
+				return !solutionContexts.Item (project.UniqueName).ShouldBuild;
 			} catch (Exception) {
 				LogMessageFromExtension (string.Empty, Resources.BuildConfigurationIssue, project.Name);
 				return true;
@@ -1935,14 +1930,12 @@ namespace BelraVex.ObmeRix
 
 		private bool IsDirectoryMask (string fileMask)
 		{
-			bool result = (fileMask.Contains ("\\") || fileMask.Contains ("/") || fileMask.Contains (":"));
-			return result;
+			return fileMask.Contains ("\\") || fileMask.Contains ("/") || fileMask.Contains (":");
 		}
 
 		public static bool IsMask (string fileMask)
 		{
-			bool result = (fileMask.Contains ("*") || fileMask.Contains ("?"));
-			return result;
+			return fileMask.Contains ("*") || fileMask.Contains ("?");
 		}
 
 		public string NormalizePath (string Fullpath)
@@ -2047,9 +2040,7 @@ namespace BelraVex.ObmeRix
 
 		public string GetSourceFilename (ProjectItem projectItem)
 		{
-			string sourceFilename = projectItem.get_FileNames (1);
-
-			return sourceFilename;
+			return projectItem.get_FileNames (1);
 		}
 
 		private ThreadTask PrepareThreadTask (ProjectItem projectItem, int ProjectItemIndex, PreprocessorEnum preprocessor)
@@ -2190,8 +2181,7 @@ namespace BelraVex.ObmeRix
 				} catch (Exception) {
 				}
 
-				string fnm = string.Empty;
-				ProcessAnalyzerOutput (fnm, ProjectName, task.strStandardError, task.strStandardOutput, false);
+				ProcessAnalyzerOutput (string.Empty, ProjectName, task.strStandardError, task.strStandardOutput, false);
 			}
 			// The databases are deleted: the next run starts new ones and finishes only its own.
 			AnalyzerDBFiles.Clear ();
@@ -2990,8 +2980,7 @@ namespace BelraVex.ObmeRix
 				env_var = "x64"; //ObmeRix x64
 			}
 
-			string ObmeRixExePath1 = GetModuleDirectory () + Path.DirectorySeparatorChar + env_var + Path.DirectorySeparatorChar + "EVBENOR-Studio.exe";
-			return ObmeRixExePath1;
+			return GetModuleDirectory () + Path.DirectorySeparatorChar + env_var + Path.DirectorySeparatorChar + "EVBENOR-Studio.exe";
 		}
 
 		public void ChangeCurrentProcessesList (bool AddToList, int PID, bool MassacreAll)
@@ -3141,8 +3130,7 @@ namespace BelraVex.ObmeRix
 			try {
 				EnvDTE.ConfigurationManager projMgr = projectItem.ContainingProject.ConfigurationManager;
 				Configuration conf = projMgr.ActiveConfiguration;
-				string currentBuild = conf.ConfigurationName;
-				return currentBuild;
+				return conf.ConfigurationName;
 			} catch (System.ArgumentException) {
 				LogInvalidConfigurationException (projectItem.Name);
 				return string.Empty;
@@ -3164,7 +3152,6 @@ namespace BelraVex.ObmeRix
 
 		private string GetProject (ProjectItem projectItem)
 		{
-			string Result = string.Empty;
 			if (projectItem == null) {
 				return string.Empty;
 			}
@@ -3173,8 +3160,7 @@ namespace BelraVex.ObmeRix
 				return string.Empty;
 			}
 
-			Result = projectItem.ContainingProject.Name;
-			return Result;
+			return projectItem.ContainingProject.Name;
 		}
 
 		private string GetSolution ()
@@ -3827,8 +3813,7 @@ namespace BelraVex.ObmeRix
 
 		public string TrimFileName (string fileName)
 		{
-			string Result = fileName.Trim ('\"', ' ');
-			return Result;
+			return fileName.Trim ('\"', ' ');
 		}
 
 		private EnvDTE.Document FileAlreadyOpenInIDE (string fileName)
@@ -3883,8 +3868,7 @@ namespace BelraVex.ObmeRix
 					suffix = suffix.Replace (falseAlarmComment, string.Empty);
 				}
 
-				string buffered = prefix + suffix;
-				return buffered;
+				return prefix + suffix;
 			} else if (cmd == ProcessLineCommand.Insert) {
 				if (suffix.Contains (falseAlarmComment)) {
 					return line;
@@ -3934,11 +3918,10 @@ namespace BelraVex.ObmeRix
 			string LineWithComment = Line + " //TODO: " + ei.ErrorCode + versionString + ei.Message;
 
 			//Delete old line
-			string TempLine = LineWithComment;
 			ep.Delete (ep1);
 			//Insert new
-			ep.Insert (TempLine);
-			return TempLine;
+			ep.Insert (LineWithComment);
+			return LineWithComment;
 		}
 
 		private bool EditFileWithoutIDE (ErrorInfo ei, ProcessLineCommand cmd)
@@ -3982,11 +3965,9 @@ namespace BelraVex.ObmeRix
 
 				fileLines [ei.LineNumber - 1] = ProcessLine (fileLines [ei.LineNumber - 1], ei, cmd);
 
-				string file = Filename;
-
 				//Write the file
 
-				using (StreamWriter sw1 = new StreamWriter (file, false, Encoding.Default)) {
+				using (StreamWriter sw1 = new StreamWriter (Filename, false, Encoding.Default)) {
 					foreach (string str in fileLines) {
 						sw1.WriteLine (str);
 					}
@@ -4193,9 +4174,7 @@ namespace BelraVex.ObmeRix
 				return CurrentVersion;
 			}
 
-			string strver = AppUpdateInfo.Version;
-			CurrentVersion = new Version (strver);
-			return CurrentVersion;
+			return new Version (AppUpdateInfo.Version);
 		}
 
 		//true if license has expired

@@ -411,10 +411,9 @@ namespace BelraVex.ObmeRix
                 // newline.
                 string formatString = "{0}({1}): {2} {3}: {4}" + Environment.NewLine;
                 // In trial mode the line number is replaced by the TrialLineNumber text.
-                string resultString = string.Format(formatString, errorInfo.FileName,
+                return string.Format(formatString, errorInfo.FileName,
                     (errorInfo.TrialMode ? Resources.TrialLineNumber : errorInfo.LineNumber.ToString()),
                     errorInfo.ErrorType, errorInfo.ErrorCode, errorInfo.Message);
-                return resultString;
             }
             else
             {

@@ -83,7 +83,6 @@ namespace BelraVex.ObmeRix
 
                     IVsOutputWindow outputWindow = (IVsOutputWindow)this.GetService(typeof(SVsOutputWindow));
                     Guid generalPaneGuid = new Guid("{F60308FD-BEFB-4af2-A257-E36D7889177C}");
-                    ObmeRix dte = (ObmeRix)this.Package;
 
                     string paneName = "EVBENOR Search Window";
                     // The two zeros create the pane hidden at first and not cleared when the

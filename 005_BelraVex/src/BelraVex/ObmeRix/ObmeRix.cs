@@ -163,8 +163,7 @@ namespace BelraVex.ObmeRix
 		// be set.
 		public static IVsSolution _IVsSolution {
 			get {
-				IVsSolution solutionService = (IVsSolution)Package.GetService(typeof(SVsSolution));
-				return solutionService;
+				return (IVsSolution)Package.GetService(typeof(SVsSolution));
 			}
 		}
 

@@ -72,8 +72,7 @@ namespace BelraVex.ObmeRix
         private bool FindInSafeTypes(string types, string name)
         {
             // Analyzer will work as with unsafe classname is class name isn't in safe list
-            bool exist = types.Contains(name.ToUpper() + " ");
-            return exist;
+            return types.Contains(name.ToUpper() + " ");
         }
         /// <summary>
         /// Inverted: returns true when the name is absent from the safe list, which the check boxes

@@ -12,8 +12,7 @@ namespace BelraVex.ObmeRix
 
     public static String GetAppName()
     {
-      String strAppName = "EVBENOR-Studio";
-      return strAppName;
+      return "EVBENOR-Studio";
     }    
 
     public static void WarningMessage(String msg)
