@@ -42,8 +42,8 @@ namespace BelraVex.ObmeRix
                     return Resources.ToolTip_FavICon;
                 }
 
-                bool flag = (bool)row.Row.ItemArray[TableIndexes.FavIcon];
-                if (!flag)
+                bool isFavorite = (bool)row.Row.ItemArray[TableIndexes.FavIcon];
+                if (!isFavorite)
                 {
                     return Resources.ToolTip_FavICon;
                 }
@@ -59,11 +59,11 @@ namespace BelraVex.ObmeRix
                 // Shows the full path from the File column. A File value equal to the row's Order
                 // number as text, e.g. Order 17 and File "17", is shown as the TrialPointsSpent
                 // message instead.
-                string CodeString = (string)row.Row.ItemArray[TableIndexes.File];
-                if (CodeString == ((int)row.Row.ItemArray[TableIndexes.Order]).ToString())
-                    CodeString = Resources.TrialPointsSpent;
+                string filePath = (string)row.Row.ItemArray[TableIndexes.File];
+                if (filePath == ((int)row.Row.ItemArray[TableIndexes.Order]).ToString())
+                    filePath = Resources.TrialPointsSpent;
 
-                return CodeString;
+                return filePath;
             }
 
             // "error code" column
@@ -77,8 +77,8 @@ namespace BelraVex.ObmeRix
                 DataRowView row = (DataRowView)grid.Rows.IndexToDataSourceRow(cellContext.Position.Row);
                 // No DBNull check is made here, so this cell must hold a bool for the cast to
                 // succeed. Unmarked rows fall through to an empty tooltip.
-                bool flag = (bool)row.Row.ItemArray[TableIndexes.FalseAlarm];
-                if (flag)
+                bool isFalseAlarm = (bool)row.Row.ItemArray[TableIndexes.FalseAlarm];
+                if (isFalseAlarm)
                     return Resources.ToolTip_FalseAlarm;
             }
 
@@ -123,8 +123,8 @@ namespace BelraVex.ObmeRix
                     {
                         if (dataRow.Row.ItemArray[TableIndexes.FavIcon] != DBNull.Value)
                         {
-                            bool flag = (bool)dataRow.Row.ItemArray[TableIndexes.FavIcon];
-                            if (flag)
+                            bool isFavorite = (bool)dataRow.Row.ItemArray[TableIndexes.FavIcon];
+                            if (isFavorite)
                                 image = Resources.favicon;
                             else
                                 image = Resources.favicon_empty;
@@ -137,11 +137,11 @@ namespace BelraVex.ObmeRix
                     {
                         // The Level column is typed uint in the table. Unboxing must use exactly
                         // uint, because a cast to int would throw.
-                        uint i = (uint)dataRow.Row.ItemArray[TableIndexes.Level];
+                        uint level = (uint)dataRow.Row.ItemArray[TableIndexes.Level];
 
                         // Level 0 and any value above 3 get the error icon. Levels 1 to 3 get the
                         // three warning icons, the same range IsWarning uses.
-                        switch (i)
+                        switch (level)
                         {
                             case 0:
                             default:
@@ -157,9 +157,9 @@ namespace BelraVex.ObmeRix
 
                     if (ColumnName == DataColumnNames.ErrorListFalseAlarm)
                     {
-                        bool flag = (bool)dataRow.Row.ItemArray[TableIndexes.FalseAlarm];
+                        bool isFalseAlarm = (bool)dataRow.Row.ItemArray[TableIndexes.FalseAlarm];
                         // An unmarked row keeps image null, so the cell stays blank.
-                        if (flag)
+                        if (isFalseAlarm)
                             image = Resources.Icon_FACheck;
                     }
                 }               
@@ -182,9 +182,9 @@ namespace BelraVex.ObmeRix
     {
         protected override void OnRenderButtonBackground(ToolStripItemRenderEventArgs e)
         {
-            ToolStripButton b = e.Item as ToolStripButton;
+            ToolStripButton button = e.Item as ToolStripButton;
 
-            if (b != null  && b.Checked)
+            if (button != null  && button.Checked)
             {
                 Point point = new Point(0, 0);
                 // One pixel is taken off each side because DrawRectangle draws its outline one
@@ -206,10 +206,10 @@ namespace BelraVex.ObmeRix
 
         protected override void OnRenderDropDownButtonBackground(ToolStripItemRenderEventArgs e)
         {
-            ToolStripDropDownButton b = e.Item as ToolStripDropDownButton;
+            ToolStripDropDownButton button = e.Item as ToolStripDropDownButton;
             // Every drop-down button is highlighted while QuickFilterEnabled is true, not just
             // one. This reads the error list pane's control, so that pane must already exist.
-            if (b != null && ObmeRix.EVBENORErrorList_pane.control.QuickFilterEnabled)
+            if (button != null && ObmeRix.EVBENORErrorList_pane.control.QuickFilterEnabled)
             {
                 Point point = new Point(0, 0);
                 Size size = new Size(e.Item.Size.Width - 1, e.Item.Size.Height - 1);
