@@ -32,11 +32,11 @@ namespace BelraVex.ObmeRix
 			foreach (int id in Commands)
 			{
 				CommandID commandId = new CommandID(GuidList.guidObmeRixCmdSet, id);
-				MenuCommand M = ObmeRix.MCS.FindCommand(commandId);
+				MenuCommand command = ObmeRix.MCS.FindCommand(commandId);
 				// An ID with no registered command is skipped.
-				if (M != null)
+				if (command != null)
 				{
-					M.Enabled = enabled;
+					command.Enabled = enabled;
 				}
 			}
 		}

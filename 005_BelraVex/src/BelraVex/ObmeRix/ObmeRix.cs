@@ -318,34 +318,34 @@ namespace BelraVex.ObmeRix
 		private void EnableIncrementalAnalysis(object sender, EventArgs e)
 		{
 			System.ComponentModel.Design.CommandID commandId = new System.ComponentModel.Design.CommandID(GuidList.guidObmeRixCmdSet, PkgCmdIDList.cmdidIncrementalToggle);
-			MenuCommand M = MCS.FindCommand(commandId);
+			MenuCommand command = MCS.FindCommand(commandId);
 
-			if (M != null)
+			if (command != null)
 			{
-				M.Checked = !M.Checked;
+				command.Checked = !command.Checked;
 			}
 
 			// The check state is the persisted setting and is saved at once.
-			SettingsManager.Instance.Settings.IncrementalAnalysis = M.Checked;
+			SettingsManager.Instance.Settings.IncrementalAnalysis = command.Checked;
 			SettingsManager.Instance.Save(string.Empty);
 		}
 
 		private void SetIncrementalTempSwitch(object sender, EventArgs e)
 		{
 			System.ComponentModel.Design.CommandID commandId = new System.ComponentModel.Design.CommandID(GuidList.guidObmeRixCmdSet, PkgCmdIDList.cmdidIncrementalTempSwitch);
-			MenuCommand M = MCS.FindCommand(commandId);
+			MenuCommand command = MCS.FindCommand(commandId);
 
-			if (M != null)
+			if (command != null)
 			{
-				M.Checked = !M.Checked;
+				command.Checked = !command.Checked;
 			}
 
 			// Checked means incremental analysis is suspended for this session only; the setting
 			// is not saved. Turning it on during an incremental run also asks that run to abort.
-			Application.AllowIncrementalAnalysis = !M.Checked;
+			Application.AllowIncrementalAnalysis = !command.Checked;
 			if(EVBENORErrorList_pane != null)
 			{
-				if ((M.Checked) && (Application.ProcessingStarted.IsRunning) && (StartedAsIncremental))
+				if ((command.Checked) && (Application.ProcessingStarted.IsRunning) && (StartedAsIncremental))
 					EVBENORErrorList_pane.control.TrayAbortFlag = true;
 			}
 		}
