@@ -677,21 +677,21 @@ namespace BelraVex.ObmeRix
 			// string quietly. Any other field count shows the incorrect-parameters message and
 			// returns empty. Example: for "x64|Debug|out.plog", field 3 (the file list) is empty.
 			string trimmed = param.Trim ('"', ' ');
-			string[] Pair = trimmed.Split ('|');
+			string[] fields = trimmed.Split ('|');
 
-			if (Pair == null) {
+			if (fields == null) {
 				return string.Empty;
 			}
 
-			if (Pair.Length == 3 || Pair.Length == 4 || Pair.Length == 5) {
+			if (fields.Length == 3 || fields.Length == 4 || fields.Length == 5) {
 				if (i >= 0 && i < 5) {
-					if (i + 1 > Pair.Length) {
+					if (i + 1 > fields.Length) {
 						return string.Empty;
 					}
 
-					string cfg = Pair [i];
-					cfg = cfg.Trim ();
-					return cfg;
+					string field = fields [i];
+					field = field.Trim ();
+					return field;
 				}
 			}
 
@@ -708,16 +708,16 @@ namespace BelraVex.ObmeRix
 		private string GetConfigurationFromParam (string param)
 		{
 			string trimmed = param.Trim ('"', ' ');
-			string[] Pair = trimmed.Split ('|');
+			string[] fields = trimmed.Split ('|');
 
-			if (Pair == null) {
+			if (fields == null) {
 				return string.Empty;
 			}
 
-			if (Pair.Length == 3 || Pair.Length == 4 || Pair.Length == 5) {
-				string mode = Pair [1];
-				mode = mode.Trim ();
-				return mode;
+			if (fields.Length == 3 || fields.Length == 4 || fields.Length == 5) {
+				string configuration = fields [1];
+				configuration = configuration.Trim ();
+				return configuration;
 			}
 
 			Utility.InformationMessage (Resources.IncorrectParametersForCheckSolution);
