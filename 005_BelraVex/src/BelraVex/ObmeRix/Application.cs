@@ -3273,26 +3273,26 @@ namespace BelraVex.ObmeRix
 
 			// Lines from the first text come before lines from the second in the resulting list.
 			char[] delim = { '\n' };
-			string[] airErrorout = strStandardError.Split (delim);
-			string[] airStdOut = strStandardOutput.Split (delim);
+			string[] stderrs = strStandardError.Split (delim);
+			string[] stdouts = strStandardOutput.Split (delim);
 
 			List<string> lines = new List<string> ();
 
 			//Skip non interesting lines
-			for (int i = 0; i < airErrorout.Length; i++) {
-				string currentS = airErrorout [i];
+			for (int i = 0; i < stderrs.Length; i++) {
+				string stderr = stderrs [i];
 
 				// The file-in-use message is dropped from the first text only.
-				if (currentS.Contains ("The process cannot access the file because it is being used by another process")) {
+				if (stderr.Contains ("The process cannot access the file because it is being used by another process")) {
 					continue;
 				}
 
-				lines.Add (airErrorout [i]);
+				lines.Add (stderrs [i]);
 			}
 
 			//Skip file name
-			for (int i = 0; i < airStdOut.Length; i++) {
-				string line = airStdOut [i];
+			for (int i = 0; i < stdouts.Length; i++) {
+				string line = stdouts [i];
 
 				if (!string.IsNullOrEmpty (fileName)) {
 					FileInfo info = new FileInfo (fileName);
@@ -3307,7 +3307,7 @@ namespace BelraVex.ObmeRix
 
 				// Lines containing " warning D9" are dropped from the second text only.
 				if (!line.Contains (" warning D9")) {
-					lines.Add (airStdOut [i]);
+					lines.Add (stdouts [i]);
 				}
 			}
 
@@ -3509,22 +3509,22 @@ namespace BelraVex.ObmeRix
 			// 500–999 is General, 1000–1499 is VivaMP, 4 is Garsanor, and anything else is
 			// Unknown. int.Parse throws if anything but digits remains, an empty remainder
 			// included.
-			string derivalty = code.TrimStart ('V');
-			int ntmp = int.Parse (derivalty);
+			string digits = code.TrimStart ('V');
+			int number = int.Parse (digits);
 
-			if (ntmp >= 100 && ntmp <= 499) {
+			if (number >= 100 && number <= 499) {
 				return AnalyzerType.Garsanor;
 			}
 
-			if (ntmp >= 500 && ntmp <= 999) {
+			if (number >= 500 && number <= 999) {
 				return AnalyzerType.General;
 			}
 
-			if (ntmp >= 1000 && ntmp <= 1499) {
+			if (number >= 1000 && number <= 1499) {
 				return AnalyzerType.VivaMP;
 			}
 
-			if (ntmp == 4) {
+			if (number == 4) {
 				return AnalyzerType.Garsanor;
 			}
 
@@ -3547,7 +3547,7 @@ namespace BelraVex.ObmeRix
 			// field compares cleanly.
 			msg = msg.TrimEnd ('\r');
 
-			string[] airMsgElements = msg.Split (separators, System.StringSplitOptions.None);
+			string[] msgFields = msg.Split (separators, System.StringSplitOptions.None);
 
 			Result = new ErrorInfo ();
 
@@ -3555,18 +3555,18 @@ namespace BelraVex.ObmeRix
 			// marker, line, file, type, code, text, false-alarm flag ("true"), level, then the
 			// previous, current and next source lines, which are kept only as hashes. int.Parse
 			// and uint.Parse throw on a malformed line number or level.
-			if ((airMsgElements.Length == 12) && (airMsgElements [0] == Resources.ErrorMessagePattern)) {
-				Result.TrialMode = airMsgElements [1] == Resources.TrialMessagePattern;
-				Result.LineNumber = int.Parse (airMsgElements [2]);
-				Result.FileName = airMsgElements [3];
-				Result.ErrorType = airMsgElements [4];
-				Result.ErrorCode = airMsgElements [5];
-				Result.Message = airMsgElements [6];
-				Result.FalseAlarmMark = (airMsgElements [7].Trim () == "true");
-				Result.Level = uint.Parse (airMsgElements [8]);
-				Result.CodePrev = GetHashCodeEVBENOR (airMsgElements [9]);
-				Result.CodeCurrent = GetHashCodeEVBENOR (airMsgElements [10]);
-				Result.CodeNext = GetHashCodeEVBENOR (airMsgElements [11]);
+			if ((msgFields.Length == 12) && (msgFields [0] == Resources.ErrorMessagePattern)) {
+				Result.TrialMode = msgFields [1] == Resources.TrialMessagePattern;
+				Result.LineNumber = int.Parse (msgFields [2]);
+				Result.FileName = msgFields [3];
+				Result.ErrorType = msgFields [4];
+				Result.ErrorCode = msgFields [5];
+				Result.Message = msgFields [6];
+				Result.FalseAlarmMark = (msgFields [7].Trim () == "true");
+				Result.Level = uint.Parse (msgFields [8]);
+				Result.CodePrev = GetHashCodeEVBENOR (msgFields [9]);
+				Result.CodeCurrent = GetHashCodeEVBENOR (msgFields [10]);
+				Result.CodeNext = GetHashCodeEVBENOR (msgFields [11]);
 				Result.AnalyzerType = GetAnalyzerType (Result.ErrorCode);
 			} else {
 				//Separator was not found, let's find out whether it is licensing error or something else
