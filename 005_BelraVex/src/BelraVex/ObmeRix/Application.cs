@@ -1695,13 +1695,13 @@ namespace BelraVex.ObmeRix
 			}
 
 			VCFileConfiguration fileConfig = null;
-			var temp = (IVCCollection) vcfile.FileConfigurations;
+			var fileConfigurations = (IVCCollection) vcfile.FileConfigurations;
 
 			// A pattern missing from the file's configurations is handled below. With exactly one
 			// configuration, that one is used. Otherwise the user is told and null is returned, so
 			// the file is skipped.
 			try {
-				fileConfig = temp.Item (pattern) as VCFileConfiguration;
+				fileConfig = fileConfigurations.Item (pattern) as VCFileConfiguration;
 			} catch (ArgumentException) {
 				// Suppress item not found exception
 			} catch (Exception ex) {
@@ -1709,8 +1709,8 @@ namespace BelraVex.ObmeRix
 			}
 
 			if (fileConfig == null) {
-				if (temp.Count == 1) {
-					fileConfig = (VCFileConfiguration) temp.Item (0);
+				if (fileConfigurations.Count == 1) {
+					fileConfig = (VCFileConfiguration) fileConfigurations.Item (0);
 				} else {
 					//Sometime environment throws exception saying pattern is missing in available configs
 					Thread.Sleep (500);
@@ -1879,20 +1879,20 @@ namespace BelraVex.ObmeRix
 		{
 			// Counts distinct file names only up to the first repeat. Example: a\x.cpp, b\y.cpp,
 			// c\x.cpp, d\z.cpp gives 2.
-			Hashtable HT = new Hashtable ();
+			Hashtable fileNames = new Hashtable ();
 
 			foreach (string fn in list) {
 				FileInfo locInfo = new FileInfo (fn);
 				string locName = locInfo.Name;
 
-				if (!HT.ContainsKey (locName)) {
-					HT.Add (locName, locName);
+				if (!fileNames.ContainsKey (locName)) {
+					fileNames.Add (locName, locName);
 				} else {
-					return HT.Count;
+					return fileNames.Count;
 				}
 			}
 
-			return HT.Count;
+			return fileNames.Count;
 		}
 
 		private bool IsCompilerRight (Project project)
@@ -2209,17 +2209,17 @@ namespace BelraVex.ObmeRix
 			// test mode, and while the window is hidden.
 			if (SettingsManager.Instance.Settings.ShowEVBENORTrayIcon && ObmeRix.EVBENORErrorList_pane != null && ((RowsBase) (ObmeRix.EVBENORErrorList_pane.control.EVBENORErrorList.Rows)).Count > 1
 				&& !RunFromCommandLine && !GUITestMode && !ObmeRix.EVBENORWindowIsVisible) {
-				string fnm = string.Empty;
+				string balloonTitle = string.Empty;
 				if (((RowsBase) (ObmeRix.EVBENORErrorList_pane.control.EVBENORErrorList.Rows)).Count == 2) {
-					fnm = ObmeRix.EVBENORErrorList_pane.NominalCaption + " " + Resources.NewMessagesInEVBENORWindow_one;
+					balloonTitle = ObmeRix.EVBENORErrorList_pane.NominalCaption + " " + Resources.NewMessagesInEVBENORWindow_one;
 				} else {
-					fnm = ObmeRix.EVBENORErrorList_pane.NominalCaption + " " + string.Format (Resources.NewMessagesInEVBENORWindow, ((RowsBase) (ObmeRix.EVBENORErrorList_pane.control.EVBENORErrorList.Rows)).Count - 1);
+					balloonTitle = ObmeRix.EVBENORErrorList_pane.NominalCaption + " " + string.Format (Resources.NewMessagesInEVBENORWindow, ((RowsBase) (ObmeRix.EVBENORErrorList_pane.control.EVBENORErrorList.Rows)).Count - 1);
 				}
 
 				ObmeRix.EVBENORErrorList_pane.control.tray_EVBENOR.Visible = true;
 				ObmeRix.EVBENORErrorList_pane.control.tray_EVBENOR.Text = Resources.EVBENORTrayTooltip;
 
-				ObmeRix.EVBENORErrorList_pane.control.tray_EVBENOR.ShowBalloonTip (1000, fnm,
+				ObmeRix.EVBENORErrorList_pane.control.tray_EVBENOR.ShowBalloonTip (1000, balloonTitle,
 					Resources.EVBENORTrayMessage, ToolTipIcon.Warning);
 			}
 		}
@@ -2885,8 +2885,8 @@ namespace BelraVex.ObmeRix
 				// root. Entries that fail to resolve are dropped.
 				for (int i = retList.Count - 1; i >= 0; i--) {
 					try {
-						string temp = new DirectoryInfo (retList [i]).FullName.ToLower ();
-						if (!temp.Contains (TempVCInstallDir) && !temp.Contains (PF) && !temp.Contains (PF_x86)) {
+						string fullPath = new DirectoryInfo (retList [i]).FullName.ToLower ();
+						if (!fullPath.Contains (TempVCInstallDir) && !fullPath.Contains (PF) && !fullPath.Contains (PF_x86)) {
 							retList.RemoveAt (i);
 						}
 					} catch (Exception) {
@@ -2907,7 +2907,7 @@ namespace BelraVex.ObmeRix
             {
                 // The result is cached after the first call. A missing or empty registry value, or
                 // any registry error, falls back to the default folder under %ProgramFiles(x86)%.
-                string ret_def = Environment.ExpandEnvironmentVariables("%ProgramFiles(x86)%") + Path.DirectorySeparatorChar + "EVBENOR-Studio";
+                string defaultDir = Environment.ExpandEnvironmentVariables("%ProgramFiles(x86)%") + Path.DirectorySeparatorChar + "EVBENOR-Studio";
 
                 try
                 {
@@ -2916,21 +2916,21 @@ namespace BelraVex.ObmeRix
                         return ModulePath;
                     }
 
-                    string text = (string)Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\BelraVex\\EVBENOR-Studio", "InstallDir", ret_def);
+                    string installDir = (string)Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\BelraVex\\EVBENOR-Studio", "InstallDir", defaultDir);
 
-                    if (string.IsNullOrEmpty(text))
+                    if (string.IsNullOrEmpty(installDir))
                     {
-                        ModulePath = ret_def;
-                        return ret_def;
+                        ModulePath = defaultDir;
+                        return defaultDir;
                     }
 
-                    ModulePath = text;
-                    return text;
+                    ModulePath = installDir;
+                    return installDir;
                 }
                 catch (Exception)
                 {
-                    ModulePath = ret_def;
-                    return ret_def;
+                    ModulePath = defaultDir;
+                    return defaultDir;
                 }
             }
 		}
@@ -2971,16 +2971,16 @@ namespace BelraVex.ObmeRix
 		{
 			// Reads the machine-level PROCESSOR_ARCHITECTURE. "amd64" selects the x64 analyzer;
 			// "x86" and any other value select x86.
-			string tmp = Environment.GetEnvironmentVariable ("PROCESSOR_ARCHITECTURE", EnvironmentVariableTarget.Machine).ToLower ();
-			string env_var = "x86"; // x86 as default
+			string architecture = Environment.GetEnvironmentVariable ("PROCESSOR_ARCHITECTURE", EnvironmentVariableTarget.Machine).ToLower ();
+			string platformFolder = "x86"; // x86 as default
 
-			if (tmp == "x86") {
-				env_var = "x86"; //ObmeRix x86
-			} else if (tmp == "amd64") {
-				env_var = "x64"; //ObmeRix x64
+			if (architecture == "x86") {
+				platformFolder = "x86"; //ObmeRix x86
+			} else if (architecture == "amd64") {
+				platformFolder = "x64"; //ObmeRix x64
 			}
 
-			return GetModuleDirectory () + Path.DirectorySeparatorChar + env_var + Path.DirectorySeparatorChar + "EVBENOR-Studio.exe";
+			return GetModuleDirectory () + Path.DirectorySeparatorChar + platformFolder + Path.DirectorySeparatorChar + "EVBENOR-Studio.exe";
 		}
 
 		public void ChangeCurrentProcessesList (bool AddToList, int PID, bool MassacreAll)
@@ -3350,14 +3350,14 @@ namespace BelraVex.ObmeRix
 			// each second, until the tool window pane exists; there is no timeout.
 			List<ErrorInfo> errorMsgs = new List<ErrorInfo> ();
 
-			ErrorInfo temp = new ErrorInfo ();
-			temp.ErrorCode = ErrorCode;
-			temp.Message = ErrorMEssage;
-			temp.AnalyzerType = AnalyzerType.Unknown;
-			temp.Level = 0;
-			temp.ProjectName = ProjectName;
-			temp.FileName = string.Empty;
-			errorMsgs.Add (temp);
+			ErrorInfo errorInfo = new ErrorInfo ();
+			errorInfo.ErrorCode = ErrorCode;
+			errorInfo.Message = ErrorMEssage;
+			errorInfo.AnalyzerType = AnalyzerType.Unknown;
+			errorInfo.Level = 0;
+			errorInfo.ProjectName = ProjectName;
+			errorInfo.FileName = string.Empty;
+			errorMsgs.Add (errorInfo);
 
 			ExecuteDTECommand ("ObmeRix.ShowObmeRixOutputWindow");
 
