@@ -3761,34 +3761,34 @@ namespace BelraVex.ObmeRix
 				// given param is always treated as a .plog file.
 				if (string.IsNullOrEmpty (param)) {
 					if (ObmeRix.EVBENORErrorList_pane.control.LogModified) {
-						DialogResult SaveLog = Utility.QuestionMessageWithCancel (Resources.LogOverwriteText);
-						if (SaveLog == DialogResult.Cancel) {
+						DialogResult answer = Utility.QuestionMessageWithCancel (Resources.LogOverwriteText);
+						if (answer == DialogResult.Cancel) {
 							return;
 						}
 
-						if (SaveLog == DialogResult.Yes) {
+						if (answer == DialogResult.Yes) {
 							SaveCurrentLog ();
 						}
 					}
 
-					OpenFileDialog dlg = new OpenFileDialog ();
-					dlg.AddExtension = true;
-					dlg.DefaultExt = "plog";
-					dlg.Filter = Application.Filter + @"|Unparsed output (*.*)|*.*";
+					OpenFileDialog fileDialog = new OpenFileDialog ();
+					fileDialog.AddExtension = true;
+					fileDialog.DefaultExt = "plog";
+					fileDialog.Filter = Application.Filter + @"|Unparsed output (*.*)|*.*";
 
 					if (SettingsManager.Instance.Settings.UseSolutionFolderAsInitial) {
 						if (string.IsNullOrEmpty (ObmeRix.EVBENORErrorList_pane.control.CurrentLogDirectory)) {
-							dlg.InitialDirectory = GetInitialDirectory ();
+							fileDialog.InitialDirectory = GetInitialDirectory ();
 						} else {
-							dlg.InitialDirectory = ObmeRix.EVBENORErrorList_pane.control.CurrentLogDirectory;
+							fileDialog.InitialDirectory = ObmeRix.EVBENORErrorList_pane.control.CurrentLogDirectory;
 						}
 					}
 
-					if (dlg.ShowDialog () != DialogResult.OK) {
+					if (fileDialog.ShowDialog () != DialogResult.OK) {
 						return;
 					}
 
-					FileToLoad = dlg.FileName;
+					FileToLoad = fileDialog.FileName;
 
 					if (!Path.GetExtension (FileToLoad).Equals (".plog", StringComparison.InvariantCultureIgnoreCase)) {
 						IsUnparsedFile = true;
@@ -3913,9 +3913,9 @@ namespace BelraVex.ObmeRix
 			ep1.LineDown (currentLine - 1);
 			ep1.CharRight (ep1.LineLength);
 			string Line = ep.GetText (ep.LineLength);
-			string versionTag = " http://www.analyzer-vendor.example/en/{0} ";
-			string versionString = string.Format (versionTag, ei.ErrorCode);
-			string LineWithComment = Line + " //TODO: " + ei.ErrorCode + versionString + ei.Message;
+			string helpUrlFormat = " http://www.analyzer-vendor.example/en/{0} ";
+			string helpUrl = string.Format (helpUrlFormat, ei.ErrorCode);
+			string LineWithComment = Line + " //TODO: " + ei.ErrorCode + helpUrl + ei.Message;
 
 			//Delete old line
 			ep.Delete (ep1);
@@ -4223,18 +4223,18 @@ namespace BelraVex.ObmeRix
 			// The updater is copied to the temp folder and started from there. Returning true
 			// makes the caller abandon the run.
 			if (verCurrent < verSite) {
-				string str = "You have EVBENOR-Studio " + VersionToString (verCurrent) + " installed. Did you want to download and install EVBENOR-Studio " + VersionToString (verSite) + "?";
+				string question = "You have EVBENOR-Studio " + VersionToString (verCurrent) + " installed. Did you want to download and install EVBENOR-Studio " + VersionToString (verSite) + "?";
 
-				if (Utility.InformationMessageYesNo (str) == DialogResult.Yes) {
+				if (Utility.InformationMessageYesNo (question) == DialogResult.Yes) {
 					//Copy to user temp directory
 
 					string updaterName = "EVBENOR-Studio-Updater.exe";
 					string updaterSrc = GetModuleDirectory () + Path.DirectorySeparatorChar + updaterName;
 					string updaterDst = Path.GetTempPath () + Path.DirectorySeparatorChar + updaterName;
 					File.Copy (updaterSrc, updaterDst, true);
-					System.Diagnostics.Process now = new System.Diagnostics.Process ();
-					now.StartInfo.FileName = updaterDst;
-					now.Start ();
+					System.Diagnostics.Process updater = new System.Diagnostics.Process ();
+					updater.StartInfo.FileName = updaterDst;
+					updater.Start ();
 					return true;
 				}
 			} else if (CheckFromMenu) {
