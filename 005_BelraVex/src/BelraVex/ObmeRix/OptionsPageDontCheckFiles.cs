@@ -48,7 +48,7 @@ namespace BelraVex.ObmeRix
                     List<string> FileMasksTmp = new List<string>();
                     // Each flag lets its message appear at most once per assignment, however many
                     // entries fail.
-                    bool error = false;
+                    bool dirError = false;
                     bool wildError = false;
                     for (int i = 0; i < value.Length; i++)
                     {
@@ -61,11 +61,11 @@ namespace BelraVex.ObmeRix
                         // part and is treated as a directory.
                         if (string.IsNullOrEmpty(name))
                         {
-                            if (!error)
+                            if (!dirError)
                             {
                                 Utility.InformationMessage(Resources.FileMasksContainsDirs);
                             }
-                            error = true;
+                            dirError = true;
                         }
                         else if (!Application.IsMaskPatternSupported(name))
                         {
@@ -179,7 +179,7 @@ namespace BelraVex.ObmeRix
         private void CheckFileMaskCorrectness()
         {
             List<string> FileMasksTmp = new List<string>();
-            bool error = false;
+            bool dirError = false;
             bool wildError = false;
             // Checks both lists again as they are stored, which catches values that never passed
             // through the setters.
@@ -195,11 +195,11 @@ namespace BelraVex.ObmeRix
 
                 if (string.IsNullOrEmpty(name))
                 {
-                    if (!error)
+                    if (!dirError)
                     {
                         Utility.InformationMessage(Resources.FileMasksContainsDirs);
                     }
-                    error = true;
+                    dirError = true;
                 }
                 else if (!Application.IsMaskPatternSupported(name))
                 {
