@@ -267,7 +267,7 @@ namespace Microsoft.VisualStudio.VCProjectEngine
   }
 
   // The interfaces below have no [TypeIdentifier]: the compiler hides a type that carries it from
-  // every other assembly (CS1748), and the Visual Studio stand-in implements these in managed code.
+  // every other assembly (CS1748), and the devenv host implements these in managed code.
   // Guids and DispIds are those of the VCProjectEngine type library.
 
   /// <summary>
