@@ -2008,14 +2008,14 @@ namespace BelraVex.ObmeRix
 			// "moc_" excludes moc_widget.cpp. A mask with wildcards is matched against the file
 			// name only.
 			foreach (string fileMask in SettingsManager.Instance.Settings.FileMasks) {
-				string FileMask = NormalizePath (fileMask);
+				string normalizedFileMask = NormalizePath (fileMask);
 				string LocFileName = Path.GetFileName (fileName);
 
-				if (!string.IsNullOrEmpty (FileMask) && !IsMask (FileMask) && LocFileName.StartsWith (FileMask, StringComparison.InvariantCultureIgnoreCase)) {
+				if (!string.IsNullOrEmpty (normalizedFileMask) && !IsMask (normalizedFileMask) && LocFileName.StartsWith (normalizedFileMask, StringComparison.InvariantCultureIgnoreCase)) {
 					return true;
 				}
 
-				if (!string.IsNullOrEmpty (FileMask) && FitsMask (LocFileName, FileMask)) {
+				if (!string.IsNullOrEmpty (normalizedFileMask) && FitsMask (LocFileName, normalizedFileMask)) {
 					return true;
 				}
 			}
@@ -2024,13 +2024,13 @@ namespace BelraVex.ObmeRix
 			// path mask is also tried as "*mask*" anywhere in the path, so "\third_party\"
 			// excludes files in any folder of that name.
 			foreach (string dirMask in SettingsManager.Instance.Settings.PathMasks) {
-				string PathMask = NormalizePath (dirMask);
+				string normalizedPathMask = NormalizePath (dirMask);
 
-				if (!string.IsNullOrEmpty (PathMask) && !IsMask (PathMask) && fileName.StartsWith (PathMask, StringComparison.InvariantCultureIgnoreCase)) {
+				if (!string.IsNullOrEmpty (normalizedPathMask) && !IsMask (normalizedPathMask) && fileName.StartsWith (normalizedPathMask, StringComparison.InvariantCultureIgnoreCase)) {
 					return true;
 				}
 
-				if (!string.IsNullOrEmpty (PathMask) && FitsMask (fileName, "*" + PathMask + "*")) {
+				if (!string.IsNullOrEmpty (normalizedPathMask) && FitsMask (fileName, "*" + normalizedPathMask + "*")) {
 					return true;
 				}
 			}
@@ -2856,16 +2856,16 @@ namespace BelraVex.ObmeRix
 		{
 			// Merge include path and library path
 
-			string tmpStr = string.Empty;
+			string directories = string.Empty;
 			// IncludePath and LibraryPath are joined with ';' and split, so empty entries can
 			// occur. Both callers skip empty entries.
 			IVCRulePropertyStorage generalRule = cfg.Rules.Item ("ConfigurationDirectories");
 
-			tmpStr = generalRule.GetEvaluatedPropertyValue ("IncludePath");
-			tmpStr += ";";
-			tmpStr += generalRule.GetEvaluatedPropertyValue ("LibraryPath");
+			directories = generalRule.GetEvaluatedPropertyValue ("IncludePath");
+			directories += ";";
+			directories += generalRule.GetEvaluatedPropertyValue ("LibraryPath");
 
-			string[] arrPaths = tmpStr.Split (';');
+			string[] arrPaths = directories.Split (';');
 			List<string> retList = new List<string> (arrPaths);
 
 			if (ReturnForExclude) {
@@ -2994,18 +2994,18 @@ namespace BelraVex.ObmeRix
                 //Kill all processes spawned by this application
                 if (MassacreAll)
                 {
-                    foreach (Process prs in Process.GetProcessesByName(Utility.GetAppName()))
+                    foreach (Process process in Process.GetProcessesByName(Utility.GetAppName()))
                     {
-                        if (CurrentEVBENORProcesses.Contains(prs.Id))
+                        if (CurrentEVBENORProcesses.Contains(process.Id))
                         {
-                            ProcessStartInfo pinfo1 = new ProcessStartInfo("Taskkill.exe");
+                            ProcessStartInfo taskkillInfo = new ProcessStartInfo("Taskkill.exe");
 
-                            pinfo1.Arguments = " /PID " + prs.Id + " /T /F";
-                            pinfo1.UseShellExecute = false;
-                            pinfo1.WorkingDirectory = Environment.GetFolderPath(Environment.SpecialFolder.System); //C:\WINDOWS\system32
-                            pinfo1.CreateNoWindow = true;
+                            taskkillInfo.Arguments = " /PID " + process.Id + " /T /F";
+                            taskkillInfo.UseShellExecute = false;
+                            taskkillInfo.WorkingDirectory = Environment.GetFolderPath(Environment.SpecialFolder.System); //C:\WINDOWS\system32
+                            taskkillInfo.CreateNoWindow = true;
 
-                            System.Diagnostics.Process.Start(pinfo1);
+                            System.Diagnostics.Process.Start(taskkillInfo);
                         }
                     }
 
@@ -3405,11 +3405,11 @@ namespace BelraVex.ObmeRix
 				BuildNames.Add ("ruBuild", "Построение");
 
 				CultureInfo ci = new CultureInfo (ObmeRix.DTE.LocaleID);
-				string cachedLanguageName = ci.TwoLetterISOLanguageName + EnglishName;
+				string buildNameKey = ci.TwoLetterISOLanguageName + EnglishName;
 				string UIbuildJobName = EnglishName;
 
 				try {
-					if (!BuildNames.TryGetValue (cachedLanguageName, out UIbuildJobName)) {
+					if (!BuildNames.TryGetValue (buildNameKey, out UIbuildJobName)) {
 						UIbuildJobName = EnglishName;
 					}
 				} catch (Exception) {
@@ -3651,8 +3651,8 @@ namespace BelraVex.ObmeRix
 		//Writes all messages to text file
 		public void WriteOutputAsPlainTextFile (string fileName, List<ErrorInfo> errors, bool FilterFalseAlarms)
 		{
-			string tmpFileName = fileName;
-			List<ErrorInfo> fileList = new List<ErrorInfo> ();
+			string outputFileName = fileName;
+			List<ErrorInfo> messages = new List<ErrorInfo> ();
 
 			// Filtered mode writes to <fileName>.only_new_messages.txt and drops false alarms and
 			// suppressed messages. When nothing is left it writes a fixed line. Unfiltered mode
@@ -3665,25 +3665,25 @@ namespace BelraVex.ObmeRix
 				foreach (ErrorInfo ei in errors) {
 					if (!ei.FalseAlarmMark) {
 						if (!NeedSuppressMessage (ei)) {
-							fileList.Add (ei);
+							messages.Add (ei);
 						}
 					}
 				}
 
-				tmpFileName = fileName + ".only_new_messages.txt";
+				outputFileName = fileName + ".only_new_messages.txt";
 			} else {
-				fileList = errors;
+				messages = errors;
 			}
 
 			string strLine;
 
-			FileStream fs = new FileStream (tmpFileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
+			FileStream fs = new FileStream (outputFileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
 			TextWriter target = new StreamWriter (fs, Encoding.Default);
 
-			if (fileList.Count == 0 && FilterFalseAlarms == true) {
+			if (messages.Count == 0 && FilterFalseAlarms == true) {
 				target.WriteLine ("New diagnostic messages are not produced.");
 			} else {
-				foreach (ErrorInfo ei in fileList) {
+				foreach (ErrorInfo ei in messages) {
 					strLine = Common.GenerateOutputWindowMessage (ei);
 
 					if (!strLine.EndsWith (Environment.NewLine)) {
@@ -3967,9 +3967,9 @@ namespace BelraVex.ObmeRix
 
 				//Write the file
 
-				using (StreamWriter sw1 = new StreamWriter (Filename, false, Encoding.Default)) {
+				using (StreamWriter writer = new StreamWriter (Filename, false, Encoding.Default)) {
 					foreach (string str in fileLines) {
-						sw1.WriteLine (str);
+						writer.WriteLine (str);
 					}
 				}
 			} catch (Exception ex) {
