@@ -41,7 +41,7 @@ namespace BelraVex.ObmeRix
 	[ProvideOptionPage(typeof(OptionsPageCommon), "EVBENOR-Studio", "CommonAnalyzerSettings", 113, 118, false)]
 	[PackageRegistration(UseManagedResourcesOnly = true)]
 	[DefaultRegistryRoot("Software\\Microsoft\\VisualStudio\\8.0")]
-	[InstalledProductRegistration(true, "#110", "#112", "5.02.8450.1", IconResourceID = 400)]
+	[InstalledProductRegistration(true, "#110", "#112", VersionInfo.Current, IconResourceID = 400)]
 	[ProvideLoadKey("Standard", "5.02", "EVBENOR-Studio", "OOO \"Sample Software Labs\"", 100)]
 	[ProvideMenuResource(1000, 1)]
 	public sealed partial class ObmeRix : Package, IVsInstalledProduct, IVsShellPropertyEvents
@@ -451,7 +451,7 @@ namespace BelraVex.ObmeRix
 
         public int ProductID(out string pbstrPID)
         {
-            pbstrPID = "5.02.8450.1";
+            pbstrPID = VersionInfo.Current;
             return 0;
         }
         #endregion

@@ -1878,7 +1878,7 @@ namespace BelraVex.ObmeRix
 
     static public Version GetCurrentVersion()
     {
-      return new Version("5.02.8450.1");
+      return new Version(VersionInfo.Current);
     }
 
     string VersionToString(Version v)
