@@ -333,8 +333,8 @@ namespace BelraVex.ObmeRix
 				}
 				finally
 				{
-					TraceGuard.TraceMessage("#D118DD8#-3 NormalizePath: return value is", TraceEventType.Verbose);
-					TraceGuard.TraceMessage("#D118DD8#-3 " + result, TraceEventType.Verbose);
+					TraceGuard.TraceMessage(TestMarkers.NormalizePath + "NormalizePath: return value is", TraceEventType.Verbose);
+					TraceGuard.TraceMessage(TestMarkers.NormalizePath + result, TraceEventType.Verbose);
 				}
 			} // using
 		}

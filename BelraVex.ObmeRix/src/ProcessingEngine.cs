@@ -324,7 +324,7 @@ namespace BelraVex.ObmeRix
         
         CppHeadersInCurrentRun.Clear();
 
-        TraceGuard.TraceMessage("#D118DD8#-9 ProcessFiles: Number of files on enter: " 
+        TraceGuard.TraceMessage(TestMarkers.ProcessFiles + "ProcessFiles: Number of files on enter: " 
           + allFiles.Count, TraceEventType.Information);
 
         //---------------------------------------
@@ -1066,9 +1066,9 @@ namespace BelraVex.ObmeRix
           projectItem, Platform, IFileName, preprocessor);
 
         TraceGuard.TraceMessage(
-          "#D118DD8#-4 GenerateCompilerCommandLine: Return value is",
+          TestMarkers.GenerateCompilerCommandLine + "GenerateCompilerCommandLine: Return value is",
           TraceEventType.Information);
-        TraceGuard.TraceMessage("#D118DD8#-4 " + CompilationParams, 
+        TraceGuard.TraceMessage(TestMarkers.GenerateCompilerCommandLine + CompilationParams, 
           TraceEventType.Information);
       }
       //-------------
@@ -1242,10 +1242,10 @@ namespace BelraVex.ObmeRix
       finally
       {
         TraceGuard.TraceMessage(
-          "#D118DD8#-7 NeedExcludeFileByFileAndDirMasks: returning with value", 
+          TestMarkers.NeedExcludeFileByFileAndDirMasks + "NeedExcludeFileByFileAndDirMasks: returning with value", 
           TraceEventType.Verbose);
 
-        TraceGuard.TraceMessage("#D118DD8#-7 " + result.ToString(), TraceEventType.Verbose);
+        TraceGuard.TraceMessage(TestMarkers.NeedExcludeFileByFileAndDirMasks + result.ToString(), TraceEventType.Verbose);
       }
       }//End using(Guard)
     }
@@ -1482,7 +1482,7 @@ namespace BelraVex.ObmeRix
       
       DynamicErrorList.Instance.UpdateEVBENORErrorList(errorInfos);
       TraceGuard.TraceMessage(
-        "#D118DD8#-5 ProcessAnalyzerOutput: number of messages in DataTable is " +
+        TestMarkers.ProcessAnalyzerOutput + "ProcessAnalyzerOutput: number of messages in DataTable is " +
         DynamicErrorList.Instance.m_Errors_Table.Rows.Count.ToString(),
         TraceEventType.Information);
       //---------------
@@ -1553,7 +1553,7 @@ namespace BelraVex.ObmeRix
         DynamicErrorList.Instance.LogModified = false;
         //------
         TraceGuard.TraceMessage(
-          "#D118DD8#-5 ProcessUnparsedOutput: number of messages in DataTable is " +
+          TestMarkers.ProcessAnalyzerOutput + "ProcessUnparsedOutput: number of messages in DataTable is " +
           DynamicErrorList.Instance.m_Errors_Table.Rows.Count.ToString(),
           TraceEventType.Information);
         //------
